@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour with no members.
+/// </summary>
+public class FadeSample : MonoBehaviour
+{
+    
+}

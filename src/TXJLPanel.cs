@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TXJLPanel: MonoBehaviour {
+
+    public GameObject[] ItemArray;
+
+	void Start () {
+		
+	}
+
+    void OnEnable()
+    {
+    }
+
+    void SetData(GameObject go)
+    {
+        if (HongbaoData.tixianRecords.Count <= 0) {
+            ItemArray[0].SetActive(false);
+        }
+
+        go.transform.GetChild(0).GetComponent<Text>().text = HongbaoData.tixianRecords[0].date;
+        go.transform.GetChild(1).GetComponent<Text>().text = HongbaoData.tixianRecords[0].amount;
+        go.transform.GetChild(2).GetComponent<Text>().text = HongbaoData.tixianRecords[0].desc;
+    }
+
+	void Update () {
+		
+	}
+}

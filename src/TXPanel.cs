@@ -1,0 +1,101 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Obdatec;
+using Obdatec.Extend;
+
+public class TXPanel : MonoBehaviour {
+
+    public GameObject[] buttonArray;
+    public GameObject mTXJL;
+    public GameObject mTSJY;
+    public Button mTXButton;
+    public Text mCurrentCash;
+    public Text mUserID;
+    Vector3 oldPos = Vector3.zero;
+
+    void Start () {
+    }
+
+    void OnEnable() {
+        Show();
+    }
+
+    public void Show() {
+
+        mUserID.text = "用户ID:"+ ToolManager.Instance.GetUserID();
+
+        float cash = TXModel.GetCash();
+        mCurrentCash.text = "当前余额:" + cash + "(元)";
+
+        OnClickCGTXButton(buttonArray[0]);
+
+        YuansRect.Instance.ShowYuans(PanelType.TxPanel);
+    }
+
+    void OnDisable()
+    {
+    }
+
+    void SetHideActivity() {
+        OnClickCGTXButton(buttonArray[1]);
+    }
+
+    void SetHUIhuaActivity()
+    {
+        buttonArray[0].GetComponent<Button>().interactable = false;
+        OnClickCGTXButton(buttonArray[1]);
+    }
+
+    public void OnClickTXJL() {
+        mTXJL.SetActive(true);
+    }
+
+    public void OnClickCGTXButton(GameObject btn) {
+        for (int i = 0; i < buttonArray.Length; i++)
+        {
+            SetButtonStat(buttonArray[i], false);
+        }
+
+        SetButtonStat(btn, true);
+    }
+
+    void SetButtonStat(GameObject btn, bool isTrue) {
+        btn.transform.GetChild(1).gameObject.SetActive(isTrue);
+    }
+
+    void SetTXButton(float num)
+    {
+        mTXButton.interactable = num == 0.3f;
+    }
+     
+    public void OnClickWXTX() {
+        ToolManager.Instance.ShowToast("提现金额不足！");
+    }
+
+    public void CallBack_1() {
+        ToolManager.Instance.ShowToast("提现失败！");
+        mTXButton.interactable = true;
+    }
+
+    public void CallBack_2() {
+        HongbaoData.tixianConfigs[0].isComplete = true;
+
+        if (HongbaoData.tixianConfigs[0].isComplete) {
+            SetHUIhuaActivity();
+        }
+    }
+
+    public void OnClickTSJY() {
+        CoreManager.Instance.OpenFeedback();
+    }
+
+    public void OnClickTXSM()
+    {
+        CoreManager.Instance.OpenActivityWeb(HongbaoData.descUrl,"提现说明");
+    }
+
+    public void OnClickCloseButton() {
+        gameObject.SetActive(false);
+        YuansRect.Instance.CloseYansAd();
+    }
+}

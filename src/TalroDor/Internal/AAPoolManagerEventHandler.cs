@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    /// <summary>
+    /// Survives scene loads so it can still clear the pool when the main scene reloads.
+    /// </summary>
+    public class AAPoolManagerEventHandler : MonoBehaviour
+    {
+        private IAAPoolManager iAaPoolManager;
+        
+        private void Awake()
+        {
+            // Looks up the pool manager once at Awake; a manager created later is not picked up.
+            iAaPoolManager = FindObjectOfType<IAAPoolManager>();
+            DontDestroyOnLoad(gameObject);
+        }
+
+        private void DespawnAll()
+        {
+            iAaPoolManager.DespawnAll();
+        }
+
+        /// <summary>
+        /// Returns every pooled object before the reload so none stay spawned across it.
+        /// </summary>
+        public void MainSceneWillBeReloaded()
+        {
+            DespawnAll();
+        }
+    }
+
+}

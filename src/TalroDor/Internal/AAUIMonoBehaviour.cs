@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+
+    public class AAUIMonoBehaviour : AAMonoBehaviour
+    {
+        
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    public class PrefabMonoBehavior : AAMonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TalroDor.Internal.SOEvent {
+    
+		/// <summary>
+		/// Distinct asset type for level completion.
+		/// </summary>
+		public class AAGameEventIntBoolInt_OnLevelCompleted : AAGameEventIntBoolInt
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using TalroDor.DrawClimber;
+using UnityEngine;
+using UnityEngine.Events;
+using TalroDor.Internal.SOEvent;
+
+namespace TalroDor.Internal.SOEvent {
+		/// <summary>
+		/// Bool listener typed for the game-started event.
+		/// </summary>
+		public class AAGameEventListener_OnGameStarted : AAGameEventListenerBool { }
+}

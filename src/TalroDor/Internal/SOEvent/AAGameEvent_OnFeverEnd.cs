@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace TalroDor.Internal.SOEvent {
+		/// <summary>
+		/// Distinct void event type.
+		/// </summary>
+		public class AAGameEvent_OnFeverEnd : AAGameEvent {  }
+}

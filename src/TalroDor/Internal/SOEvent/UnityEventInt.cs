@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace TalroDor.Internal.SOEvent
+{
+    /// <summary>
+    /// Serializable so Unity can show and save this int event in the inspector.
+    /// </summary>
+    [System.Serializable]
+    public class UnityEventInt : UnityEvent<int> { }
+}
