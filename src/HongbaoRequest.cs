@@ -38,6 +38,16 @@ public abstract class HongbaoResponse<TR> where TR : HongbaoRequest
 public abstract class HongbaoSender
 {
     /// <summary>
+    /// Server address (scheme, host, port) that, when set, stands in for the one in every request's url.
+    /// </summary>
+    public static string serverUrl;
+
+    public static string Url(string url)
+    {
+        return string.IsNullOrEmpty(serverUrl) ? url : serverUrl.TrimEnd('/') + new System.Uri(url).AbsolutePath;
+    }
+
+    /// <summary>
     /// 测试阶段
     /// </summary>
     public static bool isTest
@@ -149,7 +159,7 @@ public class AmountRequest : HongbaoRequest
     {
         get
         {
-            return HongbaoSender.isTest ? "http://192.168.1.250:6107/diamondtotalpoint/v4" : "https://api.example:6601/diamondtotalpoint/v4";
+            return HongbaoSender.Url(HongbaoSender.isTest ? "http://192.168.1.250:6107/diamondtotalpoint/v4" : "https://api.example:6601/diamondtotalpoint/v4");
         }
     }
 
@@ -190,7 +200,7 @@ class TixianRequest : HongbaoRequest
     {
         get
         {
-            return HongbaoSender.isTest ? "http://192.168.1.250:6107/redpackwithdraw/v1" : "https://api.example:6601/redpackwithdraw/v1";
+            return HongbaoSender.Url(HongbaoSender.isTest ? "http://192.168.1.250:6107/redpackwithdraw/v1" : "https://api.example:6601/redpackwithdraw/v1");
         }
     }
 
@@ -252,7 +262,7 @@ class TixianConfigRequest : HongbaoRequest
     {
         get
         {
-            return HongbaoSender.isTest ? "http://192.168.1.250:6107/redpackDraw/v1" : "https://api.example:6601/redpackDraw/v1";
+            return HongbaoSender.Url(HongbaoSender.isTest ? "http://192.168.1.250:6107/redpackDraw/v1" : "https://api.example:6601/redpackDraw/v1");
         }
     }
 
@@ -340,7 +350,7 @@ class HLYXCRequest : HongbaoRequest
     {
         get
         {
-            return "http://203.0.113.5:6300/gameconfig";
+            return HongbaoSender.Url("http://203.0.113.5:6300/gameconfig");
         }
     }
 
@@ -392,7 +402,7 @@ public class EventRequest : HongbaoRequest
     {
         get
         {
-            return HongbaoSender.isTest ? "http://192.168.1.250:6107/eventpostpoint/v1" : "https://api.example:6601/eventpostpoint/v1";
+            return HongbaoSender.Url(HongbaoSender.isTest ? "http://192.168.1.250:6107/eventpostpoint/v1" : "https://api.example:6601/eventpostpoint/v1");
         }
     }
 

@@ -112,7 +112,7 @@ public class TXController : SingletonMonoBehaviour<TXController> {
 
     public void SetCashText(float cash)
     {
-        mTxButton.GetComponentInChildren<Text>().text = cash.ToString("#0.00");
+        mTxButton.GetComponentInChildren<Text>(true).text = cash.ToString("#0.00");
     }
     
 

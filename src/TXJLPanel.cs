@@ -11,12 +11,15 @@ public class TXJLPanel: MonoBehaviour {
 
     void OnEnable()
     {
+        ItemArray[0].SetActive(true);
+        SetData(ItemArray[0]);
     }
 
     void SetData(GameObject go)
     {
         if (HongbaoData.tixianRecords.Count <= 0) {
             ItemArray[0].SetActive(false);
+            return;
         }
 
         go.transform.GetChild(0).GetComponent<Text>().text = HongbaoData.tixianRecords[0].date;

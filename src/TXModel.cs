@@ -4,8 +4,8 @@ using UnityEngine;
 using Obdatec.Extend;
 
 public class TXModel : Singleton<TXModel> {
-    public List<WithdrawActivity> ButtonInfoList = new List<WithdrawActivity>();
-    public List<WithdrawHistory> TXInfoList = new List<WithdrawHistory>();
+    public List<TixianConfigActivity> ButtonInfoList = new List<TixianConfigActivity>();
+    public List<TixianHistory> TXInfoList = new List<TixianHistory>();
     public string descriptionUrl;
     public string sign;
     public string Time;

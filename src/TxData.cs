@@ -138,6 +138,10 @@ public class HongbaoData
             request, (TixianConfigResponse response) =>
         {
             descUrl = response.data.descriptionUrl;
+            tixianConfigs.Clear();
+            tixianConfigs.AddRange(response.data.withdrawActivity);
+            tixianRecords.Clear();
+            tixianRecords.AddRange(response.data.withdrawHistory);
             TXController.Instance.SetIsNewPlayerForHongbao();
             callbackDone?.Invoke(true);
         }, (TixianConfigResponse response) =>

@@ -81,7 +81,7 @@ namespace TalroDor.DrawClimber
         {
             if (transform.parent.parent.GetComponentInChildren<Player>()
                 && Singleton<TXModel>.Instance.HbSwitch()
-                && Wb.Extend.MonoSingleton<Wb.ADManager, Wb.ADBase>.Instance.IsAdReady("gift_mfzs")
+                && Obdatec.Extend.MonoSingleton<Obdatec.ADManager, Obdatec.ADBase>.Instance.IsAdReady("gift_mfzs")
                 )
             {
                 var hb = Instantiate(Resources.Load("HB")) as GameObject;

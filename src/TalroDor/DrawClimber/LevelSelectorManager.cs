@@ -7,6 +7,7 @@ namespace TalroDor.DrawClimber
     using UnityEngine;
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;
+    using SOEvent = TalroDor.Internal.SOEvent;
 
     /// <summary>
     /// Level selector for timed challenge mode; other scripts reach it through the static Instance.

@@ -2,6 +2,7 @@ using TalroDor.Internal;
 using DG.Tweening;
 using PathologicalGames;
 using UnityEngine;
+using SOEvent = TalroDor.Internal.SOEvent;
 
 namespace TalroDor.DrawClimber
 {
@@ -107,7 +108,7 @@ namespace TalroDor.DrawClimber
             base.OnClickedStartButton();
         }
 
-        public virtual void OnClickedNextButton()
+        public override void OnClickedNextButton()
         {
             base.OnClickedNextButton();
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TalroDor.SymmetryDrawing;
 using TalroDor.Internal;
+using TalroDor.Internal.Spline;
 using System.Linq;
 
 namespace TalroDor.DrawClimber

@@ -90,6 +90,7 @@ namespace TalroDor.Internal.Sound
             isActivate = true;
             PlayerPrefsX.SetBool("ButtonSound", isActivate);
             instance = this;
+            Init();
             // Entries with a null source are skipped here and on scene load.
             foreach (var item in dicSound)
             {

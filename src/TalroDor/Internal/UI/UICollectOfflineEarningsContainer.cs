@@ -282,7 +282,7 @@ namespace TalroDor.Internal.UI
 
         private void DOAnimCoinsUI()
         {
-            RewardManager.SpawnUICoins(rewardIcon.rectTransform, targetUICoin, targetUICoin, CloseRewardedPannel, forceStartPos: false, addToCurrency:true);
+            RewardManager.SpawnUICoins(rewardIcon.rectTransform, targetUICoin, targetUICoin, CloseRewardedPannel, ForceStartPos: false, addToCurrency:true);
             container.SetActive(false);
             imageRadialRayon.rectTransform.DOKill();
             

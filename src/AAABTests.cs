@@ -1,0 +1,8 @@
+using TalroDor.Internal.Settings;
+
+namespace TalroDor.Internal.ABTests
+{
+    public class AAABTests : SOSingleton<AAABTests>
+    {
+    }
+}

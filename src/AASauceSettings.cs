@@ -1,0 +1,7 @@
+namespace TalroDor.Internal.Settings
+{
+    public class AASauceSettings : SOSingleton<AASauceSettings>
+    {
+        public bool activateNotification;
+    }
+}

@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.Settings
+{
+    public class AnalyticsEventValidator : SOSingleton<AnalyticsEventValidator>
+    {
+    }
+}

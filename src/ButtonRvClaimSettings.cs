@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.Settings.UI
+{
+    public class ButtonRvClaimSettings : SOSingleton<ButtonRvClaimSettings>
+    {
+    }
+}

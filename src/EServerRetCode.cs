@@ -1,0 +1,7 @@
+/// <summary>
+/// Error codes the game sets itself in a server answer (0 is success).
+/// </summary>
+public enum EServerRetCode
+{
+    NetUnReachable = -1
+}

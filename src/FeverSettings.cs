@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.Settings
+{
+    public class FeverSettings : SOSingleton<FeverSettings>
+    {
+    }
+}

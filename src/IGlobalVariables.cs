@@ -1,0 +1,6 @@
+namespace TalroDor.Internal.Settings
+{
+    public class IGlobalVariables : SOSingleton<IGlobalVariables>
+    {
+    }
+}

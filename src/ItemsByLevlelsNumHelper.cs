@@ -1,0 +1,8 @@
+using TalroDor.Internal.Settings;
+
+namespace TalroDor.DrawClimber
+{
+    public class ItemsByLevlelsNumHelper : SOSingleton<ItemsByLevlelsNumHelper>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public enum PanelType
+{
+    TxPanel,
+    ResultPanel,
+    OfflinePanel
+}

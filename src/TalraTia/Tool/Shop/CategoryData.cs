@@ -1,0 +1,11 @@
+// SKELETON
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalraTia.Tool.Shop
+{
+    public class CategoryData : ScriptableObject
+    {
+        public List<SubCategoryData> subCategories;
+    }
+}

@@ -1,0 +1,10 @@
+// SKELETON
+using UnityEngine;
+
+namespace TalraTia.Tech
+{
+    public class SingletonMB<T> : MonoBehaviour
+    {
+        public static T Instance => throw new System.NotImplementedException();
+    }
+}

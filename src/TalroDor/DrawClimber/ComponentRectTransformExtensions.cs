@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// Placeholder name: the class holding the rectTransform() extension (its real name is not visible in src).
+public static class ComponentRectTransformExtensions
+{
+    /// <summary>
+    /// The component's transform as a RectTransform (null on a plain Transform).
+    /// </summary>
+    public static RectTransform rectTransform(this Component c)
+    {
+        return c.transform as RectTransform;
+    }
+}

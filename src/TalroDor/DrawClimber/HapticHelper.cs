@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Haptic feedback. In the editor HapticEditorSoundHelper plays a clip in its place; a device plays
+/// its native haptics (no haptic plug-in in this build).
+/// </summary>
+public static class HapticHelper
+{
+    /// <summary>
+    /// Whether the long coin haptic plays; the coin sound follows it. On by default.
+    /// </summary>
+    public static bool canHapticLONG = true;
+
+    public static void LightImpact()
+    {
+        if (Application.isEditor) HapticEditorSoundHelper.LightImpact();
+    }
+
+    public static void MediumImpact()
+    {
+        if (Application.isEditor) HapticEditorSoundHelper.MediumImpact();
+    }
+
+    public static void HeavyImpact()
+    {
+        if (Application.isEditor) HapticEditorSoundHelper.HeavyImpact();
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TalroDor.Internal.Spline
+{
+    /// <summary>
+    /// Lays the mesh prefab on each segment of the spline on this object, under a parent object of its
+    /// own; the pieces are dropped and laid again only when the prefab or the spline's length changed.
+    /// </summary>
+    public class MeshAlongSpline : MonoBehaviour
+    {
+        public GameObject meshPrefab;
+
+        Transform _parent;
+        GameObject _laidPrefab;
+        float _laidLength;
+
+        /// <summary>
+        /// Lays the pieces unless they are laid already.
+        /// </summary>
+        public void Init()
+        {
+            if (_parent != null && _parent.childCount > 0) return;
+            MeshBender.Lay(this, ref _parent, new List<GameObject> { meshPrefab }, null);
+            _laidPrefab = meshPrefab;
+            _laidLength = Length();
+        }
+
+        public void UpdateMeshPrefab()
+        {
+            if (meshPrefab != _laidPrefab) DestroyObjects();
+        }
+
+        public void CheckSplineLengthChange()
+        {
+            if (!Mathf.Approximately(Length(), _laidLength)) DestroyObjects();
+        }
+
+        public void DestroyObjects()
+        {
+            if (_parent == null) return;
+            foreach (Transform piece in _parent)
+            {
+                DestroyImmediate(piece.gameObject);
+            }
+        }
+
+        public void DestroyParentSpline()
+        {
+            if (_parent != null) DestroyImmediate(_parent.gameObject);
+        }
+
+        float Length()
+        {
+            List<Vector3> nodes = GetComponent<Spline>().nodes;
+            float length = 0f;
+            for (int i = 1; i < nodes.Count; i++)
+            {
+                length += Vector3.Distance(nodes[i - 1], nodes[i]);
+            }
+            return length;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// SKELETON
+namespace TalraTia.Tool.Shop
+{
+    public class PaymentChestRoom : Payment
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TalroDor.Internal
+{
+    [Serializable]
+    public class TextDescription
+    {
+    }
+}

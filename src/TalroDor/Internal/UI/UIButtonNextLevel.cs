@@ -1,0 +1,7 @@
+// SKELETON
+namespace TalroDor.Internal.UI
+{
+    public class UIButtonNextLevel : UIElement
+    {
+    }
+}

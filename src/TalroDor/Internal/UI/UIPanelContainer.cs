@@ -1,0 +1,10 @@
+// SKELETON
+using UnityEngine;
+
+namespace TalroDor.Internal.UI
+{
+    public class UIPanelContainer : UIElement
+    {
+        public CanvasGroup GetCanvasGroup() => throw new System.NotImplementedException();
+    }
+}

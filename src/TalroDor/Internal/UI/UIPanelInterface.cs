@@ -1,0 +1,10 @@
+// SKELETON
+using UnityEngine;
+
+namespace TalroDor.Internal.UI
+{
+    public class UIPanelInterface : MonoBehaviour
+    {
+        public UIPanelContainer container;
+    }
+}

@@ -1,0 +1,184 @@
+// Stand-in for Unity UI (UnityEngine.UI): Graphic, MaskableGraphic, Image, RawImage, Text (state only, nothing drawn).
+using System.Collections;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] protected Material m_Material;
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_RaycastTarget = true;
+        private int m_FadeId;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public virtual Material defaultMaterial { get { return null; } }
+
+        public virtual Material material
+        {
+            get { return m_Material != null ? m_Material : defaultMaterial; }
+            set { m_Material = value; }
+        }
+
+        public virtual Texture mainTexture { get { return null; } }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+
+        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetNativeSize() { }
+
+        // Plain: fades color.a (there is no CanvasRenderer), at once when duration <= 0 or inactive.
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
+        {
+            m_FadeId++;
+            if (duration <= 0f || !isActiveAndEnabled)
+            {
+                SetAlpha(alpha);
+                return;
+            }
+            StartCoroutine(Fade(m_FadeId, color.a, alpha, duration, ignoreTimeScale));
+        }
+
+        private void SetAlpha(float alpha)
+        {
+            Color c = color;
+            c.a = alpha;
+            color = c;
+        }
+
+        private IEnumerator Fade(int id, float from, float to, float duration, bool ignoreTimeScale)
+        {
+            float elapsed = 0f;
+            while (elapsed < duration)
+            {
+                yield return null;
+                if (id != m_FadeId)
+                {
+                    yield break;
+                }
+                elapsed += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+                SetAlpha(Mathf.Lerp(from, to, Mathf.Clamp01(elapsed / duration)));
+            }
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+        [SerializeField] private Sprite m_Sprite;
+        private Sprite m_OverrideSprite;
+        [SerializeField] private Type m_Type = Type.Simple;
+        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
+        [SerializeField] private float m_FillAmount = 1f;
+        [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public Sprite overrideSprite
+        {
+            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
+            set { m_OverrideSprite = value; }
+        }
+
+        public Type type
+        {
+            get { return m_Type; }
+            set { m_Type = value; }
+        }
+
+        public FillMethod fillMethod
+        {
+            get { return m_FillMethod; }
+            set { m_FillMethod = value; }
+        }
+
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
+
+        public bool fillClockwise = true;
+        public int fillOrigin;
+        public bool preserveAspect;
+
+        public float pixelsPerUnitMultiplier
+        {
+            get { return m_PixelsPerUnitMultiplier; }
+            set { m_PixelsPerUnitMultiplier = Mathf.Max(0.01f, value); }
+        }
+
+        public override Texture mainTexture
+        {
+            get
+            {
+                Sprite s = overrideSprite;
+                return s != null ? s.texture : null;
+            }
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] private Texture m_Texture;
+        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture
+        {
+            get { return m_Texture; }
+            set { m_Texture = value; }
+        }
+
+        public Rect uvRect
+        {
+            get { return m_UVRect; }
+            set { m_UVRect = value; }
+        }
+
+        public override Texture mainTexture { get { return m_Texture; } }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = string.Empty;
+        [SerializeField] private int m_FontSize = 14;
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? string.Empty; }
+        }
+
+        public int fontSize
+        {
+            get { return m_FontSize; }
+            set { m_FontSize = value; }
+        }
+    }
+}
