@@ -1,10 +1,32 @@
-// SKELETON
+using System.Collections.Generic;
+using UnityEngine;
+
 namespace TalraTia.Tech.Items
 {
+    /// <summary>
+    /// Collects skins and takes every skin of the game off, before another one is put on.
+    /// </summary>
     public class SkinManager : SingletonMB<SkinManager>
     {
-        public void CollectSkin(Skin skin) => throw new System.NotImplementedException();
+        [SerializeField] private List<Skin> skins;
 
-        public void RestIsUsed() => throw new System.NotImplementedException();
+        /// <summary>
+        /// A null skin (no skin was left to give) is ignored.
+        /// </summary>
+        public void CollectSkin(Skin skin)
+        {
+            if (skin != null)
+            {
+                skin.IsCollected = true;
+            }
+        }
+
+        public void RestIsUsed()
+        {
+            foreach (Skin skin in skins)
+            {
+                skin.IsUsed = false;
+            }
+        }
     }
 }

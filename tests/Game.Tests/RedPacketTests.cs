@@ -25,103 +25,29 @@ namespace Game.Tests
         static string Imei => SdkSettings.Current.deviceId;
         static Text Label(GameObject go) => go.GetComponentInChildren<Text>(true);
 
+        // The balance is sent once a launch (a static of the game's): a new launch forgets it.
+        static void ForgetBalanceSent() =>
+            typeof(HongbaoData).GetField("haveSendAmount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+
         public RedPacketTests()
         {
-            HongbaoSender.serverUrl = RedPacketServer.Start();
             RedPacketServer.Clear();
             GameManager.GameManagerStart = null;
             UIButtonStart.UIButtonStartClick = null;
             TXController.WinAnimationDone = null;
             HongbaoData.tixianConfigs.Clear();
             HongbaoData.tixianRecords.Clear();
-            typeof(HongbaoData).GetField("haveSendAmount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            ForgetBalanceSent();
         }
 
-        static GameObject Node(string name, GameObject parent, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.SetActive(active);
-            if (parent != null)
-            {
-                go.transform.SetParent(parent.transform);
-            }
-            return go;
-        }
-
-        static Button NewButton(string name, GameObject parent, UnityEngine.Events.UnityAction click, int children = 0)
-        {
-            var b = Node(name, parent).AddComponent<Button>();
-            b.gameObject.AddComponent<Image>();
-            for (int i = 0; i < children; i++)
-            {
-                Node(name + i, b.gameObject).AddComponent<Text>();
-            }
-            if (click != null)
-            {
-                b.onClick.AddListener(click);
-            }
-            return b;
-        }
-
-        // A close button counts down on its three children.
-        static Button Close(GameObject parent, UnityEngine.Events.UnityAction click)
-        {
-            var b = NewButton("Close", parent, click, 3);
-            b.gameObject.AddComponent<CloseButton>();
-            return b;
-        }
-
-        // The red-packet canvas as the game scene holds it: panels hidden, the cash button shown.
+        // The red-packet canvas as the game scene holds it (the start's builder).
         void Build()
         {
-            var root = Node("TX", null);
-            tx = root.AddComponent<TXController>();
-            Node("YuansRect", root).AddComponent<YuansRect>();
-
-            gift = Node("GiftBagPanel", root, false);
-            var bag = gift.AddComponent<GiftBagPanel>();
-            Engine.Set(bag, "mCashText", Node("Cash", gift).AddComponent<Text>());
-            giftClose = NewButton("Close", gift, bag.OnClickCloseButton);
-
-            xrhb = Node("XRHBPanel", root, false);
-            var x = xrhb.AddComponent<XRHBPanel>();
-            x.mKaiButton = xrhbKai = NewButton("Kai", xrhb, x.OnClickKaiButton);
-            x.mCloseButton = xrhbClose = Close(xrhb, x.OnClickCloseButton);
-
-            gxhd = Node("GXHDPanel", root, false);
-            var g = gxhd.AddComponent<GXHDPanel>();
-            g.mKaiButton = gxhdKai = NewButton("Kai", gxhd, g.OnClickKaiButton);
-            g.mCloseButton = gxhdClose = Close(gxhd, g.OnClickCloseButton);
-
-            txPanel = Node("TXPanel", root, false);
-            var p = txPanel.AddComponent<TXPanel>();
-            p.buttonArray = new[] { NewButton("Tab0", txPanel, null, 2).gameObject, NewButton("Tab1", txPanel, null, 2).gameObject };
-            foreach (var tab in p.buttonArray)
-            {
-                tab.GetComponent<Button>().onClick.AddListener(() => p.OnClickCGTXButton(tab));
-            }
-            p.mTXJL = Node("TXJLPanel", txPanel, false);
-            p.mTXJL.AddComponent<TXJLPanel>().ItemArray = new[] { NewButton("Item", p.mTXJL, null, 3).gameObject };
-            p.mTSJY = Node("TSJYPanel", txPanel, false);
-            p.mTSJY.AddComponent<TSJYPanel>().mInput = Node("Input", p.mTSJY).AddComponent<InputField>();
-            p.mTXButton = NewButton("WXTX", txPanel, p.OnClickWXTX);
-            p.mCurrentCash = Node("Cash", txPanel).AddComponent<Text>();
-            p.mUserID = Node("UserID", txPanel).AddComponent<Text>();
-            NewButton("TXJL", txPanel, p.OnClickTXJL);
-            NewButton("TSJY", txPanel, p.OnClickTSJY);
-            NewButton("TXSM", txPanel, p.OnClickTXSM);
-            NewButton("Close", txPanel, p.OnClickCloseButton);
-
-            txButton = Node("TXButton", root);
-            var open = txButton.AddComponent<TXButton>();
-            open.mPanel = txPanel;
-            NewButton("Button", txButton, open.OpenTX, 1);
-
-            tx.mGiftBagPanel = gift;
-            tx.mXRHBPanel = xrhb;
-            tx.mGXHDPanel = gxhd;
-            tx.mTxPanel = txPanel;
-            tx.mTxButton = txButton;
+            tx = RedPacketScene.Build();
+            (txButton, gift, xrhb, gxhd, txPanel) = (tx.mTxButton, tx.mGiftBagPanel, tx.mXRHBPanel, tx.mGXHDPanel, tx.mTxPanel);
+            var x = xrhb.GetComponent<XRHBPanel>();
+            var g = gxhd.GetComponent<GXHDPanel>();
+            (xrhbKai, xrhbClose, gxhdKai, gxhdClose, giftClose) = (x.mKaiButton, x.mCloseButton, g.mKaiButton, g.mCloseButton, Find(gift, "Close"));
         }
 
         static Button Find(GameObject panel, string name) => panel.transform.Find(name).GetComponent<Button>();
@@ -147,7 +73,7 @@ namespace Game.Tests
             GameManager.GameManagerStart();
             Assert.False(xrhb.activeSelf);
 
-            var start = Node("Start", null).AddComponent<UIButtonStart>();
+            var start = new GameObject("Start").AddComponent<UIButtonStart>();
             Engine.Set(start, "onClickedStartButton", ScriptableObject.CreateInstance<AAGameEvent>());
             start.OnClicked();
             Assert.False(button.enabled);
@@ -259,7 +185,7 @@ namespace Game.Tests
             Assert.Equal(0f, HongbaoData.GetSpecialHongbaoConf());
 
             // The next launch reports 1.00 again; the server holds 0.70.
-            typeof(HongbaoData).GetField("haveSendAmount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            ForgetBalanceSent();
             HongbaoData.SendAmountToServer();
             Assert.Equal(0.7f, TXModel.GetCash());
             Assert.Equal("0.70", Label(txButton).text);

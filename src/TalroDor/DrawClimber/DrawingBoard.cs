@@ -151,7 +151,7 @@ namespace TalroDor.DrawClimber
             GameManager.instance.smoothLookAt.enabled = false;
             GameManager.instance.smoothLookAt.target = null;
             GameManager.instance.smoothLookAt.speed = 1f;
-
+            Time.timeScale = 1f;
 
             DoComplete();
         }
@@ -182,7 +182,7 @@ namespace TalroDor.DrawClimber
 
         private void Update() {
             // Re-applied every frame so anything restoring timeScale during drawing is overridden;
-            // nothing here restores it afterward.
+            // a passing drawing restores it in OnDrawingDone.
             if(_currentState == State.PlayerEntered) {
                 Time.timeScale = 0.0001f;
             }

@@ -88,6 +88,12 @@ namespace TalroDor.DrawClimber
                 hb.transform.parent = this.transform.Find("JumpCollider").transform;
                 hb.transform.localPosition = Vector3.zero;
             }
+            // One stadium, set up from the player's jump.
+            if (transform.parent.parent.GetComponentInChildren<Player>())
+            {
+                _stadiumManager = Instantiate(StadiumManagerPrefab);
+                _stadiumManager.Setup(GetComponentInParent<Level>(), StadiumParent);
+            }
         }
 
         /// <summary>

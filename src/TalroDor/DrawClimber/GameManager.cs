@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using DG.Tweening;
 using PathologicalGames;
 using TalroDor.Internal;
@@ -34,6 +33,8 @@ namespace TalroDor.DrawClimber
         [SerializeField] private float levelScale = 1f;
         [SerializeField] private GlobalBool inChronoMode;
         [SerializeField] private GlobalInt levelChronoMode;
+        [SerializeField] private GlobalFloat chrono;
+        [SerializeField] private LevelSelectorLogoChronoParent chronoPanel;
         [SerializeField] private ContinueScreen continueScreen;
         [SerializeField] private OnPlayerAndOpponentCreated onPlayerAndOpponentCreated;
         [SerializeField] private Transform drawText;
@@ -90,7 +91,7 @@ namespace TalroDor.DrawClimber
         private void Update()
         {
             soUpdateEvent.Raise();
-            if (!isRacing)
+            if (!gameHasStarted.value)
             {
                 return;
             }
@@ -102,10 +103,11 @@ namespace TalroDor.DrawClimber
             {
                 opponent.DoUpdate();
             }
-            if (!isLevelBuilt)
+            if (!isRacing || !isLevelBuilt)
             {
                 return;
             }
+            chrono.value = Time.time - startTime;
             forceProgression.Raise(level.GetPositionRatio(player.transform));
             if (opponent && HasFallenOut(opponent, opponentLevel))
             {
@@ -119,6 +121,14 @@ namespace TalroDor.DrawClimber
             {
                 OnPlayerFell();
             }
+        }
+
+        /// <summary>
+        /// The timed-mode panel shows the running time only while racing in timed mode.
+        /// </summary>
+        private void LateUpdate()
+        {
+            chronoPanel.ONLateUpdate(inChronoMode.value && isRacing);
         }
 
         /// <summary>

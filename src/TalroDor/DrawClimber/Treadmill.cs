@@ -289,6 +289,8 @@ namespace TalroDor.DrawClimber
 				if ( !onPlayerLevelOnly || ( onPlayerLevelOnly && isPlayer ) )
 				{
 					Build();
+					treadmillTrigger = GetComponentInChildren<TreadmillTrigger>();
+					if (treadmillTrigger) treadmillTrigger.Init(this);
 					if (AnimationSpeed > 0)
 					{
 						catmullPos = 0;

@@ -67,9 +67,10 @@ namespace TalroDor.Internal
             }
             set
             {
-                // A value is written only when it is greater than the stored one. A missing key
+                // A value is written only when it is faster than the stored one. A missing key
                 // reads as 0, so the first positive run is always kept.
-                if (value > PlayerPrefs.GetFloat(name + "_PLAYER_BEST_TIME_FOR_THIS_LEVEL", 0f))
+                float best = PlayerPrefs.GetFloat(name + "_PLAYER_BEST_TIME_FOR_THIS_LEVEL", 0f);
+                if (best <= 0f || value < best)
                 {
                     PlayerPrefs.SetFloat(name + "_PLAYER_BEST_TIME_FOR_THIS_LEVEL", value);
                 }

@@ -360,7 +360,13 @@ namespace UnityEngine.StandIn
         {
             var go = target as GameObject ?? (target as Component)?.m_GO;
             if (Object.IsNull(go) || go.m_IsAsset) return;
-            go.m_Transform.root.m_GO.m_SceneHandle = SceneManager.s_DontDestroyHandle;
+            if (go.m_Transform.m_Parent != null)
+            {
+                // As Unity: only root objects (or components on them) can be kept.
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go.m_SceneHandle = SceneManager.s_DontDestroyHandle;
         }
 
         // ---- Queries.

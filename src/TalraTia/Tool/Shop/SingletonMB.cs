@@ -1,10 +1,12 @@
-// SKELETON
 using UnityEngine;
 
 namespace TalraTia.Tech
 {
-    public class SingletonMB<T> : MonoBehaviour
+    /// <summary>
+    /// The shop's name for <see cref="SingletonMonoBehaviour{T}"/>: Instance is the scene's T (null when the scene
+    /// has none).
+    /// </summary>
+    public class SingletonMB<T> : SingletonMonoBehaviour<T> where T : MonoBehaviour
     {
-        public static T Instance => throw new System.NotImplementedException();
     }
 }

@@ -1,8 +1,10 @@
-// SKELETON
 using UnityEngine;
 
 namespace TalraTia.Tool.Shop
 {
+    /// <summary>
+    /// A set of a category's items, all bought with the same payment.
+    /// </summary>
     public class SubCategoryData : ScriptableObject
     {
         public Payment payment;
@@ -10,7 +12,18 @@ namespace TalraTia.Tool.Shop
 
     // Placeholder name: the type of SubCategoryData.payment, base of PaymentCurrency and PaymentChestRoom
     // (its real name is not visible in src).
+    /// <summary>
+    /// How a sub-category is paid for. This base costs nothing at the purchase: a rewarded video,
+    /// watched before the purchase is asked, pays for it.
+    /// </summary>
     public class Payment : ScriptableObject
     {
+        /// <summary>
+        /// Takes the price; false when it cannot be paid.
+        /// </summary>
+        public virtual bool Pay()
+        {
+            return true;
+        }
     }
 }

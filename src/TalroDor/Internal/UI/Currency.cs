@@ -1,14 +1,35 @@
-// SKELETON
 using UnityEngine;
 
 namespace TalraTia.Tech.Items
 {
+    /// <summary>
+    /// An amount of money, read from PlayerPrefs (under saveKey) when the asset loads and written back
+    /// when a change asks to save; SetValue always saves.
+    /// </summary>
     public class Currency : ScriptableObject
     {
-        public double currentAmount;
+        [SerializeField] private string saveKey = "Currency";
 
-        public void Add(double amount, bool save) => throw new System.NotImplementedException();
+        [System.NonSerialized] public double currentAmount;
 
-        public void SetValue(double value) => throw new System.NotImplementedException();
+        private void OnEnable()
+        {
+            currentAmount = PlayerPrefs.GetFloat(saveKey, 0f);
+        }
+
+        public void Add(double amount, bool save)
+        {
+            currentAmount += amount;
+            if (save)
+            {
+                PlayerPrefs.SetFloat(saveKey, (float)currentAmount);
+            }
+        }
+
+        public void SetValue(double value)
+        {
+            currentAmount = value;
+            PlayerPrefs.SetFloat(saveKey, (float)currentAmount);
+        }
     }
 }

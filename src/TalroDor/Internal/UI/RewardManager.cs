@@ -190,8 +190,8 @@ namespace TalroDor.Internal.UI
             // this sum even after Add1coin ticks have run.
             instance.total = (int) instance.coinUiParent.coinCount.currentAmount + instance.coinsEarned;
            
-            // If f ends at zero, no coin is spawned and the callback is never called.
-            instance.f = Mathf.FloorToInt(instance.f/2);
+            // At least one coin flies, so the callback is always called.
+            instance.f = Mathf.Max(1, Mathf.FloorToInt(instance.f/2));
             
             for (var j = 0; j < instance.f; j++) {
 

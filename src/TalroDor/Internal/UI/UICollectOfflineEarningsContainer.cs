@@ -250,17 +250,17 @@ namespace TalroDor.Internal.UI
         }
 
         /// <summary>
-        /// Waits for build index 3 and keeps pushing the payout into RewardManager every frame, so
+        /// Waits for build index 1 and keeps pushing the payout into RewardManager every frame, so
         /// a reload that clears coinsEarned cannot wipe it before the animation starts.
         /// </summary>
         private IEnumerator WaitForMainSceneLoaded()
         {
             yield return null;
-            while (SceneManager.GetActiveScene().buildIndex != 3)
+            while (SceneManager.GetActiveScene().buildIndex != 1)
             {
                 RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
                 yield return null;
-                if (SceneManager.GetActiveScene().buildIndex == 3)
+                if (SceneManager.GetActiveScene().buildIndex == 1)
                 {
                     RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
                     yield break;

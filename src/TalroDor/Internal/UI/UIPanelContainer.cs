@@ -1,10 +1,15 @@
-// SKELETON
 using UnityEngine;
 
 namespace TalroDor.Internal.UI
 {
+    /// <summary>
+    /// The visible part of a panel, shown and hidden through its CanvasGroup.
+    /// </summary>
     public class UIPanelContainer : UIElement
     {
-        public CanvasGroup GetCanvasGroup() => throw new System.NotImplementedException();
+        public CanvasGroup GetCanvasGroup()
+        {
+            return canvasGroup;
+        }
     }
 }
