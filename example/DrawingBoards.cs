@@ -4,7 +4,7 @@ using TalroDor.Internal.SOEvent;
 using TalroDor.Internal.Spline;
 using UnityEngine;
 using UnityEngine.StandIn;
-using static EndOfLevelUI;
+using static GameScenes;
 
 /// <summary>
 /// The drawing boards, as the engine would load them: the pooled board prefab the level puts at a
@@ -46,8 +46,8 @@ public static class DrawingBoards
         board.DoorAnim = root.AddComponent<Animator>();
         board.PlayerPos = Child(root, "Player position").transform;
         board.LineRenderer = Line(root);
-        GameScenes.Listen<AAGameEventListenerSplineBool>(root, OnComparisonDone, GameScenes.Call<UnityEventSplineBool, Spline, bool>(board.OnDrawingDone));
-        GameScenes.Listen<AAGameEventListener>(root, GameScenes.OnDrawingStart, GameScenes.Call(board.OnDrawStarted));
+        Listen<AAGameEventListenerSplineBool>(root, OnComparisonDone, Call<UnityEventSplineBool, Spline, bool>(board.OnDrawingDone));
+        Listen<AAGameEventListener>(root, OnDrawingStart, Call(board.OnDrawStarted));
     }
 
     /// <summary>
@@ -63,10 +63,10 @@ public static class DrawingBoards
         Analyser.Comparer.OnComparisonDone = OnComparisonDone;
         Analyser.RendererFromSpline = Line(root);
         var analyser = Analyser;
-        GameScenes.Listen<AAGameEventListenerSplineBool>(root, OnReachedBoard, GameScenes.Call<UnityEventSplineBool, Spline, bool>(analyser.OnReachedDrawingBoard));
-        GameScenes.Listen<AAGameEventListenerSplineBool>(root, GameScenes.OnDrawing, GameScenes.Call<UnityEventSplineBool, Spline, bool>(analyser.CompareDrawings));
-        GameScenes.Listen<AAGameEventListener>(root, GameScenes.OnClickedStart, GameScenes.Call(analyser.OnStartClicked));
-        GameScenes.Listen<AAGameEventListenerBool>(root, GameScenes.OnGameHasStarted, GameScenes.Call<UnityEventBool, bool>(_ => analyser.OnRaceStarted()));
+        Listen<AAGameEventListenerSplineBool>(root, OnReachedBoard, Call<UnityEventSplineBool, Spline, bool>(analyser.OnReachedDrawingBoard));
+        Listen<AAGameEventListenerSplineBool>(root, OnDrawing, Call<UnityEventSplineBool, Spline, bool>(analyser.CompareDrawings));
+        Listen<AAGameEventListener>(root, OnClickedStart, Call(analyser.OnStartClicked));
+        Listen<AAGameEventListenerBool>(root, OnGameHasStarted, Call<UnityEventBool, bool>(_ => analyser.OnRaceStarted()));
 
         Coins = root.AddComponent<DrawingCoinsHandler>();
         Coins.Drawing = Child(root, "Stroke").AddComponent<LineRenderer>();
@@ -78,10 +78,10 @@ public static class DrawingBoards
             coin.Visual = Child(coin.gameObject, "Visual");
             Coins.Coins.Add(coin);
         }
-        GameScenes.Listen<AAGameEventListener>(root, GameScenes.OnClickedStart, GameScenes.Call(Coins.OnStartClicked));
-        GameScenes.Listen<AAGameEventListener>(root, GameScenes.OnDrawingStart, GameScenes.Call(Coins.OnDrawingStart));
-        GameScenes.Listen<AAGameEventListener>(root, GameScenes.OnDrawingEnded, GameScenes.Call(Coins.OnDrawingEnded));
-        GameScenes.Listen<AAGameEventListenerBool>(root, GameScenes.OnFinishLineReached, GameScenes.Call<UnityEventBool, bool>(Coins.OnPlayerReachedFinishLine));
+        Listen<AAGameEventListener>(root, OnClickedStart, Call(Coins.OnStartClicked));
+        Listen<AAGameEventListener>(root, OnDrawingStart, Call(Coins.OnDrawingStart));
+        Listen<AAGameEventListener>(root, OnDrawingEnded, Call(Coins.OnDrawingEnded));
+        Listen<AAGameEventListenerBool>(root, OnFinishLineReached, Call<UnityEventBool, bool>(Coins.OnPlayerReachedFinishLine));
     }
 
     static Spline Shape(string name, params Vector3[] nodes)

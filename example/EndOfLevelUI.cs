@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static GameScenes;
 
 /// <summary>
 /// The end-of-level part of the game scene, as the engine would load it: the success panel with its
@@ -53,8 +54,8 @@ public static class EndOfLevelUI
         }
         new GameObject("Currencies").AddComponent<CurrencyManager>().MainCurrency = Coins;
         Engine.Set(reward, "coinUIPrefab", coinPrefab);
-        GameScenes.Listen<AAGameEventListener_OnClickedClaimCoinsButton>(reward.gameObject, OnClaimCoins, GameScenes.Call<UnityEventInt, int>(reward.OnClickedClaimCoin));
-        GameScenes.Listen<AAGameEventListener>(canvas, OnClickedNext, GameScenes.Call(handler.OnClickedNextLevelButton));
+        Listen<AAGameEventListener_OnClickedClaimCoinsButton>(reward.gameObject, OnClaimCoins, Call<UnityEventInt, int>(reward.OnClickedClaimCoin));
+        Listen<AAGameEventListener>(canvas, OnClickedNext, Call(handler.OnClickedNextLevelButton));
 
         Success = Panel<UIPanelSuccess>(canvas, "Success panel");
         Engine.Set(Success, "useRewardManager", Flag(true));
@@ -70,11 +71,11 @@ public static class EndOfLevelUI
         rewardPart.buttonNextLevel = Success.buttonNextLevel;
         Engine.Set(rewardPart, "onClickedClaimCoinsButton", OnClaimCoins);
         Success.uiCollectRewardContainer = rewardPart;
-        GameScenes.Listen<AAGameEventListener_OnLevelCompleted>(Success.gameObject, GameScenes.OnLevelCompleted, Call<UnityEventIntBoolInt, int, bool, int>(Success.OnLevelCompleted));
+        Listen<AAGameEventListener_OnLevelCompleted>(Success.gameObject, OnLevelCompleted, Call<UnityEventIntBoolInt, int, bool, int>(Success.OnLevelCompleted));
 
         GameOver = Panel<UIPanelLevelEndInterface>(canvas, "Game over panel");
         var panel = GameOver;
-        GameScenes.Listen<AAGameEventListener_OnGameOver>(GameOver.gameObject, GameScenes.OnGameOverWhy, GameScenes.Call<UnityEventString, string>(_ => panel.DoAnimPanel()));
+        Listen<AAGameEventListener_OnGameOver>(GameOver.gameObject, OnGameOverWhy, Call<UnityEventString, string>(_ => panel.DoAnimPanel()));
     }
 
     /// <summary>
@@ -99,7 +100,7 @@ public static class EndOfLevelUI
         return panel;
     }
 
-    static UIButtonClaim Claim(GameObject parent, string name, UnityAction onClick)
+    internal static UIButtonClaim Claim(GameObject parent, string name, UnityAction onClick)
     {
         var claim = Child(parent, name).AddComponent<UIButtonClaim>();
         claim.canvasGroup = claim.gameObject.AddComponent<CanvasGroup>();
@@ -114,20 +115,5 @@ public static class EndOfLevelUI
         var flag = ScriptableObject.CreateInstance<GlobalBool>();
         flag.value = value;
         return flag;
-    }
-
-    internal static GameObject Child(GameObject parent, string name, Vector3 localPosition = default)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
-    internal static TE Call<TE, T0, T1, T2>(UnityAction<T0, T1, T2> action) where TE : UnityEvent<T0, T1, T2>, new()
-    {
-        var e = new TE();
-        e.AddListener(action);
-        return e;
     }
 }

@@ -21,13 +21,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScenes
 {
-    public const int PlayerLayer = 9;
-
     // Assets, made by RegisterAll.
     public static LevelManager Levels;
     public static CurrentLevel CurrentLevel;
     public static GlobalBool GameHasStarted;
-    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded;
+    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded, OnUpdate, OnFixedUpdate;
     public static AAGameEventBool OnGameHasStarted, OnFinishLineReached;
     public static AAGameEventIntBoolInt OnLevelCompleted;
     public static AAGameEventString OnGameOverWhy;
@@ -37,7 +35,7 @@ public static class GameScenes
     public static Player PlayerPrefab;
     public static Opponent OpponentPrefab;
     public static Coin3D CoinPrefab;
-    static TimedFXPoolObject textPrefab, keyPrefab, boardPrefab;
+    static Dictionary<string, TimedFXPoolObject> effects;
 
     // Scene objects of the last load.
     public static Button StartButton, NextButton, ContinueYesButton;
@@ -55,6 +53,8 @@ public static class GameScenes
         OnCollectCoin = Asset<AAGameEvent>();
         OnDrawingStart = Asset<AAGameEvent>();
         OnDrawingEnded = Asset<AAGameEvent>();
+        OnUpdate = Asset<AAGameEvent>();
+        OnFixedUpdate = Asset<AAGameEvent_OnFixedUpdate>();
         OnGameHasStarted = Asset<AAGameEventBool>();
         OnFinishLineReached = Asset<AAGameEventBool>();
         OnLevelCompleted = Asset<AAGameEventIntBoolInt>();
@@ -65,12 +65,20 @@ public static class GameScenes
         CoinPrefab = Prefab<Coin3D>("Coin", coin =>
         {
             coin.onCollectCoinEvent = OnCollectCoin;
-            coin.particlesGO = Child(coin.gameObject, "Particles", Vector3.zero);
+            coin.particlesGO = Child(coin.gameObject, "Particles");
             coin.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         });
-        textPrefab = Prefab<TimedFXPoolObject>("Text in game", fx => fx.gameObject.AddComponent<TextMeshPro>());
-        keyPrefab = Prefab<TimedFXPoolObject>("Key", null);
-        boardPrefab = Prefab<TimedFXPoolObject>("Drawing board", DrawingBoards.Board);
+        // The pool manager's effects, by its field names.
+        effects = new Dictionary<string, TimedFXPoolObject>
+        {
+            ["textInGame"] = Prefab<TimedFXPoolObject>("Text in game", fx => fx.gameObject.AddComponent<TextMeshPro>()),
+            ["keyCollectable"] = Prefab<TimedFXPoolObject>("Key", null),
+            ["drawingBoard"] = Prefab<TimedFXPoolObject>("Drawing board", DrawingBoards.Board),
+            ["boostFX"] = Prefab<TimedFXPoolObject>("Boost", null),
+            ["deathFX"] = Prefab<TimedFXPoolObject>("Death", null),
+            ["coinCollectedFX"] = Prefab<CoinCollectedPoolObject>("Coin collected", null),
+        };
+        Assets.Register("HB", Prefab<HongBaoGo>("HB", hb => hb.gameObject.AddComponent<SphereCollider>().isTrigger = true).gameObject);
         PlayerPrefab = Racer<Player>("Player", 8f);
         OpponentPrefab = Racer<Opponent>("Opponent", 6f);
         Engine.Set(OpponentPrefab, "armShape", new ArmShapeList { vector3List = Circle(8) });
@@ -110,8 +118,8 @@ public static class GameScenes
         handler = gm.AddComponent<GameManagerEventHandler>();
         Engine.Set(handler, "_currentLevel", CurrentLevel);
         Engine.Set(handler, "gameHasStarted", GameHasStarted);
-        Engine.Set(handler, "soUpdateEvent", Asset<AAGameEvent>());
-        Engine.Set(handler, "soFixedUpdateEvent", Asset<AAGameEvent>());
+        Engine.Set(handler, "soUpdateEvent", OnUpdate);
+        Engine.Set(handler, "soFixedUpdateEvent", OnFixedUpdate);
         Engine.Set(handler, "onGameManagerStarted", OnGameManagerStarted);
         Engine.Set(handler, "onMainSceneWillBeReload", OnSceneWillReload);
         Engine.Set(handler, "gameHasStartedEvent", OnGameHasStarted);
@@ -140,26 +148,27 @@ public static class GameScenes
 
         var canvas = new GameObject("Canvas");
         canvas.AddComponent<Canvas>();
-        StartPanel = Child(canvas, "Start panel", Vector3.zero);
+        StartPanel = Child(canvas, "Start panel");
         var container = StartPanel.AddComponent<UIButtonStartContainer>();
         Engine.Set(container, "isShowingUpgradeHandTuto", Asset<GlobalBool>());
         Listen<AAGameEventListenerBool>(StartPanel, OnGameHasStarted, Call<UnityEventBool, bool>(container.ONUpdate));
-        var start = Child(StartPanel, "Start", Vector3.zero).AddComponent<UIButtonStart>();
+        var start = Child(StartPanel, "Start").AddComponent<UIButtonStart>();
         Engine.Set(start, "onClickedStartButton", OnClickedStart);
         StartButton = start.gameObject.AddComponent<Button>();
         StartButton.onClick.AddListener(start.OnClicked);
-        NextButton = Child(canvas, "Next level", Vector3.zero).AddComponent<Button>();
+        NextButton = Child(canvas, "Next level").AddComponent<Button>();
         NextButton.onClick.AddListener(handler.OnClickedNextLevelButton);
         Engine.Set(manager, "continueScreen", Continue(canvas));
 
         var pool = new GameObject("Pool manager").AddComponent<AAPoolManager>();
-        Engine.Set(pool, "textInGame", textPrefab);
-        Engine.Set(pool, "keyCollectable", keyPrefab);
-        Engine.Set(pool, "drawingBoard", boardPrefab);
+        foreach (var fx in effects)
+        {
+            Engine.Set(pool, fx.Key, fx.Value);
+        }
         new GameObject("Chest room keys").AddComponent<ChestRoomKeysManager>();
 
-        var rewards = Child(canvas, "Rewards", Vector3.zero);
-        var coins = Child(rewards, "Coins", Vector3.zero).AddComponent<CoinUiParent>();
+        var rewards = Child(canvas, "Rewards");
+        var coins = Child(rewards, "Coins").AddComponent<CoinUiParent>();
         coins.canvas = coins.gameObject.AddComponent<Canvas>();
         coins.canvasGroup = coins.gameObject.AddComponent<CanvasGroup>();
         coins.textCoin = coins.gameObject.AddComponent<TextMeshProUGUI>();
@@ -185,18 +194,18 @@ public static class GameScenes
     /// </summary>
     static ContinueScreen Continue(GameObject canvas)
     {
-        var go = Child(canvas, "Continue", Vector3.zero);
+        var go = Child(canvas, "Continue");
         var screen = go.AddComponent<ContinueScreen>();
-        screen.imageFilm = Child(go, "Film", Vector3.zero).AddComponent<RectTransform>();
-        screen.textCountdown = Child(go, "Countdown text", Vector3.zero).AddComponent<TextMeshProUGUI>();
-        screen.buttonCountdown = Child(go, "Countdown", Vector3.zero).AddComponent<Button>();
+        screen.imageFilm = Child(go, "Film").AddComponent<RectTransform>();
+        screen.textCountdown = Child(go, "Countdown text").AddComponent<TextMeshProUGUI>();
+        screen.buttonCountdown = Child(go, "Countdown").AddComponent<Button>();
         screen.parentCountdown = screen.buttonCountdown.gameObject.AddComponent<CanvasGroup>();
-        screen.canvasGroupAskForContinue = Child(go, "Ask", Vector3.zero).AddComponent<CanvasGroup>();
-        ContinueYesButton = Child(screen.canvasGroupAskForContinue.gameObject, "Yes", Vector3.zero).AddComponent<Button>();
+        screen.canvasGroupAskForContinue = Child(go, "Ask").AddComponent<CanvasGroup>();
+        ContinueYesButton = Child(screen.canvasGroupAskForContinue.gameObject, "Yes").AddComponent<Button>();
         screen.buttonYES = new[] { ContinueYesButton };
-        screen.buttonNO = Child(screen.canvasGroupAskForContinue.gameObject, "No", Vector3.zero).AddComponent<Button>();
+        screen.buttonNO = Child(screen.canvasGroupAskForContinue.gameObject, "No").AddComponent<Button>();
         screen.buttonNoCanvasGroup = screen.buttonNO.gameObject.AddComponent<CanvasGroup>();
-        screen.imageCountDownPopUpContinue = Child(go, "Timer", Vector3.zero).AddComponent<Image>();
+        screen.imageCountDownPopUpContinue = Child(go, "Timer").AddComponent<Image>();
         return screen;
     }
 
@@ -232,7 +241,7 @@ public static class GameScenes
         {
             portion = root.AddComponent<LevelPortion>();
             portion.InitTransform();
-            Engine.Set(portion, "startPosition", Child(root, "Start", Vector3.zero).transform);
+            Engine.Set(portion, "startPosition", Child(root, "Start").transform);
             Engine.Set(portion, "endPosition", Child(root, "End", new Vector3(20f, 0f, 0f)).transform);
             var ground = Child(root, "Ground", new Vector3(10f, -0.5f, 0f));
             ground.transform.localScale = new Vector3(20f, 1f, 4f);
@@ -241,7 +250,7 @@ public static class GameScenes
             Trigger(root, "Portion end", 20f).AddComponent<PortionEnd>();
             portion.checkPoint = Trigger(root, "Checkpoint", 6f).AddComponent<CheckPoint>();
             portion.checkPoint.gameObject.SetActive(false);
-            var coins = Child(root, "Coins", Vector3.zero).AddComponent<Coin3DSpawnablManager>();
+            var coins = Child(root, "Coins").AddComponent<Coin3DSpawnablManager>();
             Engine.Set(coins, "level1Only", Coins(coins.gameObject, 1));
             Engine.Set(coins, "list", new List<Coin3DSpawnable> { Coins(coins.gameObject, 2), Coins(coins.gameObject, 3) });
             if (finish)
@@ -258,7 +267,7 @@ public static class GameScenes
     /// </summary>
     static Coin3DSpawnable Coins(GameObject parent, int n)
     {
-        var layout = Child(parent, n + " coins", Vector3.zero).AddComponent<Coin3DSpawnable>();
+        var layout = Child(parent, n + " coins").AddComponent<Coin3DSpawnable>();
         Engine.Set(layout, "prefab", CoinPrefab);
         for (int i = 0; i < n; i++)
         {
@@ -278,7 +287,7 @@ public static class GameScenes
 
     /// <summary>
     /// A racer: a 1-unit box body on the Player layer, resting on the ground, with the parent of
-    /// its arm.
+    /// its arm. The body is a child, as the scripts look the racer up from the collider's parent.
     /// </summary>
     static T Racer<T>(string name, float speed) where T : PlayerBase
     {
@@ -286,14 +295,15 @@ public static class GameScenes
         var armPart = Assets.Prefab("Arm part", p => p.AddComponent<MeshRenderer>());
         Assets.Prefab(name, root =>
         {
-            root.tag = "Player";
-            root.layer = PlayerLayer;
-            root.AddComponent<BoxCollider>();
+            var body = Child(root, "Body");
+            body.tag = "Player";
+            body.layer = LayerMask.NameToLayer("Player");
+            body.AddComponent<BoxCollider>();
             racer = root.AddComponent<T>();
             racer.rigidBody = root.AddComponent<Rigidbody>();
             racer.rigidBody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
             Engine.Set(racer, "speed", speed);
-            Engine.Set(racer, "armParent", Child(root, "Arm", Vector3.zero).transform);
+            Engine.Set(racer, "armParent", Child(root, "Arm").transform);
             Engine.Set(racer, "armPartPrefab", armPart);
         });
         return racer;
@@ -332,7 +342,7 @@ public static class GameScenes
 
     static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
 
-    static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+    internal static GameObject Child(GameObject parent, string name, Vector3 localPosition = default)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -345,13 +355,21 @@ public static class GameScenes
     /// </summary>
     public static void Listen<TL>(GameObject parent, Object gameEvent, UnityEventBase action) where TL : Component
     {
-        var go = Child(parent, gameEvent.GetType().Name + " listener", Vector3.zero);
+        var go = Child(parent, gameEvent.GetType().Name + " listener");
         go.SetActive(false);
         var listener = go.AddComponent<TL>();
         Engine.Set(listener, "gameEvent", gameEvent);
         Engine.Set(listener, "Action", action);
         go.SetActive(true);
     }
+
+    /// <summary>
+    /// The per-update calls of the end jump's and chest's prefabs, with the argument their listeners
+    /// pass; bound to the component, so each copy of the prefab calls its own.
+    /// </summary>
+    public static void ONUpdateStarted(this EndGameJump jump) => jump.ONUpdate(true);
+
+    public static void ONUpdateStarted(this EndGameChest chest) => chest.ONUpdate(true);
 
     public static UnityEvent Call(UnityAction action)
     {
@@ -368,6 +386,13 @@ public static class GameScenes
     }
 
     public static TE Call<TE, T0, T1>(UnityAction<T0, T1> action) where TE : UnityEvent<T0, T1>, new()
+    {
+        var e = new TE();
+        e.AddListener(action);
+        return e;
+    }
+
+    internal static TE Call<TE, T0, T1, T2>(UnityAction<T0, T1, T2> action) where TE : UnityEvent<T0, T1, T2>, new()
     {
         var e = new TE();
         e.AddListener(action);

@@ -54,17 +54,17 @@ public static class LevelSelectorScene
         var root = new GameObject("Level selector and events");
         root.AddComponent<DontDestroy>();
         var selector = root.AddComponent<LevelSelectorManager>();
-        Engine.Set(selector, "_GameHastStarted", GameScenes.GameHasStarted);
-        Engine.Set(selector, "_mainSceneWillBeReloaded", GameScenes.OnSceneWillReload);
+        Engine.Set(selector, "_GameHastStarted", GameHasStarted);
+        Engine.Set(selector, "_mainSceneWillBeReloaded", OnSceneWillReload);
         Engine.Set(selector, "IN_CHRONO_MODE", InChronoMode);
         Engine.Set(selector, "LEVEL_CHRONO_MODE", LevelChronoMode);
-        Engine.Set(selector, "currentLevel", GameScenes.CurrentLevel);
+        Engine.Set(selector, "currentLevel", CurrentLevel);
         Listen<AAGameEventListenerInt>(root, OnSpecificLevelSelected, Call<UnityEventInt, int>(selector.OnSpecificLevelClicked));
         var events = root.AddComponent<TemporaryEventsManager>();
-        events.CurrentLevel = GameScenes.CurrentLevel;
-        events.OnTemporaryEventRefresh = GameScenes.OnTemporaryEventRefresh;
-        Listen<AAGameEventListener>(root, GameScenes.OnGameManagerStarted, Call(events.DoRefreshEvents));
-        Listen<AAGameEventListener>(root, GameScenes.OnSceneWillReload, Call(events.OnSceneReloaded));
+        events.CurrentLevel = CurrentLevel;
+        events.OnTemporaryEventRefresh = OnTemporaryEventRefresh;
+        Listen<AAGameEventListener>(root, OnGameManagerStarted, Call(events.DoRefreshEvents));
+        Listen<AAGameEventListener>(root, OnSceneWillReload, Call(events.OnSceneReloaded));
     }
 
     /// <summary>
@@ -75,44 +75,36 @@ public static class LevelSelectorScene
     {
         var canvas = new GameObject("Offline and skip canvas");
         canvas.AddComponent<Canvas>();
-        var go = EndOfLevelUI.Child(canvas, "Offline earnings");
+        var go = Child(canvas, "Offline earnings");
         OfflineEarnings = go.AddComponent<UICollectOfflineEarningsContainer>();
         Engine.Set(OfflineEarnings, "canvasGroup", go.GetComponent<CanvasGroup>());
-        Engine.Set(OfflineEarnings, "container", EndOfLevelUI.Child(go, "Container"));
+        Engine.Set(OfflineEarnings, "container", Child(go, "Container"));
         Engine.Set(OfflineEarnings, "totalCoinsEarned", ScriptableObject.CreateInstance<GlobalInt>());
         Engine.Set(OfflineEarnings, "spendTimeInSeconds", ScriptableObject.CreateInstance<GlobalInt>());
-        Engine.Set(OfflineEarnings, "_currentLevel", GameScenes.CurrentLevel);
+        Engine.Set(OfflineEarnings, "_currentLevel", CurrentLevel);
         Engine.Set(OfflineEarnings, "OnUpdateCoinEvent", ScriptableObject.CreateInstance<AAGameEvent>());
         Engine.Set(OfflineEarnings, "VALUE_TO_USE", offlineCoinsPerHour);
-        OfflineEarnings.rewardIcon = EndOfLevelUI.Child(go, "Icon").AddComponent<Image>();
-        OfflineEarnings.imageRadialRayon = EndOfLevelUI.Child(go, "Rays").AddComponent<Image>();
-        OfflineEarnings.textCountCoins = EndOfLevelUI.Child(go, "Coins").AddComponent<TextMeshProUGUI>();
-        OfflineEarnings.targetUICoin = EndOfLevelUI.Child(canvas, "Offline coin target").AddComponent<RectTransform>();
-        OfflineEarnings.claimBtn = Claim(go, "Claim", OfflineEarnings.OnClickedClaim);
-        OfflineEarnings.claimRvBtn = Claim(go, "Claim x5", OfflineEarnings.OnClickedClaimX5);
-        Listen<AAGameEventListener>(go, GameScenes.OnGameManagerStarted, Call(OfflineEarnings.OnGameManagerHasStarted));
+        OfflineEarnings.rewardIcon = Child(go, "Icon").AddComponent<Image>();
+        OfflineEarnings.imageRadialRayon = Child(go, "Rays").AddComponent<Image>();
+        OfflineEarnings.textCountCoins = Child(go, "Coins").AddComponent<TextMeshProUGUI>();
+        OfflineEarnings.targetUICoin = Child(canvas, "Offline coin target").AddComponent<RectTransform>();
+        OfflineEarnings.claimBtn = EndOfLevelUI.Claim(go, "Claim", OfflineEarnings.OnClickedClaim);
+        OfflineEarnings.claimRvBtn = EndOfLevelUI.Claim(go, "Claim x5", OfflineEarnings.OnClickedClaimX5);
+        Listen<AAGameEventListener>(go, OnGameManagerStarted, Call(OfflineEarnings.OnGameManagerHasStarted));
 
-        SkipLevel = EndOfLevelUI.Child(canvas, "Skip level").AddComponent<SkipLevelRVButton>();
+        SkipLevel = Child(canvas, "Skip level").AddComponent<SkipLevelRVButton>();
         SkipLevel.canvasGroup = SkipLevel.gameObject.AddComponent<CanvasGroup>();
         SkipLevel.gameObject.AddComponent<Button>().onClick.AddListener(SkipLevel.DoSkip);
 
-        ChronoPanel = EndOfLevelUI.Child(canvas, "Chrono").AddComponent<LevelSelectorLogoChronoParent>();
-        var container = EndOfLevelUI.Child(ChronoPanel.gameObject, "Container");
+        ChronoPanel = Child(canvas, "Chrono").AddComponent<LevelSelectorLogoChronoParent>();
+        var container = Child(ChronoPanel.gameObject, "Container");
         Engine.Set(ChronoPanel, "IN_CHRONO_MODE", InChronoMode);
         Engine.Set(ChronoPanel, "LEVEL_CHRONO_MODE", LevelChronoMode);
         Engine.Set(ChronoPanel, "CHRONO", Chrono);
         Engine.Set(ChronoPanel, "container", container);
         foreach (var text in new[] { "textTargetTime2Stars", "textTargetTime3Stars", "textMyCurrentTime" })
         {
-            Engine.Set(ChronoPanel, text, EndOfLevelUI.Child(container, text).AddComponent<TextMeshProUGUI>());
+            Engine.Set(ChronoPanel, text, Child(container, text).AddComponent<TextMeshProUGUI>());
         }
-    }
-
-    static UIButtonClaim Claim(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
-    {
-        var claim = EndOfLevelUI.Child(parent, name).AddComponent<UIButtonClaim>();
-        claim.canvasGroup = claim.gameObject.AddComponent<CanvasGroup>();
-        claim.gameObject.AddComponent<Button>().onClick.AddListener(onClick);
-        return claim;
     }
 }

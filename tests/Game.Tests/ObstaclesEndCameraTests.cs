@@ -54,8 +54,6 @@ namespace Game.Tests
             GameScenes.CurrentLevel.currentLevel = level;
             Engine.Boot();
             Engine.Run(1f);
-            var fx = Assets.Prefab("FX", go => go.AddComponent<TimedFXPoolObject>()).GetComponent<TimedFXPoolObject>();
-            foreach (var f in new[] { "boostFX", "deathFX", "coinCollectedFX" }) Engine.Set(AAPoolManager.instance, f, fx);
             GameScenes.StartButton.onClick.Invoke();
             GameScenes.OnDrawing.Raise(GameScenes.Stroke(12), true);
             GameScenes.Listen<AAGameEventListener>(new GameObject("Win counter"), win, GameScenes.Call(() => wins++));
@@ -68,10 +66,6 @@ namespace Game.Tests
         }
 
         static T[] ByLane<T>() where T : Component => Object.FindObjectsOfType<T>().OrderBy(c => c.transform.position.z).ToArray();
-
-        // Each update (or fixed step) of the game, as a listener in the scene calls it.
-        static void EachUpdate(Component target, AAGameEvent update, UnityEngine.Events.UnityAction call) =>
-            GameScenes.Listen<AAGameEventListener>(target.gameObject, update, GameScenes.Call(call));
 
         static GameObject Node(GameObject parent, string name, Vector3 position)
         {
@@ -160,13 +154,13 @@ namespace Game.Tests
                 belt.spawnDist = 0.2f;
                 belt.onPlayerLevelOnly = belt.doAnimation = true;
                 belt.velocityRatio = 25f;
+                GameScenes.Listen<AAGameEventListener>(p, GameScenes.OnFixedUpdate, GameScenes.Call(belt.DoUpdate));
                 var end = Box(p, "End trigger", V(19.5f, -0.05f), 1f, 0.2f, false);
                 end.AddComponent<Rigidbody>().isKinematic = true;
                 end.AddComponent<TreadmillTrigger>();
             });
             Race(2);
             var belts = ByLane<Treadmill>();
-            foreach (var b in belts) EachUpdate(b, GameManager.instance.soFixedUpdateEvent, b.DoUpdate);
             var parts = belts[0].GetComponentsInChildren<TreadmillPart>();
             Assert.True(parts.Length > 10);
             Assert.Empty(belts[1].GetComponentsInChildren<TreadmillPart>(true));
@@ -286,19 +280,9 @@ namespace Game.Tests
 
         // In the last portion of `level`, past its finish line (20 units before the level's end): the entry
         // trigger 1 unit on, the take-off 2 units on, six landing zones of 10 units from 5 units on paying
-        // 10 to 60 coins, and the stadium. The racers get a body collider as a child: the zones look the
-        // racer up from the collider's parent.
+        // 10 to 60 coins, and the stadium.
         void Jump(int level)
         {
-            foreach (PlayerBase racer in new PlayerBase[] { GameScenes.PlayerPrefab, GameScenes.OpponentPrefab })
-                Assets.Prefab("Body", b =>
-                {
-                    b.transform.SetParent(racer.transform, false);
-                    b.tag = "Player";
-                    b.layer = GameScenes.PlayerLayer;
-                    b.AddComponent<SphereCollider>().isTrigger = true;
-                });
-            Assets.Register("HB", Assets.Prefab("HB", hb => hb.AddComponent<HongBaoGo>()));
             Place(level, level + 1, p =>
             {
                 p.transform.localPosition = V(16f, 1f);
@@ -306,6 +290,7 @@ namespace Game.Tests
                 jump.onWinAnimationDone = win;
                 jump.MinJumpPower = 50;
                 jump.MaxJumpPower = 300;
+                GameScenes.Listen<AAGameEventListener>(p, GameScenes.OnUpdate, GameScenes.Call(jump.ONUpdateStarted));
                 jump.Clouds = Node(p, "Clouds", Vector3.zero);
                 jump.BoostFX = Node(p, "Boost", Vector3.zero);
                 Node(p, "JumpCollider", Vector3.zero);
@@ -334,7 +319,6 @@ namespace Game.Tests
                 }).GetComponent<EndGameStadiumManager>();
             });
             Race(level);
-            foreach (var jump in ByLane<EndGameJump>()) EachUpdate(jump, GameManager.instance.soUpdateEvent, () => jump.ONUpdate(true));
         }
 
         [Fact]
@@ -404,11 +388,11 @@ namespace Game.Tests
                 chest.Particles.SetActive(false);
                 chest.MainCamPos = Node(p, "Camera place", new Vector3(0f, 5f, -10f)).transform;
                 chest.onWinAnimationDone = win;
+                GameScenes.Listen<AAGameEventListener>(p, GameScenes.OnUpdate, GameScenes.Call(chest.ONUpdateStarted));
                 GameScenes.Listen<AAGameEventListenerBool>(p, GameScenes.OnFinishLineReached, GameScenes.Call<UnityEventBool, bool>(chest.OnPlayerReachEndLine));
             });
             Race(2);
             var chests = ByLane<EndGameChest>();
-            foreach (var c in chests) EachUpdate(c, GameManager.instance.soUpdateEvent, () => c.ONUpdate(true));
             RunUntil(() => chests[0].Particles.activeSelf, 20f);
             Assert.InRange(player.transform.position.x, 76f, 78f); // stopped at the chest
             Assert.False(GameManager.instance.cameraSmoothTransform.enabled);
