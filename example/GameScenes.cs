@@ -24,13 +24,16 @@ public static class GameScenes
     // Assets, made by RegisterAll.
     public static LevelManager Levels;
     public static CurrentLevel CurrentLevel;
-    public static GlobalBool GameHasStarted;
-    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded, OnUpdate, OnFixedUpdate;
+    public static GlobalBool GameHasStarted, StartRVTaken;
+    public static GlobalInt InterstitialsShown;
+    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded, OnUpdate, OnFixedUpdate, OnStartRVTaken;
     public static AAGameEventBool OnGameHasStarted, OnFinishLineReached;
     public static AAGameEventIntBoolInt OnLevelCompleted;
     public static AAGameEventString OnGameOverWhy;
     public static AAGameEventFloat OnProgression;
     public static AAGameEventSplineBool OnDrawing;
+    static AAGameEventGameObjectBool OnSkinUpdated;
+    static AAGameEventPlayerBase OnHandsCreated;
     public static AAGameEventTemporaryEventTypeBool OnTemporaryEventRefresh;
     public static Player PlayerPrefab;
     public static Opponent OpponentPrefab;
@@ -38,7 +41,7 @@ public static class GameScenes
     static Dictionary<string, TimedFXPoolObject> effects;
 
     // Scene objects of the last load.
-    public static Button StartButton, NextButton, ContinueYesButton;
+    public static Button StartButton, NextButton, ContinueYesButton, StartBonusButton;
     public static GameObject StartPanel;
 
     static GameManagerEventHandler handler;
@@ -62,6 +65,10 @@ public static class GameScenes
         OnProgression = Asset<AAGameEventFloat>();
         OnDrawing = Asset<AAGameEventSplineBool>();
         OnTemporaryEventRefresh = Asset<AAGameEventTemporaryEventTypeBool>();
+        StartRVTaken = Asset<GlobalBool>();
+        OnStartRVTaken = Asset<AAGameEvent>();
+        OnSkinUpdated = Asset<AAGameEventGameObjectBool>();
+        OnHandsCreated = Asset<AAGameEventPlayerBase>();
         CoinPrefab = Prefab<Coin3D>("Coin", coin =>
         {
             coin.onCollectCoinEvent = OnCollectCoin;
@@ -156,6 +163,12 @@ public static class GameScenes
         Engine.Set(start, "onClickedStartButton", OnClickedStart);
         StartButton = start.gameObject.AddComponent<Button>();
         StartButton.onClick.AddListener(start.OnClicked);
+        var rv = Child(StartPanel, "Start bonus").AddComponent<StartRVButton>();
+        StartBonusButton = Child(rv.gameObject, "Offer").AddComponent<Button>();
+        StartBonusButton.onClick.AddListener(rv.OnRvClicked);
+        Set(rv, "GameHasStarted", GameHasStarted, "StartRVTaken", StartRVTaken, "FS_INTERSTITIAL_SHOWN_COUNT", InterstitialsShown = Asset<GlobalInt>(),
+            "Root", StartBonusButton.gameObject, "OnStartRVTaken", OnStartRVTaken, "CurrentLevel", CurrentLevel);
+        Listen<AAGameEventListener>(rv.gameObject, OnGameManagerStarted, Call(rv.OnGameManagerStarted));
         NextButton = Child(canvas, "Next level").AddComponent<Button>();
         NextButton.onClick.AddListener(handler.OnClickedNextLevelButton);
         Engine.Set(manager, "continueScreen", Continue(canvas));
@@ -288,6 +301,7 @@ public static class GameScenes
     /// <summary>
     /// A racer: a 1-unit box body on the Player layer, resting on the ground, with the parent of
     /// its arm. The body is a child, as the scripts look the racer up from the collider's parent.
+    /// It is also the skin, with legs; the player has shoes and the start bonus's selector.
     /// </summary>
     static T Racer<T>(string name, float speed) where T : PlayerBase
     {
@@ -299,14 +313,36 @@ public static class GameScenes
             body.tag = "Player";
             body.layer = LayerMask.NameToLayer("Player");
             body.AddComponent<BoxCollider>();
+            Child(body, "LeftLeg");
+            Child(body, "RightLeg");
             racer = root.AddComponent<T>();
             racer.rigidBody = root.AddComponent<Rigidbody>();
             racer.rigidBody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
             Engine.Set(racer, "speed", speed);
             Engine.Set(racer, "armParent", Child(root, "Arm").transform);
             Engine.Set(racer, "armPartPrefab", armPart);
+            Set(racer, "skin", body, "onSkinUpdated", OnSkinUpdated, "onHandsCreated", OnHandsCreated);
+            if (racer is Player)
+            {
+                var bonus = Child(root, "Physic selector").AddComponent<PlayerPhysicSelector>();
+                Set(racer, "shoesParent", Child(root, "Shoes").transform);
+                Set(bonus, "StartRVTaken", StartRVTaken, "RVTakenShoes", Assets.Prefab("Bonus shoes", null), "AnimationOnRVTaken", Child(root, "Preview"),
+                    "m_LegRotationSpeed", Setting(360f), "m_MinForwardDirection", Setting(4f), "m_SteepGroundSpeed", Setting(6f));
+                Listen<AAGameEventListenerGameObjectBool>(root, OnSkinUpdated, Call<UnityEventGameObjectBool, GameObject, bool>(bonus.OnSkinUpdated));
+                Listen<AAGameEventListenerPlayerBase>(root, OnHandsCreated, Call<UnityEventPlayerBase, PlayerBase>(bonus.OnHandsCreated));
+                Listen<AAGameEventListener>(root, OnStartRVTaken, Call(bonus.OnRVTaken));
+                Listen<AAGameEventListener>(root, OnClickedStart, Call(bonus.OnGameStarted));
+                Listen<AAGameEventListener>(root, OnUpdate, Call(bonus.DoUpdate));
+            }
         });
         return racer;
+    }
+
+    static GlobalFloat Setting(float value)
+    {
+        var setting = Asset<GlobalFloat>();
+        setting.value = value;
+        return setting;
     }
 
     /// <summary>
@@ -341,6 +377,15 @@ public static class GameScenes
     }
 
     static T Asset<T>() where T : ScriptableObject => ScriptableObject.CreateInstance<T>();
+
+    // Fills serialized fields: names and values in turn.
+    static void Set(Object target, params object[] fields)
+    {
+        for (int i = 0; i < fields.Length; i += 2)
+        {
+            Engine.Set(target, (string)fields[i], fields[i + 1]);
+        }
+    }
 
     internal static GameObject Child(GameObject parent, string name, Vector3 localPosition = default)
     {

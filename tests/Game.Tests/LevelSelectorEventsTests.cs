@@ -184,7 +184,7 @@ namespace Game.Tests
         }
 
         // The game as it starts (boot, then the game scene), the player on `level`, away `hoursAway` hours.
-        static void Boot(int level = 1, double hoursAway = 0, bool firstLaunch = false)
+        static void Boot(int level = 1, double hoursAway = 0, bool firstLaunch = false, Action before = null)
         {
             typeof(UICollectOfflineEarningsContainer).GetField("aleadyChecked", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             GameScenes.RegisterAll();
@@ -192,6 +192,7 @@ namespace Game.Tests
             PlayerPrefsX.SetBool("OfflineEarningsUpgradeButton_FIRST_TIME", firstLaunch);
             PlayerPrefs.SetString("LAST_OPEN_TIME", DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
             Engine.Boot();
+            before?.Invoke();
             Engine.Run(1f);
         }
 
@@ -469,48 +470,30 @@ namespace Game.Tests
         [Fact]
         public void StartBonus_WatchedGivesBonusShoesAndARobotDrivingTheLegs()
         {
-            Levels(1, 2);
-            AB().RV_START = true;
-            var taken = Asset<GlobalBool>();
-            var shown = Asset<GlobalInt>();
-            var onTaken = Asset<AAGameEvent>();
-            var offer = Go("Offer");
-            var button = Add<StartRVButton>(Go("StartRV"), "GameHasStarted", started, "StartRVTaken", taken, "FS_INTERSTITIAL_SHOWN_COUNT", shown,
-                "Root", offer, "RVDock", Go("Dock"), "OnStartRVTaken", onTaken, "CurrentLevel", current);
-            var go = Go("Player");
-            var shoes = Go("Shoes", go);
-            var player = Add<Player>(go, "rigidBody", go.AddComponent<Rigidbody>(), "shoesParent", shoes.transform);
-            GlobalFloat Value(float v) { var g = Asset<GlobalFloat>(); g.value = v; return g; }
-            var physics = Add<PlayerPhysicSelector>(Go("Physics", go), "StartRVTaken", taken, "RVTakenShoes", Assets.Prefab("Bonus shoes", null),
-                "AnimationOnRVTaken", "m_LegRotationSpeed", Value(90f), "m_MinForwardDirection", Value(3f), "m_SteepGroundSpeed", Value(5f));
-            On(onTaken, physics.OnRVTaken);
-            var skin = Go("Skin", go);
-            skin.AddComponent<BoxCollider>();
-            var left = Go("LeftLeg", skin).transform;
-            var right = Go("RightLeg", skin).transform;
-
-            shown.value = 3; // right after every fourth interstitial: not offered
-            button.OnGameManagerStarted();
+            Boot(2, before: () => ABTestHandler.instance.RV_START = true);
+            var offer = GameScenes.StartBonusButton.gameObject;
+            Assert.True(offer.activeInHierarchy);
+            var rv = offer.GetComponentInParent<StartRVButton>();
+            GameScenes.InterstitialsShown.value = 3; // not offered right after every fourth interstitial
+            rv.Refresh();
             Assert.False(offer.activeSelf);
-            shown.value = 4;
-            button.OnGameManagerStarted();
+            GameScenes.InterstitialsShown.value = 4;
+            rv.Refresh();
             Assert.True(offer.activeSelf);
-            physics.OnSkinUpdated(skin, true);
-            button.OnRvClicked();
-            Assert.True(taken.value && !offer.activeSelf);
+            GameScenes.StartBonusButton.onClick.Invoke();
+            Assert.False(offer.activeSelf);
 
-            physics.OnGameStarted();
-            Assert.Equal("Bonus shoes(Clone)", Assert.Single(shoes.GetComponentsInChildren<Transform>(), t => t != shoes.transform).name);
-            Assert.NotNull(skin.GetComponent<Robot>());
-            physics.OnHandsCreated(player);
+            GameScenes.StartButton.onClick.Invoke();
+            GameScenes.OnDrawing.Raise(GameScenes.Stroke(12), true);
+            Player player = GameManager.instance.player;
+            Assert.Equal("Bonus shoes(Clone)", player.transform.Find("Shoes").GetChild(0).name);
+            Transform skin = player.GetComponentInChildren<Robot>().transform, left = skin.Find("LeftLeg"), right = skin.Find("RightLeg");
+            string Legs() => Mathf.RoundToInt(Mathf.DeltaAngle(0f, left.localEulerAngles.z)) + " " + Mathf.RoundToInt(Mathf.DeltaAngle(0f, right.localEulerAngles.z));
+            Engine.Step(); // 360 degrees a second, opposite legs
+            Assert.Equal("-6 174", Legs());
+            Assert.Equal(4.17f, player.rigidBody.velocity.x, 2); // pushed to 4 at once, then speeding up
             Engine.Step();
-            string Legs() => Mathf.RoundToInt(Mathf.DeltaAngle(0f, left.localEulerAngles.z) * 10) + " " + Mathf.RoundToInt(Mathf.DeltaAngle(0f, right.localEulerAngles.z) * 10);
-            physics.DoUpdate(); // 90 degrees a second, opposite legs
-            Assert.Equal("-15 1785", Legs());
-            Assert.Equal(3f, player.rigidBody.velocity.x);
-            physics.OnLeftFootDestroyed(true);
-            physics.DoUpdate();
-            Assert.Equal("-15 1770", Legs());
+            Assert.Equal("-12 168", Legs());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using TalroDor.Internal.SOEvent;
 using UnityEngine;
 
 namespace TalroDor.DrawClimber
@@ -7,7 +8,8 @@ namespace TalroDor.DrawClimber
     /// <summary>
     /// A racer: a rigidbody pushed forward along x while it has an arm (the drawn shape, turning
     /// like a wheel), kept under its velocity limits, and brought back to the last checkpoint it
-    /// passed when it falls.
+    /// passed when it falls. It announces its skin when it starts and its hands (the arm) when
+    /// they are built.
     /// </summary>
     public class PlayerBase : MonoBehaviour
     {
@@ -21,6 +23,9 @@ namespace TalroDor.DrawClimber
         [SerializeField] private Transform armParent;
         [SerializeField] private GameObject armPartPrefab;
         [SerializeField] private float armSize = 1.5f;
+        [SerializeField] private GameObject skin;
+        [SerializeField] private AAGameEventGameObjectBool onSkinUpdated;
+        [SerializeField] private AAGameEventPlayerBase onHandsCreated;
 
         private readonly List<GameObject> armParts = new List<GameObject>();
         private Vector3 limitsOffset;
@@ -38,6 +43,7 @@ namespace TalroDor.DrawClimber
         protected virtual void Start()
         {
             respawnPosition = transform.position;
+            onSkinUpdated.Raise(skin, GetIsPlayer());
         }
 
         private void OnTriggerEnter(Collider other)
@@ -71,6 +77,7 @@ namespace TalroDor.DrawClimber
                 part.transform.localPosition = (point - center) * (armSize / extent);
                 armParts.Add(part);
             }
+            onHandsCreated.Raise(this);
         }
 
         /// <summary>
