@@ -84,13 +84,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         [SerializeField] private Sprite m_Sprite;
-        private Sprite m_OverrideSprite;
-        [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
         [SerializeField] private float m_PixelsPerUnitMultiplier = 1f;
 
@@ -100,33 +94,11 @@ namespace UnityEngine.UI
             set { m_Sprite = value; }
         }
 
-        public Sprite overrideSprite
-        {
-            get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; }
-            set { m_OverrideSprite = value; }
-        }
-
-        public Type type
-        {
-            get { return m_Type; }
-            set { m_Type = value; }
-        }
-
-        public FillMethod fillMethod
-        {
-            get { return m_FillMethod; }
-            set { m_FillMethod = value; }
-        }
-
         public float fillAmount
         {
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
-
-        public bool fillClockwise = true;
-        public int fillOrigin;
-        public bool preserveAspect;
 
         public float pixelsPerUnitMultiplier
         {
@@ -138,8 +110,7 @@ namespace UnityEngine.UI
         {
             get
             {
-                Sprite s = overrideSprite;
-                return s != null ? s.texture : null;
+                return m_Sprite != null ? m_Sprite.texture : null;
             }
         }
     }
@@ -147,18 +118,11 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         [SerializeField] private Texture m_Texture;
-        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture
         {
             get { return m_Texture; }
             set { m_Texture = value; }
-        }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set { m_UVRect = value; }
         }
 
         public override Texture mainTexture { get { return m_Texture; } }
