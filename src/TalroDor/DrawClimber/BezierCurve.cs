@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TalroDor.Internal.Spline;
 using UnityEngine;
 
 namespace TalroDor.SymmetryDrawing
@@ -15,13 +16,7 @@ namespace TalroDor.SymmetryDrawing
 
         public float GetCurveLength()
         {
-            List<Vector3> line = Polyline();
-            float length = 0f;
-            for (int i = 1; i < line.Count; i++)
-            {
-                length += Vector3.Distance(line[i - 1], line[i]);
-            }
-            return length;
+            return SplinesAnalysisUtility.PolylineLength(Polyline());
         }
 
         /// <summary>
@@ -65,23 +60,7 @@ namespace TalroDor.SymmetryDrawing
                     lengths[i] *= scale;
                 }
             }
-
-            List<Vector3> line = Polyline();
-            List<Vector3> points = new List<Vector3>();
-            int seg = 0;
-            float done = 0f;
-            foreach (float d in lengths)
-            {
-                while (seg < line.Count - 2 && done + Vector3.Distance(line[seg], line[seg + 1]) < d)
-                {
-                    done += Vector3.Distance(line[seg], line[seg + 1]);
-                    seg++;
-                }
-                int next = Mathf.Min(seg + 1, line.Count - 1);
-                float segLength = Vector3.Distance(line[seg], line[next]);
-                points.Add(segLength > 0f ? Vector3.Lerp(line[seg], line[next], (d - done) / segLength) : line[seg]);
-            }
-            return points;
+            return SplinesAnalysisUtility.PointsAtDistances(Polyline(), lengths);
         }
 
         List<Vector3> Polyline()

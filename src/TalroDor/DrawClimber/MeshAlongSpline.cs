@@ -38,11 +38,7 @@ namespace TalroDor.Internal.Spline
 
         public void DestroyObjects()
         {
-            if (_parent == null) return;
-            foreach (Transform piece in _parent)
-            {
-                DestroyImmediate(piece.gameObject);
-            }
+            MeshBender.DestroyPieces(_parent);
         }
 
         public void DestroyParentSpline()
@@ -52,13 +48,7 @@ namespace TalroDor.Internal.Spline
 
         float Length()
         {
-            List<Vector3> nodes = GetComponent<Spline>().nodes;
-            float length = 0f;
-            for (int i = 1; i < nodes.Count; i++)
-            {
-                length += Vector3.Distance(nodes[i - 1], nodes[i]);
-            }
-            return length;
+            return SplinesAnalysisUtility.PolylineLength(GetComponent<Spline>().nodes);
         }
     }
 }

@@ -35,11 +35,7 @@ namespace TalroDor.Internal.Spline
 
         public void DestroyObjects()
         {
-            if (_parent == null) return;
-            foreach (Transform piece in _parent)
-            {
-                DestroyImmediate(piece.gameObject);
-            }
+            MeshBender.DestroyPieces(_parent);
         }
 
         public void DestroyParentSpline()

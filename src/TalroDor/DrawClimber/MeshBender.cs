@@ -35,5 +35,17 @@ namespace TalroDor.Internal.Spline
             }
             return pieces;
         }
+
+        /// <summary>
+        /// Removes the pieces laid under parent, if any.
+        /// </summary>
+        public static void DestroyPieces(Transform parent)
+        {
+            if (parent == null) return;
+            foreach (Transform piece in parent)
+            {
+                DestroyImmediate(piece.gameObject);
+            }
+        }
     }
 }

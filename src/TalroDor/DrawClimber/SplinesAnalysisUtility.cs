@@ -14,30 +14,50 @@ namespace TalroDor.Internal.Spline
         /// </summary>
         public static List<Vector2> Get2DSampleFromSpline(Spline spline, int sampleCount)
         {
-            List<Vector2> points = spline.nodes.ConvertAll(n => (Vector2)spline.transform.TransformPoint(n));
+            List<Vector3> points = spline.nodes.ConvertAll(n => (Vector3)(Vector2)spline.transform.TransformPoint(n));
+            float length = PolylineLength(points);
+            List<float> distances = new List<float>();
+            for (int i = 0; i < sampleCount; i++)
+            {
+                distances.Add(length * i / Mathf.Max(1, sampleCount - 1));
+            }
+            return PointsAtDistances(points, distances).ConvertAll(p => (Vector2)p);
+        }
+
+        /// <summary>
+        /// Length of the line through the points, in order.
+        /// </summary>
+        public static float PolylineLength(List<Vector3> points)
+        {
             float length = 0f;
             for (int i = 1; i < points.Count; i++)
             {
-                length += Vector2.Distance(points[i - 1], points[i]);
+                length += Vector3.Distance(points[i - 1], points[i]);
             }
+            return length;
+        }
 
-            List<Vector2> samples = new List<Vector2>();
+        /// <summary>
+        /// The point at each distance (growing) along the line through the points, from its first point.
+        /// </summary>
+        public static List<Vector3> PointsAtDistances(List<Vector3> line, IEnumerable<float> distances)
+        {
+            List<Vector3> points = new List<Vector3>();
             int seg = 0;
             float done = 0f;
-            for (int i = 0; i < sampleCount; i++)
+            foreach (float d in distances)
             {
-                float d = length * i / Mathf.Max(1, sampleCount - 1);
                 // Walks to the segment holding d; the last segment takes any rounding left over.
-                while (seg < points.Count - 2 && done + Vector2.Distance(points[seg], points[seg + 1]) < d)
+                while (seg < line.Count - 2 && done + Vector3.Distance(line[seg], line[seg + 1]) < d)
                 {
-                    done += Vector2.Distance(points[seg], points[seg + 1]);
+                    done += Vector3.Distance(line[seg], line[seg + 1]);
                     seg++;
                 }
-                int next = Mathf.Min(seg + 1, points.Count - 1);
-                float segLength = Vector2.Distance(points[seg], points[next]);
-                samples.Add(segLength > 0f ? Vector2.Lerp(points[seg], points[next], (d - done) / segLength) : points[seg]);
+                int next = Mathf.Min(seg + 1, line.Count - 1);
+                float segLength = Vector3.Distance(line[seg], line[next]);
+                points.Add(segLength > 0f ? Vector3.Lerp(line[seg], line[next], (d - done) / segLength) : line[seg]);
             }
-            return samples;
+            return points;
         }
 
         /// <summary>
