@@ -58,7 +58,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             VoodooSauce.RewardedVideoWatched = VoodooSauce.RewardedVideoAvailable = true;
-            GameManager.GameManagerStart = null;
             base.Dispose();
         }
 

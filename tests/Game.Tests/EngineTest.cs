@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using TalroDor.DrawClimber;
+using TalroDor.Internal.UI;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -9,7 +11,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Base of every test: a fresh engine and an empty PlayerPrefs folder of its own.
+    /// Base of every test: a fresh engine and an empty PlayerPrefs folder of its own. The game's static
+    /// hooks outlive the engine (TXController subscribes to them and never leaves), so they are emptied too.
     /// </summary>
     public abstract class EngineTest : IDisposable
     {
@@ -25,6 +28,9 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
+            GameManager.GameManagerStart = null;
+            UIButtonStart.UIButtonStartClick = null;
+            TXController.WinAnimationDone = null;
             Engine.Reset();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }

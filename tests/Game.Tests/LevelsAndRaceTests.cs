@@ -61,13 +61,6 @@ namespace Game.Tests
             return raised;
         }
 
-        public override void Dispose()
-        {
-            GameManager.GameManagerStart = null;
-            UIButtonStart.UIButtonStartClick = null;
-            base.Dispose();
-        }
-
         [Fact]
         public void Boot_SetsUpSingletonsWaitsForTheAbHandler_ThenTheGameSceneBuildsTheLevelAndAnnouncesTheManager()
         {

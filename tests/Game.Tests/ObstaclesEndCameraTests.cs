@@ -33,14 +33,6 @@ namespace Game.Tests
             win = Asset<AAGameEvent>();
         }
 
-        public override void Dispose()
-        {
-            GameManager.GameManagerStart = null;
-            UIButtonStart.UIButtonStartClick = null;
-            TXController.WinAnimationDone = null;
-            base.Dispose();
-        }
-
         // A set piece built into portion `portion` (x 20 * portion to 20 * portion + 20) of level `level`'s prefab.
         static void Place(int level, int portion, Action<GameObject> build) => Assets.Prefab("Set piece", go =>
         {

@@ -32,9 +32,6 @@ namespace Game.Tests
         public RedPacketTests()
         {
             RedPacketServer.Clear();
-            GameManager.GameManagerStart = null;
-            UIButtonStart.UIButtonStartClick = null;
-            TXController.WinAnimationDone = null;
             HongbaoData.tixianConfigs.Clear();
             HongbaoData.tixianRecords.Clear();
             ForgetBalanceSent();
