@@ -374,27 +374,6 @@ namespace DG.Tweening.Core
             return Offsets(getter, setter, duration, offsets, snapping);
         }
 
-        /// <summary>Shake: pseudo-random (fixed seed, so deterministic) offsets within strength, fading out if asked, ending at the start.</summary>
-        internal static Tweener Shake(DOGetter<Vector3> getter, DOSetter<Vector3> setter, float duration, Vector3 strength, int vibrato,
-            float randomness, bool snapping, bool fadeOut)
-        {
-            int n = Segments(duration, vibrato);
-            var rnd = new System.Random(12345);
-            var offsets = new Vector3[n + 1];
-            Vector3 dir = new Vector3(1f, 0f, 0f);
-            float spread = Math.Clamp(randomness, 0f, 180f) / 90f;
-            for (int i = 1; i < n; i++)
-            {
-                Vector3 r = new Vector3((float)rnd.NextDouble() * 2f - 1f, (float)rnd.NextDouble() * 2f - 1f, (float)rnd.NextDouble() * 2f - 1f);
-                Vector3 d = dir * -1f + r * spread;
-                float len = d.magnitude;
-                dir = len > 1e-5f ? d / len : dir * -1f;
-                float fade = fadeOut ? (float)(n - i) / n : 1f;
-                offsets[i] = new Vector3(dir.x * strength.x, dir.y * strength.y, dir.z * strength.z) * fade;
-            }
-            return Offsets(getter, setter, duration, offsets, snapping);
-        }
-
         internal static TweenerCore<Vector3, Path, PathOptions> Path(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3[] path,
             float duration, PathType pathType, PathMode pathMode, int resolution)
         {
