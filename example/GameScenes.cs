@@ -116,6 +116,7 @@ public static class GameScenes
         Asset<PanelNewItemUnlockedControllerSO>();
         new GameObject("ABTestHandler").AddComponent<ABTestHandler>();
         LevelSelectorScene.BuildBoot();
+        RedPacketScene.Build();
     }
 
     static void BuildGame()
@@ -199,7 +200,6 @@ public static class GameScenes
             Call<UnityEventTemporaryEventTypeBool, TemporaryEventType, bool>(reward.OnTemporaryEventsRefreshed));
         EndOfLevelUI.Build(canvas, handler, reward);
         DrawingBoards.Build();
-        RedPacketScene.Build();
     }
 
     /// <summary>

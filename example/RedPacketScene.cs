@@ -4,9 +4,10 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 
 /// <summary>
-/// The red-packet part of the game scene, as the engine would load it: the cash button, the new-player, gift,
+/// The red-packet part of the boot scene, as the engine would load it: the cash button, the new-player, gift,
 /// gift-bag and withdraw panels (hidden) and the native-ad area, with the server stand-in started and the
-/// requests pointed at it.
+/// requests pointed at it. Its root is kept across loads: the controller subscribes to the game's start once
+/// and lives for the whole run.
 /// </summary>
 public static class RedPacketScene
 {
@@ -15,6 +16,7 @@ public static class RedPacketScene
         HongbaoSender.serverUrl = RedPacketServer.Start();
 
         var root = Node("TX", null);
+        root.AddComponent<DontDestroy>();
         var tx = root.AddComponent<TXController>();
         Node("YuansRect", root).AddComponent<YuansRect>();
 

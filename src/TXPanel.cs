@@ -69,7 +69,14 @@ public class TXPanel : MonoBehaviour {
     }
      
     public void OnClickWXTX() {
-        ToolManager.Instance.ShowToast("提现金额不足！");
+        TixianConfigActivity conf = HongbaoData.tixianConfigs[0];
+        if (TXModel.GetCash() < conf.amount) {
+            ToolManager.Instance.ShowToast("提现金额不足！");
+            return;
+        }
+
+        mTXButton.interactable = false;
+        HongbaoData.SendTixianToServer(Singleton<TXModel>.Instance.mWechatUserInfo, conf, CallBack_1, CallBack_2);
     }
 
     public void CallBack_1() {

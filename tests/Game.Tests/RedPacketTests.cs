@@ -35,6 +35,7 @@ namespace Game.Tests
             HongbaoData.tixianConfigs.Clear();
             HongbaoData.tixianRecords.Clear();
             ForgetBalanceSent();
+            Singleton<TXModel>.Instance.mWechatUserInfo = null;
         }
 
         // The red-packet canvas as the game scene holds it (the start's builder).
@@ -48,6 +49,61 @@ namespace Game.Tests
         }
 
         static Button Find(GameObject panel, string name) => panel.transform.Find(name).GetComponent<Button>();
+
+        // The start's scenes, booted to the first game start.
+        static TXController BootTheStart()
+        {
+            GameScenes.RegisterAll();
+            Engine.Boot();
+            Engine.Run(1f);
+            return TXController.Instance;
+        }
+
+        [Fact]
+        public void FirstLaunch_OffersTheNewPlayerPacketAtTheFirstGameStart_OneControllerForTheWholeRun()
+        {
+            var tx = BootTheStart();
+            var packet = tx.mXRHBPanel.GetComponent<XRHBPanel>();
+            Assert.True(packet.gameObject.activeSelf);
+            packet.mKaiButton.onClick.Invoke();
+            Assert.Equal("66.00", Label(tx.mTxButton).text);
+
+            for (int reload = 0; reload < 2; reload++)
+            {
+                GameScenes.NextButton.onClick.Invoke();
+                Engine.Run(1f);
+                Assert.Equal(2, GameManager.GameManagerStart.GetInvocationList().Length);
+                Assert.Same(tx, TXController.Instance);
+                Assert.False(packet.gameObject.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void WithdrawButton_SendsTheFirstActivityForTheWechatUser_FailsWithoutOne()
+        {
+            PlayerPrefs.SetFloat("Cash", 20f);
+            var tx = BootTheStart();
+            tx.mTxButton.GetComponentInChildren<Button>().onClick.Invoke();
+            var p = tx.mTxPanel.GetComponent<TXPanel>();
+            var device = RedPacketServer.GetDevice(Imei);
+
+            p.mTXButton.onClick.Invoke();
+            Assert.Equal(new[] { "提现失败！", "用户信息错误" }, ToolBase.Toasts);
+            Assert.True(p.mTXButton.interactable);
+            Assert.Empty(device.Withdrawals);
+
+            Singleton<TXModel>.Instance.SetWXData(new WechatUserInfo { openid = "o1", accesstoken = "t1" });
+            p.mTXButton.onClick.Invoke();
+            Assert.Equal("0.3", Assert.Single(device.Withdrawals).Amount);
+            Assert.Equal("提现成功", ToolBase.Toasts[^1]);
+            Assert.False(p.mTXButton.interactable || p.buttonArray[0].GetComponent<Button>().interactable);
+            Find(tx.mTxPanel, "TXJL").onClick.Invoke();
+            Assert.Equal("0.3元", p.mTXJL.GetComponentsInChildren<Text>()[1].text);
+
+            ForgetBalanceSent();
+            HongbaoData.SendAmountToServer();
+            Assert.Equal(19.7f, TXModel.GetCash());
+        }
 
         [Fact]
         public void Start_SyncsAndLabelsCash_ManagerStartShowsButtonAndNewPlayerPacketOnce_StartTapDisablesButton()
@@ -130,7 +186,7 @@ namespace Game.Tests
         [Fact]
         public void WithdrawPanel_ShowsUserAndBalance_ButtonsDoWhatTheySay_CloseHidesNativeAd()
         {
-            PlayerPrefs.SetFloat("Cash", 1.5f);
+            PlayerPrefs.SetFloat("Cash", 0.1f);
             Build();
             Engine.Step();
             HongbaoData.tixianRecords.Add(new TixianHistory { date = "2024-05-01 10:00", amount = "0.3元", desc = "微信提现成功" });
@@ -138,7 +194,7 @@ namespace Game.Tests
             txButton.GetComponentInChildren<Button>().onClick.Invoke();
             var p = txPanel.GetComponent<TXPanel>();
             Assert.Equal("用户ID:100001", p.mUserID.text);
-            Assert.Equal("当前余额:1.5(元)", p.mCurrentCash.text);
+            Assert.Equal("当前余额:0.1(元)", p.mCurrentCash.text);
             Assert.Equal("TxPanel", ADBase.NativeAdPlacement);
             Find(txPanel, "Tab1").onClick.Invoke();
             Assert.True(p.buttonArray[1].transform.GetChild(1).gameObject.activeSelf);
@@ -146,6 +202,7 @@ namespace Game.Tests
 
             p.mTXButton.onClick.Invoke();
             Assert.Equal(new[] { "提现金额不足！" }, ToolBase.Toasts);
+            Assert.Empty(RedPacketServer.GetDevice(Imei).Withdrawals);
             Find(txPanel, "TXJL").onClick.Invoke();
             var texts = p.mTXJL.GetComponentsInChildren<Text>();
             Assert.Equal("2024-05-01 10:00|0.3元|微信提现成功", string.Join("|", texts[0].text, texts[1].text, texts[2].text));
