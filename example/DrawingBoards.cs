@@ -9,7 +9,8 @@ using static GameScenes;
 /// <summary>
 /// The drawing boards, as the engine would load them: the pooled board prefab the level puts at a
 /// checkpoint, and in the game scene the shape analyser with its comparer and the coins of the
-/// drawing area. Board makes the event assets and the shapes (with the other project assets).
+/// drawing area. Board makes the event assets and the shapes (with the other project assets), drawn
+/// inside the drawing area the comparer's fixed grid covers (x -4..4, y -7..-2).
 /// </summary>
 public static class DrawingBoards
 {
@@ -29,8 +30,8 @@ public static class DrawingBoards
         OnComparisonDone = ScriptableObject.CreateInstance<AAGameEventSplineBool>();
         Shapes = new List<Spline>
         {
-            Shape("Square", new Vector3(0f, 0f), new Vector3(2f, 0f), new Vector3(2f, 2f), new Vector3(0f, 2f), new Vector3(0f, 0f)),
-            Shape("Zigzag", new Vector3(0f, 0f), new Vector3(1f, 2f), new Vector3(2f, 0f), new Vector3(3f, 2f)),
+            Shape("Square", new Vector3(-2f, -6f), new Vector3(2f, -6f), new Vector3(2f, -3f), new Vector3(-2f, -3f), new Vector3(-2f, -6f)),
+            Shape("Zigzag", new Vector3(-3f, -6f), new Vector3(-1f, -3f), new Vector3(1f, -6f), new Vector3(3f, -3f)),
         };
         var root = prefab.gameObject;
         var trigger = root.AddComponent<BoxCollider>();

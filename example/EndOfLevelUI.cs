@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using TalraTia.Tool.Shop;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings.UI;
 using TalroDor.Internal.SOEvent;
@@ -12,15 +14,17 @@ using static GameScenes;
 
 /// <summary>
 /// The end-of-level part of the game scene, as the engine would load it: the success panel with its
-/// coin claim and the game-over panel, both ending on a next-level button; the claim listener on
-/// the reward manager and the coin balance. The event assets, the coins and the UI coin prefab are
-/// project assets, made once.
+/// coin claim and the game-over panel, both set up when the game manager starts and ending on a
+/// next-level button; the success panel also opens on the end pieces' win event; the claim listener
+/// on the reward manager, the coin balance and the skins. The event assets, the coins and the UI coin
+/// prefab are project assets, made once; the video-skin offer is a resource the next-level path loads.
 /// </summary>
 public static class EndOfLevelUI
 {
     public static AAGameEvent_OnClickedNextButton OnClickedNext;
     public static AAGameEventInt_OnClickedClaimCoinsButton OnClaimCoins;
     public static Currency Coins;
+    public static SubCategorySkinData VideoSkins;
     static CoinUI coinPrefab;
 
     // Scene objects of the last load.
@@ -53,6 +57,7 @@ public static class EndOfLevelUI
             Coins = ScriptableObject.CreateInstance<Currency>();
         }
         new GameObject("Currencies").AddComponent<CurrencyManager>().MainCurrency = Coins;
+        Engine.Set(new GameObject("Skins").AddComponent<SkinManager>(), "skins", VideoSkins.skins);
         Engine.Set(reward, "coinUIPrefab", coinPrefab);
         Listen<AAGameEventListener_OnClickedClaimCoinsButton>(reward.gameObject, OnClaimCoins, Call<UnityEventInt, int>(reward.OnClickedClaimCoin));
         Listen<AAGameEventListener>(canvas, OnClickedNext, Call(handler.OnClickedNextLevelButton));
@@ -72,10 +77,45 @@ public static class EndOfLevelUI
         Engine.Set(rewardPart, "onClickedClaimCoinsButton", OnClaimCoins);
         Success.uiCollectRewardContainer = rewardPart;
         Listen<AAGameEventListener_OnLevelCompleted>(Success.gameObject, OnLevelCompleted, Call<UnityEventIntBoolInt, int, bool, int>(Success.OnLevelCompleted));
+        Listen<AAGameEventListener>(Success.gameObject, OnWinAnimationDone, Call(Success.ShowSuccessPanel));
+        Listen<AAGameEventListener>(Success.gameObject, OnGameManagerStarted, Call(Success.Setup));
 
         GameOver = Panel<UIPanelLevelEndInterface>(canvas, "Game over panel");
         var panel = GameOver;
         Listen<AAGameEventListener_OnGameOver>(GameOver.gameObject, OnGameOverWhy, Call<UnityEventString, string>(_ => panel.DoAnimPanel()));
+        Listen<AAGameEventListener>(GameOver.gameObject, OnGameManagerStarted, Call(panel.Setup));
+    }
+
+    /// <summary>
+    /// The "PopupWindowCanvas" resource: the video-skin offer's panel, its window (hidden) with the
+    /// icon, the play-ad toggle, the ad and close buttons, and the skin set it offers from.
+    /// </summary>
+    public static void RegisterVideoSkinOffer()
+    {
+        VideoSkins = ScriptableObject.CreateInstance<SubCategorySkinData>();
+        VideoSkins.skins = new List<Skin>();
+        for (int i = 1; i <= 2; i++)
+        {
+            var skin = ScriptableObject.CreateInstance<Skin>();
+            skin.name = "Video skin " + i;
+            VideoSkins.skins.Add(skin);
+        }
+        Assets.Register("PopupWindowCanvas", Assets.Prefab("PopupWindowCanvas", root =>
+        {
+            root.AddComponent<Canvas>();
+            var popup = root.AddComponent<PopupWindowPanel>();
+            Engine.Set(popup, "mRVSkinData", VideoSkins);
+            popup.mWindow = Child(root, "Window");
+            popup.mWindow.SetActive(false);
+            popup.mIcon = Child(popup.mWindow, "Icon").AddComponent<Image>();
+            popup.mPlayAdToggle = Child(popup.mWindow, "Play ad").AddComponent<Toggle>();
+            var ad = Child(popup.mWindow, "Ad").AddComponent<Button>();
+            ad.onClick.AddListener(popup.OnClickPlayAd);
+            popup.mAdButton = ad.gameObject;
+            var close = Child(popup.mWindow, "Close").AddComponent<Button>();
+            close.onClick.AddListener(popup.OnClickCloseButton);
+            popup.mCloseButton = close.gameObject;
+        }));
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public static class GameScenes
     public static CurrentLevel CurrentLevel;
     public static GlobalBool GameHasStarted, StartRVTaken;
     public static GlobalInt InterstitialsShown;
-    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded, OnUpdate, OnFixedUpdate, OnStartRVTaken;
+    public static AAGameEvent OnClickedStart, OnGameManagerStarted, OnSceneWillReload, OnCollectCoin, OnDrawingStart, OnDrawingEnded, OnUpdate, OnFixedUpdate, OnStartRVTaken, OnWinAnimationDone;
     public static AAGameEventBool OnGameHasStarted, OnFinishLineReached;
     public static AAGameEventIntBoolInt OnLevelCompleted;
     public static AAGameEventString OnGameOverWhy;
@@ -69,6 +69,7 @@ public static class GameScenes
         OnStartRVTaken = Asset<AAGameEvent>();
         OnSkinUpdated = Asset<AAGameEventGameObjectBool>();
         OnHandsCreated = Asset<AAGameEventPlayerBase>();
+        OnWinAnimationDone = Asset<AAGameEvent>();
         CoinPrefab = Prefab<Coin3D>("Coin", coin =>
         {
             coin.onCollectCoinEvent = OnCollectCoin;
@@ -85,6 +86,7 @@ public static class GameScenes
             ["deathFX"] = Prefab<TimedFXPoolObject>("Death", null),
             ["coinCollectedFX"] = Prefab<CoinCollectedPoolObject>("Coin collected", null),
         };
+        EndOfLevelUI.RegisterVideoSkinOffer();
         Assets.Register("HB", Prefab<HongBaoGo>("HB", hb => hb.gameObject.AddComponent<SphereCollider>().isTrigger = true).gameObject);
         PlayerPrefab = Racer<Player>("Player", 8f);
         OpponentPrefab = Racer<Opponent>("Opponent", 6f);
@@ -346,7 +348,7 @@ public static class GameScenes
     }
 
     /// <summary>
-    /// A drawn stroke: a circle of n points, as the drawing tool hands it over.
+    /// A drawn stroke: a circle of n points inside the drawing area, as the drawing tool hands it over.
     /// </summary>
     public static Spline Stroke(int n)
     {
@@ -360,7 +362,7 @@ public static class GameScenes
         var points = new List<Vector3>();
         for (int i = 0; i < n; i++)
         {
-            points.Add(new Vector3(Mathf.Cos(i * 2f * Mathf.PI / n), Mathf.Sin(i * 2f * Mathf.PI / n), 0f) * 100f);
+            points.Add(new Vector3(Mathf.Cos(i * 2f * Mathf.PI / n), Mathf.Sin(i * 2f * Mathf.PI / n) - 2.25f, 0f) * 2f);
         }
         return points;
     }

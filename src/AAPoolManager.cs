@@ -26,7 +26,7 @@ public class AAPoolManager : IAAPoolManager
     TimedFXPoolObject Spawn(TimedFXPoolObject prefab, Transform parent, Vector3 position, float duration)
     {
         position += prefab.offset;
-        return prefab.GetPooledInstance<TimedFXPoolObject>(position, Quaternion.identity).Init(parent, position, duration);
+        return prefab.GetPooledInstance<TimedFXPoolObject>(position, Quaternion.identity, parent).Init(parent, position, duration);
     }
 
     public void SpawnBoostFX(Transform parent, Vector3 position, float duration) => Spawn(boostFX, parent, position, duration);

@@ -32,25 +32,29 @@ public class PooledPrefabMonobehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// Reuses a returned instance or makes a new one, placed and active, then calls OnSpawned.
+    /// Reuses a returned instance or makes a new one, placed (under parent, else under the pool's
+    /// holder) before it is active, then calls OnSpawned.
     /// </summary>
-    public T GetPooledInstance<T>(Vector3 position, Quaternion rotation) where T : PooledPrefabMonobehavior
+    public T GetPooledInstance<T>(Vector3 position, Quaternion rotation, Transform parent = null) where T : PooledPrefabMonobehavior
     {
         if (poolParent == null)
             InitPool();
+        if (parent == null)
+            parent = poolParent;
 
         PooledPrefabMonobehavior instance;
         if (available.Count > 0)
         {
             instance = available[available.Count - 1];
             available.RemoveAt(available.Count - 1);
+            instance.transform.SetParent(parent);
             instance.transform.position = position;
             instance.transform.rotation = rotation;
             instance.gameObject.SetActive(true);
         }
         else
         {
-            instance = Instantiate(this, position, rotation, poolParent);
+            instance = Instantiate(this, position, rotation, parent);
             instance.prefab = this;
             instances.Add(instance);
         }

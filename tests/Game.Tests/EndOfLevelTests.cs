@@ -51,8 +51,6 @@ namespace Game.Tests
             Assert.True(done());
         }
 
-        static bool Shown(UIElement e) => e.gameObject.activeInHierarchy && e.GetComponent<CanvasGroup>().alpha == 1f;
-
         static void Click(Component c) => c.GetComponent<Button>().onClick.Invoke();
 
         public override void Dispose()
@@ -62,9 +60,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Success_PanelShowsAfterItsDelay_ClaimX2FliesDoubleCoinsIntoTheBalance_ThenNextLoadsTheNextLevel()
+        public void Success_SetUpInTheSettingsColour_PanelShowsAfterItsDelay_ClaimX2FliesDoubleCoinsIntoTheBalance_ThenNextLoadsTheNextLevel()
         {
             Boot(1);
+            Assert.Equal(Color.yellow, Success.uiBandeau.imagePanel.color);
             Start();
             RunUntil(() => Gm.player.hasEnteredFinishingLine);
             int earned = RewardManager.instance.coinsEarned;
@@ -202,24 +201,32 @@ namespace Game.Tests
         static Spline Diagonal() => Stroke(new[] { new Vector3(-3f, -6f), new Vector3(3f, -3f) });
 
         [Fact]
-        public void DrawingBoard_StopsThePlayer_FailedDrawingGivesANewShape_PassingOneOpensTheDoorAtNormalSpeed()
+        public void DrawingBoard_StopsThePlayer_StraightStrokesFailWhereverItStands_TheShapeDrawnLargerElsewherePassesAtNormalSpeed()
         {
             Boot(2);
             Start();
             Engine.Run(1f);
-            var board = SpawnBoard(Gm.player);
-            var shape = board.GetComponentInChildren<Spline>();
+            Spline square = DrawingBoards.Shapes[0], zigzag = DrawingBoards.Shapes[1];
+            DrawingBoards.Analyser.SplinesToAnalysisV2 = new List<Spline> { square };
+            var board = SpawnBoard(Gm.player, 30f);
             RunUntil(() => Time.timeScale < 0.001f);
             Assert.Same(board.CameraTargetPoint, Gm.smoothLookAt.target);
             float x = Gm.player.transform.position.x;
+            Assert.True(x > 30f);
 
-            GameScenes.OnDrawing.Raise(Diagonal(), true);
-            Engine.Step();
-            var next = board.GetComponentInChildren<Spline>();
-            Assert.NotSame(shape, next);
-            Assert.True(Time.timeScale < 0.001f && board.DoorPivot.enabled);
+            // A vertical stroke against the square, then a straight line along the drawing area's right edge
+            // against the zigzag: each fails and the board takes the next drawing.
+            DrawingBoards.Analyser.SplinesToAnalysisV2[0] = zigzag;
+            foreach (var straight in new[] { new Vector3(0f, -6f), new Vector3(4f, -7f) }.Select(p => Stroke(new[] { p, new Vector3(p.x, -2f) })))
+            {
+                var shape = board.GetComponentInChildren<Spline>();
+                GameScenes.OnDrawing.Raise(straight, true);
+                Engine.Step();
+                Assert.NotSame(shape, board.GetComponentInChildren<Spline>());
+                Assert.True(Time.timeScale < 0.001f && board.DoorPivot.enabled);
+            }
 
-            GameScenes.OnDrawing.Raise(Stroke(next.nodes.Select(n => 3f * n)), true);
+            GameScenes.OnDrawing.Raise(Stroke(zigzag.nodes.Select(n => 1.5f * n + new Vector3(2f, 3f))), true);
             Assert.Equal(1f, Time.timeScale);
             Assert.False(board.DoorPivot.enabled);
             Assert.Null(Gm.smoothLookAt.target);
@@ -295,6 +302,39 @@ namespace Game.Tests
             Assert.True(laid[0].FX.activeSelf);
             Assert.False(laid[1].FX.activeSelf);
             Assert.Equal(earned + 1, RewardManager.instance.coinsEarned);
+        }
+
+        [Fact]
+        public void Next_FirstLoadsTheSkinOffer_FromLevel3WithAVideoTheOfferEquipsTheSkinThenLoads_ElseLoadsAtOnce()
+        {
+            Boot(1);
+            var gm = Gm;
+            GameScenes.NextButton.onClick.Invoke();
+            Engine.Run(1f);
+            var offer = PopupWindowPanel.Instance;
+            Assert.True(offer && gm != Gm);
+            Assert.False(offer.mWindow.activeSelf);
+
+            foreach (var (level, video) in new[] { (2, true), (3, false) })
+            {
+                GameScenes.CurrentLevel.currentLevel = level;
+                Obdatec.ADBase.AdReady = video;
+                gm = Gm;
+                GameScenes.NextButton.onClick.Invoke();
+                Engine.Run(1f);
+                Assert.True(gm != Gm && !offer.mWindow.activeSelf);
+            }
+
+            Obdatec.ADBase.AdReady = true;
+            gm = Gm;
+            GameScenes.NextButton.onClick.Invoke();
+            Engine.Run(1f);
+            Assert.True(offer.mWindow.activeSelf && gm == Gm);
+            offer.mAdButton.GetComponent<Button>().onClick.Invoke();
+            Engine.Run(1f);
+            Assert.True(Assert.Single(EndOfLevelUI.VideoSkins.skins, s => s.IsCollected).IsUsed);
+            Assert.True(gm != Gm && !offer.mWindow.activeSelf);
+            Assert.Equal(3, Gm.currentLevel);
         }
 
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using TalroDor.DrawClimber;
+using TalroDor.Internal;
 using TalroDor.Internal.UI;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -28,11 +30,19 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
+            Relaunch();
+            try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        }
+
+        // A new launch of the game: the engine and the game's static hooks start over, the saved data stays.
+        protected static void Relaunch()
+        {
             GameManager.GameManagerStart = null;
             UIButtonStart.UIButtonStartClick = null;
             TXController.WinAnimationDone = null;
             Engine.Reset();
-            try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
+
+        protected static bool Shown(UIElement e) => e.gameObject.activeInHierarchy && e.GetComponent<CanvasGroup>().alpha == 1f;
     }
 }

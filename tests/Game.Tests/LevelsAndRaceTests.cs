@@ -170,6 +170,34 @@ namespace Game.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<TMP_Text>(), t => t.text == "+2");
         }
 
+        // Level 2 from the start tap: the seconds each racer takes to the finish line.
+        (float player, float opponent) RaceTimes()
+        {
+            Boot(2, () => ABTestHandler.instance.UI_TEMPORARY_EVENTS = true);
+            GameScenes.StartButton.onClick.Invoke();
+            Draw();
+            float start = Time.time, player = 0f;
+            RunUntil(() =>
+            {
+                if (player == 0f && Gm.player.hasEnteredFinishingLine) player = Time.time - start;
+                return player > 0f && Gm.opponent.hasEnteredFinishingLine;
+            });
+            return (player, Time.time - start);
+        }
+
+        [Fact]
+        public void SpeedEvent_ThePlayerRacesTwiceAsFast_TheOpponentAsBefore()
+        {
+            var without = RaceTimes();
+            Relaunch();
+            BinaryPrefs.SetString(TemporaryEventsManager.TemporaryEventsSave, JsonUtility.ToJson(
+                new TemporaryEventsState { EventType = TemporaryEventType.SPEED_BONUS, Date = DateTime.Now }.ToSave()));
+            var with = RaceTimes();
+
+            Assert.True(with.player < 0.7f * without.player);
+            Assert.Equal(without.opponent, with.opponent, 0.1f);
+        }
+
         [Fact]
         public void Finish_FirstOverTheLineIsFirst_PlayerCompletesTheLevel_NextLevelIsSavedAndLoaded()
         {

@@ -30,7 +30,7 @@ namespace Game.Tests
         public ObstaclesEndCameraTests()
         {
             GameScenes.RegisterAll();
-            win = Asset<AAGameEvent>();
+            win = GameScenes.OnWinAnimationDone;
         }
 
         // A set piece built into portion `portion` (x 20 * portion to 20 * portion + 20) of level `level`'s prefab.
@@ -314,7 +314,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EndGameJump_LaunchesFirstFinisher_PaysLastZone_OffersGiftPanel_SingleLaneStadium()
+        public void EndGameJump_LaunchesFirstFinisher_PaysLastZone_OffersGiftPanel_SingleLaneStadium_SuccessPanelWaitsForTheWin()
         {
             Jump(1);
             var jump = Object.FindObjectOfType<EndGameJump>();
@@ -341,8 +341,16 @@ namespace Game.Tests
             Assert.True(zone.Coins > 10); // it slid on from the zone it landed in
             Assert.Equal(coins + zone.Coins, RewardManager.instance.coinsEarned);
             Assert.Equal(0, wins);
+            var success = EndOfLevelUI.Success;
+            Assert.False(Shown(success.container));
             gift.GetComponent<GXHDPanel>().mCloseButton.onClick.Invoke();
             Assert.Equal(1, wins);
+            Engine.Run(1.5f);
+            Assert.True(Shown(success.container));
+            float balance = (float)EndOfLevelUI.Coins.currentAmount;
+            success.uiCollectRewardContainer.claimBtn.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Engine.Run(3f);
+            Assert.Equal(balance + coins + zone.Coins, (float)EndOfLevelUI.Coins.currentAmount);
         }
 
         [Fact]
@@ -363,7 +371,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EndChest_OpensOnContactForFirstFinisher_WinOnce_ShutForSecond()
+        public void EndChest_OpensOnContactForFirstFinisher_WinOnceOpensTheSuccessPanel_ShutForSecond()
         {
             // Past the finish line: the claim trigger at 70, the chest's own collider at 78.
             Place(2, 3, p =>
@@ -392,6 +400,7 @@ namespace Game.Tests
             Engine.Run(3f);
             Assert.Equal(new[] { "Open" }, chests[0].Anim.StandInTriggersSet);
             Assert.Equal(1, wins);
+            Assert.True(!EndOfLevelUI.Success.AutoSpawnSuccess && Shown(EndOfLevelUI.Success.container)); // opened by the win
             Assert.False(chests[1].Anim.enabled || chests[1].ChestCollider.enabled);
             Assert.Empty(chests[1].Anim.StandInTriggersSet);
             Assert.False(chests[1].Particles.activeSelf);

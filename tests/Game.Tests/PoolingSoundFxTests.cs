@@ -48,7 +48,7 @@ namespace Game.Tests
         static AudioSource[] PlayingClicks() => Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).ToArray();
 
         [Fact]
-        public void Sound_ClickPlaysAPooledSource_ToggleMutesAndPersists_HapticHelperLeavesOutsideEditor()
+        public void Sound_ClickPlaysAPooledSource_StopReturnsIt_ToggleMutesAndIsRestoredAtTheNextLaunch_HapticsVibrate()
         {
             Button play = null;
             UIButtonSound toggle = null;
@@ -65,6 +65,8 @@ namespace Game.Tests
             Assert.False(toggle.imageNO.activeSelf);
             Assert.Null(Object.FindObjectOfType<HapticEditorSoundHelper>());
             HapticHelper.HeavyImpact();
+            HapticHelper.LightImpact();
+            Assert.Equal(2, Handheld.StandInVibrations);
 
             play.onClick.Invoke();
             var source = Assert.Single(PlayingClicks());
@@ -72,6 +74,8 @@ namespace Game.Tests
             Assert.False(source.gameObject.activeSelf); // the half-second clip ended: back in the pool
             play.onClick.Invoke();
             Assert.Same(source, Assert.Single(PlayingClicks()));
+            SoundManager.StopFX("SOUND CLICK");
+            Assert.False(source.gameObject.activeSelf);
 
             toggle.GetComponent<Button>().onClick.Invoke();
             Assert.True(toggle.imageNO.activeSelf);
@@ -79,6 +83,10 @@ namespace Game.Tests
             Engine.Run(0.6f);
             play.onClick.Invoke();
             Assert.Empty(PlayingClicks());
+
+            Relaunch();
+            BootWithSounds(true, () => { });
+            Assert.False(SoundManager.isActivate);
         }
 
         [Fact]
@@ -135,12 +143,14 @@ namespace Game.Tests
             Assert.True(fx.gameObject.activeSelf);
             Assert.Same(fx, parent.GetComponentInChildren<TimedFXPoolObject>());
 
-            AAPoolManager.instance.SpawnCoinCollectedFX(parent, Vector3.zero, 3);
+            // Under a coin button at y 10, where it spawned.
+            parent.position = new Vector3(0, 10, 0);
+            AAPoolManager.instance.SpawnCoinCollectedFX(parent, parent.position, 3);
             var coin = parent.GetComponentInChildren<CoinCollectedPoolObject>();
             float top = 0f;
             for (int f = 0; f < 39; f++) { Engine.Step(); top = Mathf.Max(top, coin.transform.position.y); }
-            Assert.Equal(6f, top, 0.01f);
-            Assert.Equal(5f, coin.transform.position.y, 0.01f);
+            Assert.Equal(16f, top, 0.01f);
+            Assert.Equal(15f, coin.transform.position.y, 0.01f);
             Assert.Equal(Vector3.zero, coin.transform.localScale);
             Assert.Equal(720f * (Time.time % 1f) % 360f, coin.transform.localEulerAngles.y, 0.1f);
         }

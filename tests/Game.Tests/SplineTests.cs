@@ -21,13 +21,11 @@ namespace Game.Tests
         static readonly float[] V = { -.5f, .5f, 0f, -.5f, .5f, .5f };
         static readonly float[] Z = { -.5f, .5f, .5f, .5f, -.5f, -.5f, .5f, -.5f };
 
-        /// <summary>A shape inside the comparer's fixed grid (x -4..4, y -7..-2) unless placed elsewhere.</summary>
+        /// <summary>A shape drawn inside the comparer's fixed grid (x -4..4, y -7..-2) unless drawn elsewhere.</summary>
         static Spline Shape(float[] xy, float x = 0f, float y = -4.5f, float size = 3f)
         {
             Spline s = new GameObject("shape").AddComponent<Spline>();
-            s.transform.position = new Vector3(x, y, 0f);
-            s.transform.localScale = Vector3.one * size;
-            for (int i = 0; i < xy.Length; i += 2) s.nodes.Add(new Vector3(xy[i], xy[i + 1], 0f));
+            for (int i = 0; i < xy.Length; i += 2) s.nodes.Add(new Vector3(x + size * xy[i], y + size * xy[i + 1], 0f));
             return s;
         }
 
@@ -67,7 +65,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SameShapeElsewhereOrLargerPassesOnTheScaledGridAndAnotherShapeFails()
+        public void SameShapeElsewhereOrLargerPassesOnTheScaledGridAnotherShapeOrAStraightOneFails()
         {
             Flags(false);
             List<bool> results = new List<bool>();
@@ -78,8 +76,12 @@ namespace Game.Tests
             Assert.Equal(1f, comparer.Compare());
             comparer.ComparedSpline = Shape(V);
             Assert.True(comparer.Compare() < 0.7f);
+            // A perfectly straight shape has no width to scale by.
+            comparer.ReferenceSpline = Shape(new[] { 0f, -.5f, 0f, .5f });
+            comparer.ComparedSpline = Shape(Square);
+            Assert.True(comparer.Compare() < 0.7f);
 
-            Assert.Equal(new[] { true, false }, results);
+            Assert.Equal(new[] { true, false, false }, results);
         }
 
         [Fact]
@@ -229,10 +231,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SamplesAreEvenlySpacedInWorldSpaceThenBoundedAndClamped()
+        public void SamplesAreEvenlySpacedInTheSplinesOwnSpaceThenBoundedAndClamped()
         {
-            // An L of legs 2 and 1 at (10, 0), scaled by 2: 6 world units long.
+            // An L of legs 4 and 2 at (10, 0): 6 units long, wherever its object stands.
             Spline l = Shape(new[] { 0f, 2f, 0f, 0f, 1f, 0f }, 10f, 0f, 2f);
+            l.transform.position = new Vector3(48f, 3f, 0f);
+            l.transform.localScale = Vector3.one * 3f;
             List<Vector2> samples = SplinesAnalysisUtility.Get2DSampleFromSpline(l, 7);
 
             Assert.Equal(7, samples.Count);

@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using TalroDor.Internal;
 using TalroDor.Internal.Sound;
+using TalroDor.Internal.UI;
 
 namespace TalroDor.DrawClimber
 {
@@ -38,6 +39,11 @@ namespace TalroDor.DrawClimber
             Chest.localScale = Vector3.zero;
             GoldPile.localScale = Vector3.zero;
             ChestCollider.enabled = false;
+            // On the player's lane the success panel waits for the chest to open.
+            if (transform.parent.parent.GetComponentInChildren<Player>())
+            {
+                FindObjectOfType<UIPanelSuccess>().AutoSpawnSuccess = false;
+            }
         }
 
 

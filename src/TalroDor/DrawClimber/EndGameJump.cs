@@ -88,11 +88,13 @@ namespace TalroDor.DrawClimber
                 hb.transform.parent = this.transform.Find("JumpCollider").transform;
                 hb.transform.localPosition = Vector3.zero;
             }
-            // One stadium, set up from the player's jump.
+            // One stadium, set up from the player's jump; the success panel waits for its win
+            // animation.
             if (transform.parent.parent.GetComponentInChildren<Player>())
             {
                 _stadiumManager = Instantiate(StadiumManagerPrefab);
                 _stadiumManager.Setup(GetComponentInParent<Level>(), StadiumParent);
+                FindObjectOfType<UIPanelSuccess>().AutoSpawnSuccess = false;
             }
         }
 

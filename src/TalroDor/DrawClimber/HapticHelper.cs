@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Haptic feedback. In the editor HapticEditorSoundHelper plays a clip in its place; a device plays
-/// its native haptics (no haptic plug-in in this build).
+/// Haptic feedback. In the editor HapticEditorSoundHelper plays a clip in its place; a device vibrates
+/// through the engine's Handheld.Vibrate (no haptic plug-in in this build).
 /// </summary>
 public static class HapticHelper
 {
@@ -14,15 +14,18 @@ public static class HapticHelper
     public static void LightImpact()
     {
         if (Application.isEditor) HapticEditorSoundHelper.LightImpact();
+        else Handheld.Vibrate();
     }
 
     public static void MediumImpact()
     {
         if (Application.isEditor) HapticEditorSoundHelper.MediumImpact();
+        else Handheld.Vibrate();
     }
 
     public static void HeavyImpact()
     {
         if (Application.isEditor) HapticEditorSoundHelper.HeavyImpact();
+        else Handheld.Vibrate();
     }
 }

@@ -125,7 +125,8 @@ namespace TalroDor.DrawClimber
 
         /// <summary>
         /// One frame of racing: with an arm and not stopped, turns the arm and speeds the body up
-        /// toward its speed (plus a running boost), within the velocity limits.
+        /// toward its speed (plus a running boost), within the velocity limits. While the speed
+        /// event runs, the player's speed and forward limit are doubled.
         /// </summary>
         public void DoUpdate()
         {
@@ -134,10 +135,11 @@ namespace TalroDor.DrawClimber
                 return;
             }
             float boost = Time.time < boostEndTime ? boostSpeed : 0f;
+            float factor = GetIsPlayer() && TemporaryEventsManager.Instance.IsEventActif(TemporaryEventType.SPEED_BONUS) ? 2f : 1f;
             Vector3 max = velocityLimits + limitsOffset;
             armParent.Rotate(0f, 0f, -360f * Time.deltaTime);
             Vector3 v = rigidBody.velocity;
-            v.x = Mathf.Min(Mathf.MoveTowards(v.x, speed + boost, acceleration * Time.deltaTime), max.x + boost);
+            v.x = Mathf.Min(Mathf.MoveTowards(v.x, factor * speed + boost, acceleration * Time.deltaTime), factor * max.x + boost);
             v.y = Mathf.Min(v.y, max.y);
             rigidBody.velocity = v;
         }

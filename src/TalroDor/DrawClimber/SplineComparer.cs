@@ -294,17 +294,17 @@ namespace TalroDor.DrawClimber
             {
                 Vector2 translated = positions1[i] - centerRef1;
                 // Divides by the full width (2 * half-extent) and adds 0.5, mapping -half..+half
-                // to 0..1. A zero width, such as a vertical line, divides by zero.
-                translated.x = (translated.x / (2 * maxX1)) + 0.5f;
-                translated.y = (translated.y / (2 * maxY1)) + 0.5f;
+                // to 0..1. A zero width, such as a vertical line, is kept at a tiny minimum.
+                translated.x = (translated.x / Mathf.Max(2 * maxX1, 1e-07f)) + 0.5f;
+                translated.y = (translated.y / Mathf.Max(2 * maxY1, 1e-07f)) + 0.5f;
                 positions1[i] = translated;
             }
 
             for (int i = 0; i < positions2.Count; i++)
             {
                 Vector2 translated = positions2[i] - centerRef2;
-                translated.x = (translated.x / (2 * maxX2)) + 0.5f;
-                translated.y = (translated.y / (2 * maxY2)) + 0.5f;
+                translated.x = (translated.x / Mathf.Max(2 * maxX2, 1e-07f)) + 0.5f;
+                translated.y = (translated.y / Mathf.Max(2 * maxY2, 1e-07f)) + 0.5f;
                 positions2[i] = translated;
             }
 

@@ -9,12 +9,12 @@ namespace TalroDor.Internal.Spline
     public static class SplinesAnalysisUtility
     {
         /// <summary>
-        /// Returns sampleCount points in world x/y, evenly spaced by length along the spline, from its
-        /// first point to its last.
+        /// Returns sampleCount points in the spline's own x/y (as drawn or authored, wherever the
+        /// spline stands), evenly spaced by length along it, from its first point to its last.
         /// </summary>
         public static List<Vector2> Get2DSampleFromSpline(Spline spline, int sampleCount)
         {
-            List<Vector3> points = spline.nodes.ConvertAll(n => (Vector3)(Vector2)spline.transform.TransformPoint(n));
+            List<Vector3> points = spline.nodes.ConvertAll(n => (Vector3)(Vector2)n);
             float length = PolylineLength(points);
             List<float> distances = new List<float>();
             for (int i = 0; i < sampleCount; i++)

@@ -101,11 +101,13 @@ namespace TalroDor.Internal
         }
 
         /// <summary>
-        /// The next-level button reloads the level; the manager decides which level is loaded.
+        /// The next-level button goes through the video-skin offer, which then reloads the level;
+        /// the manager decides which level is loaded.
         /// </summary>
         public void OnClickedNextLevelButton()
         {
-            iGM.ReloadLevel();
+            PopupWindowPanel.CloseCallBack = iGM.ReloadLevel;
+            PopupWindowPanel.Show();
         }
         
         public void OnFeverStart()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the base module's reset hook (PlayerPrefs cache, Random, Social, Screen, Application).
+// Stand-in for the Unity engine (UnityEngine): the base module's reset hook (PlayerPrefs cache, Random, Social, Screen, Application, Handheld).
 namespace UnityEngine.StandIn
 {
     internal static partial class Hooks
@@ -10,6 +10,7 @@ namespace UnityEngine.StandIn
             Social.ResetStandIn();
             Screen.ResetStandIn();
             Application.ResetStandIn();
+            Handheld.ResetStandIn();
         }
     }
 }

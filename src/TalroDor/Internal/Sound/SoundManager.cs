@@ -86,9 +86,8 @@ namespace TalroDor.Internal.Sound
                 yield break;
             }
 
-            // Starting always turns sound on and overwrites the stored choice.
-            isActivate = true;
-            PlayerPrefsX.SetBool("ButtonSound", isActivate);
+            // Starting restores the stored choice; sound is on when nothing is stored.
+            isActivate = PlayerPrefsX.GetBool("ButtonSound", true);
             instance = this;
             Init();
             // Entries with a null source are skipped here and on scene load.
@@ -134,7 +133,7 @@ namespace TalroDor.Internal.Sound
 
             if (instance.dicSound.ContainsKey(fxName))
             {
-                instance.dicSound[fxName].GetPooledInstance<AAAudioSource>();
+                instance.dicSound[fxName].DespawnAll();
             }
         }
 
