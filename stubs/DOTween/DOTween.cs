@@ -11,7 +11,7 @@ namespace DG.Tweening
     public static class DOTween
     {
         public static bool useSafeMode = true;
-        public static bool showUnityEditorReport, debugMode, debugStoreTargetId, useSmoothDeltaTime;
+        public static bool showUnityEditorReport, debugMode, debugStoreTargetId;
         public static float timeScale = 1f;
         public static bool defaultAutoKill = true, defaultTimeScaleIndependent, defaultRecyclable;
         public static UpdateType defaultUpdateType = UpdateType.Normal;
@@ -22,7 +22,6 @@ namespace DG.Tweening
 
         sealed class Initializer : IDOTweenInit
         {
-            public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity) { return this; }
         }
 
         public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
@@ -39,16 +38,9 @@ namespace DG.Tweening
             => TweenMaker.Value<float, FloatOptions>(getter, setter, endValue, duration, (a, b) => a + b, (a, b) => a - b, (a, c, e) => a + c * e,
                 (t, v) => t.plugOptions.snapping ? (float)Math.Round(v) : v);
 
-        public static TweenerCore<int, int, NoOptions> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
-            => TweenMaker.Value<int, NoOptions>(getter, setter, endValue, duration, (a, b) => a + b, (a, b) => a - b, (a, c, e) => (int)Math.Round(a + c * e), (t, v) => v);
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
             => TweenMaker.Value<Vector3, VectorOptions>(getter, setter, endValue, duration, (a, b) => a + b, (a, b) => a - b, (a, c, e) => a + c * e,
                 (t, v) => TweenMaker.Constrain(t.plugOptions, v, getter));
-
-        public static TweenerCore<Vector2, Vector2, VectorOptions> To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-            => TweenMaker.Value<Vector2, VectorOptions>(getter, setter, endValue, duration, (a, b) => a + b, (a, b) => a - b, (a, c, e) => a + c * e,
-                (t, v) => TweenMaker.Constrain(t.plugOptions, v, () => getter()));
 
         public static TweenerCore<Color, Color, ColorOptions> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
             => TweenMaker.Value<Color, ColorOptions>(getter, setter, endValue, duration, (a, b) => a + b, (a, b) => a - b, (a, c, e) => a + c * e,
@@ -90,31 +82,6 @@ namespace DG.Tweening
             }
             return n;
         }
-
-        public static int Complete(object targetOrId, bool withCallbacks = false)
-        {
-            int n = 0;
-            foreach (var t in TweenRunner.Matching(targetOrId))
-            {
-                if (t.DoComplete(withCallbacks)) n++;
-            }
-            return n;
-        }
-
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            foreach (var t in TweenRunner.Matching(targetOrId))
-            {
-                if (!alsoCheckIfIsPlaying || t.isPlaying) return true;
-            }
-            return false;
-        }
-
-        /// <summary>Advances tweens set to UpdateType.Manual.</summary>
-        public static void ManualUpdate(float deltaTime, float unscaledDeltaTime)
-        {
-            TweenRunner.Update(UpdateType.Manual, deltaTime, unscaledDeltaTime);
-        }
     }
 
     public static class DOVirtual
@@ -124,12 +91,6 @@ namespace DG.Tweening
         {
             return DOTween.Sequence().AppendInterval(delay).OnStepComplete(callback)
                 .SetUpdate(UpdateType.Normal, ignoreTimeScale).SetAutoKill(true);
-        }
-
-        public static Tweener Float(float from, float to, float duration, TweenCallback<float> onVirtualUpdate)
-        {
-            float v = from;
-            return DOTween.To(() => v, x => v = x, to, duration).OnUpdate(() => onVirtualUpdate(v));
         }
     }
 }

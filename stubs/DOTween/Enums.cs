@@ -2,7 +2,6 @@
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public delegate void TweenCallback<in T>(T value);
     public delegate float EaseFunction(float time, float duration, float overshootOrAmplitude, float period);
 
     public enum Ease
@@ -15,17 +14,16 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Ignore, Full3D }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum UpdateType { Normal, Late, Fixed, Manual }
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 
     [System.Flags]
-    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8, W = 16 }
+    public enum AxisConstraint { None = 0, X = 2, Y = 4, Z = 8 }
 
     public interface IDOTweenInit
     {
-        IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity);
     }
 }
 
@@ -57,9 +55,5 @@ namespace DG.Tweening.Plugins.Options
     public struct PathOptions : IPlugOptions
     {
         public PathMode mode;
-    }
-
-    public struct NoOptions : IPlugOptions
-    {
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): TweenSettingsExtensions (chained settings, Sequence building) and TweenExtensions (control).
 using System;
-using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -13,9 +12,7 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetAutoKill<T>(this T t) where T : Tween => SetAutoKill(t, true);
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween => Set(t, x => x.autoKill = autoKillOnCompletion, false);
-        public static T SetId<T>(this T t, object objectId) where T : Tween => Set(t, x => x.id = objectId);
         public static T SetTarget<T>(this T t, object target) where T : Tween => Set(t, x => x.target = target);
         public static T SetLoops<T>(this T t, int loops) where T : Tween => t == null ? t : SetLoops(t, loops, t.loopType);
 
@@ -32,13 +29,6 @@ namespace DG.Tweening
             x.customEase = null;
         });
 
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => Set(SetEase(t, ease), x => x.easeOvershootOrAmplitude = overshoot);
-
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween => Set(SetEase(t, ease, amplitude), x => x.easePeriod = period);
-
-        public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
-            => animCurve == null ? t : SetEase(t, (time, duration, a, p) => animCurve.Evaluate(duration > 0f ? time / duration : 1f));
-
         public static T SetEase<T>(this T t, EaseFunction customEase) where T : Tween => Set(t, x =>
         {
             x.easeType = customEase == null ? DOTween.defaultEaseType : Ease.INTERNAL_Custom;
@@ -47,7 +37,6 @@ namespace DG.Tweening
 
         /// <summary>isIndependentUpdate: ignore Unity's Time.timeScale.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => SetUpdate(t, DOTween.defaultUpdateType, isIndependentUpdate);
-        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween => SetUpdate(t, updateType, DOTween.defaultTimeScaleIndependent);
 
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate) where T : Tween => Set(t, x =>
         {
@@ -66,35 +55,23 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t) where T : Tween => SetRelative(t, true);
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween => Set(t, x => x.isRelative = x.startupDone || x.isFrom ? x.isRelative : isRelative);
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onStart = action);
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onPlay = action);
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onPause = action);
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onRewind = action);
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onUpdate = action);
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onStepComplete = action);
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onComplete = action);
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween => Set(t, x => x.onKill = action);
 
         /// <summary>Plays from the given value to the current one (the target jumps to the given value at once).</summary>
         public static T From<T>(this T t) where T : Tweener => From(t, false);
         public static T From<T>(this T t, bool isRelative) where T : Tweener => Set(t, x => x.DoFrom(isRelative || x.isRelative), false);
 
-        public static Sequence Append(this Sequence s, Tween t) => Set(s, x => x.DoInsert(x.duration, t));
-        public static Sequence Prepend(this Sequence s, Tween t) => Set(s, x => x.DoPrepend(t));
-        public static Sequence Join(this Sequence s, Tween t) => Set(s, x => x.DoInsert(x.lastInsertTime, t));
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => Set(s, x => x.DoInsert(atPosition, t));
         public static Sequence AppendInterval(this Sequence s, float interval) => Set(s, x => x.Shift(interval, false));
-        public static Sequence PrependInterval(this Sequence s, float interval) => Set(s, x => x.Shift(interval, true));
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => Set(s, x => x.DoInsertCallback(x.duration, callback));
-        public static Sequence PrependCallback(this Sequence s, TweenCallback callback) => Set(s, x => x.DoInsertCallback(0f, callback));
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) => Set(s, x => x.DoInsertCallback(atPosition, callback));
     }
 
     public static class TweenExtensions
     {
         static bool Ok(Tween t) => t != null && t.active && !t.isSequenced;
-
-        public static void Complete(this Tween t) => Complete(t, false);
 
         /// <summary>Jumps to the end (not for infinite loops); withCallbacks also fires OnStepComplete and Sequence callbacks.</summary>
         public static void Complete(this Tween t, bool withCallbacks)
@@ -110,60 +87,5 @@ namespace DG.Tweening
         }
 
         public static bool IsActive(this Tween t) => t != null && t.active;
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
-        public static bool IsComplete(this Tween t) => t != null && t.active && t.isComplete;
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (!Ok(t) || !t.isPlaying) return t;
-            t.isPlaying = false;
-            t.Fire(t.onPause);
-            return t;
-        }
-
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (!Ok(t) || t.isPlaying || t.isComplete) return t;
-            t.isPlaying = true;
-            if (t.playedOnce) t.Fire(t.onPlay);
-            return t;
-        }
-
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1f)
-        {
-            if (!Ok(t)) return;
-            if (changeDelayTo >= 0f) t.delay = changeDelayTo;
-            t.DoRewind(includeDelay);
-            t.isPlaying = true;
-        }
-
-        /// <summary>Goes back to the start and pauses.</summary>
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (Ok(t)) t.DoRewind(includeDelay);
-        }
-
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            if (!Ok(t)) return;
-            t.delayComplete = true;
-            t.elapsedDelay = t.delay;
-            t.Seek(to, false);
-            if (!t.active) return;
-            t.isPlaying = andPlay && !t.isComplete;
-            if (t.isComplete && t.autoKill) t.DoKill(false);
-        }
-
-        public static float Duration(this Tween t, bool includeLoops = true)
-            => t == null || !t.active ? 0f : !includeLoops ? t.duration : t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops;
-
-        public static float Elapsed(this Tween t, bool includeLoops = true) => t == null || !t.active ? 0f : includeLoops ? t.fullPos : t.pos;
-
-        public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
-        {
-            if (t == null || !t.active) return 0f;
-            if (t.duration <= 0f) return t.isComplete ? 1f : 0f;
-            return includeLoops && t.loops > 0 ? t.fullPos / (t.duration * t.loops) : t.pos / t.duration;
-        }
     }
 }

@@ -59,7 +59,6 @@ namespace DG.Tweening
 
         // Kill the tweens whose target is this object.
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
     }
 
     /// <summary>DOTween's UI module (also called as plain static methods).</summary>

@@ -34,7 +34,7 @@ namespace DG.Tweening
     {
         public float timeScale = 1f;
         public object id, target;
-        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onPlay, onUpdate, onStepComplete, onComplete, onKill;
         public bool active { get; internal set; } = true;
         public bool isRelative { get; internal set; }
 
@@ -218,20 +218,6 @@ namespace DG.Tweening
             if (active && autoKill) DoKill(false);
             return did;
         }
-
-        internal void DoRewind(bool includeDelay)
-        {
-            if (!active) return;
-            isPlaying = false;
-            if (includeDelay && delay > 0f)
-            {
-                elapsedDelay = 0f;
-                delayComplete = false;
-            }
-            bool moved = fullPos > 0f || isComplete;
-            if (startupDone) ResetToStart();
-            if (moved) Fire(onRewind);
-        }
     }
 
     public abstract class Tweener : Tween
@@ -254,7 +240,6 @@ namespace DG.Tweening
     public sealed class Sequence : Tween
     {
         internal readonly List<ABSSequentiable> items = new List<ABSSequentiable>();
-        internal float lastInsertTime;
 
         internal Sequence()
         {
@@ -292,16 +277,8 @@ namespace DG.Tweening
             t.autoKill = false;
             t.sequencedPosition = at;
             t.sequencedEndPosition = at + t.FullDuration;
-            lastInsertTime = at;
             if (t.sequencedEndPosition > duration) duration = t.sequencedEndPosition;
             AddSorted(t);
-        }
-
-        internal void DoPrepend(Tween t)
-        {
-            if (t == null || !CanChange("prepend to")) return;
-            Shift(t.delay + (t.loops < 0 ? t.duration : t.FullDuration), true);
-            DoInsert(0f, t);
         }
 
         // Adds an interval at the end, or at the start (everything moves later).
