@@ -8,74 +8,26 @@ namespace UnityEngine
     public struct Vector2 : IEquatable<Vector2>
     {
         public const float kEpsilon = 1e-5f;
-        public const float kEpsilonNormalSqrt = 1e-15f;
         public float x;
         public float y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
 
-        public float this[int index]
-        {
-            get => index switch { 0 => x, 1 => y, _ => throw new IndexOutOfRangeException("Invalid Vector2 index!") };
-            set
-            {
-                if (index < 0 || index > 1) throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                this = new Vector2(index == 0 ? value : x, index == 1 ? value : y);
-            }
-        }
-
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        public static Vector2 up => new Vector2(0f, 1f);
-        public static Vector2 down => new Vector2(0f, -1f);
-        public static Vector2 left => new Vector2(-1f, 0f);
-        public static Vector2 right => new Vector2(1f, 0f);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
-        public Vector2 normalized
-        {
-            get
-            {
-                float mag = magnitude;
-                return mag > kEpsilon ? this / mag : zero;
-            }
-        }
-
-        public void Set(float newX, float newY) { x = newX; y = newY; }
-        public void Normalize() { this = normalized; }
-        public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
 
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
         public static Vector2 Min(Vector2 a, Vector2 b) => new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
         public static Vector2 Max(Vector2 a, Vector2 b) => new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        public static Vector2 Perpendicular(Vector2 inDirection) => new Vector2(-inDirection.y, inDirection.x);
-        public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal) => -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-
-        public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta) =>
-            Vector3.MoveTowards(current, target, maxDistanceDelta);
-
-        public static float Angle(Vector2 from, Vector2 to) => Vector3.Angle(from, to);
-
-        public static float SignedAngle(Vector2 from, Vector2 to)
-        {
-            float angle = Angle(from, to);
-            return from.x * to.y - from.y * to.x < 0f ? -angle : angle;
-        }
-
-        public static Vector2 ClampMagnitude(Vector2 vector, float maxLength) => Vector3.ClampMagnitude(vector, maxLength);
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
         public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < kEpsilon * kEpsilon;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
