@@ -13,12 +13,9 @@ namespace UnityEngine
             set { m_Connected = value; m_Configured = false; Configure(); }
         }
         public Vector3 anchor { get; set; }
-        public Vector3 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; m_Configured = true; } }
         public bool autoConfigureConnectedAnchor { get; set; } = true;
-        public Vector3 axis { get; set; } = Vector3.right;
         public float massScale { get; set; } = 1f;
         public float connectedMassScale { get; set; } = 1f;
-        public float breakForce { get; set; } = float.PositiveInfinity;
         public bool enableCollision { get; set; }
 
         internal Vector3 WorldAnchor => transform.TransformPoint(anchor);
@@ -36,8 +33,6 @@ namespace UnityEngine
     // Keeps its settings; the stand-in does not constrain the rotation.
     public class HingeJoint : Joint
     {
-        public bool useSpring { get; set; }
-        public bool useLimits { get; set; }
     }
 
     // Pulls the anchors back when their distance leaves [minDistance, maxDistance] (see Physics.Simulate).

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Physics (settings, Simulate over world boxes/spheres, Raycast, contact messages).
+// Stand-in for the Unity engine (UnityEngine): Physics (settings, Simulate over world boxes/spheres, contact messages).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -8,13 +8,11 @@ namespace UnityEngine
 {
     public class Physics
     {
-        public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
         const float ContactTolerance = 1e-3f, SeamSlop = 0.05f;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool autoSimulation { get; set; } = true;
         public static bool autoSyncTransforms { get; set; }
-        public static bool queriesHitTriggers { get; set; } = true;
         public static float bounceThreshold { get; set; } = 2f;
 
         // Unordered collider pairs, by reference (destroyed Objects compare equal under Unity's ==).
@@ -32,18 +30,10 @@ namespace UnityEngine
         internal static void ResetState()
         {
             gravity = new Vector3(0f, -9.81f, 0f);
-            autoSimulation = queriesHitTriggers = true;
+            autoSimulation = true;
             autoSyncTransforms = false;
             bounceThreshold = 2f;
             s_Ignored.Clear(); s_Contacts.Clear(); s_Triggers.Clear();
-        }
-
-        public static void SyncTransforms() { }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
-        {
-            if (ignore) s_Ignored.Add((collider1, collider2));
-            else s_Ignored.Remove((collider1, collider2));
         }
 
         // One step: joints, integration, push-out of solid overlaps, then trigger/collision messages.
@@ -142,8 +132,7 @@ namespace UnityEngine
         static Collision MakeCollision(Collider self, Collider other, Rigidbody otherBody, Vector3 relVel, Vector3 point, Vector3 normal, float separation) =>
             new Collision
             {
-                m_Collider = other, m_Body = otherBody, m_RelativeVelocity = relVel,
-                m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_This = self, m_Other = other, m_Separation = separation } }
+                m_Collider = other, m_Body = otherBody
             };
 
         // nrm points from b to a: a is pushed along it, b against it, shared by inverse mass; then a contact
@@ -235,63 +224,6 @@ namespace UnityEngine
                 normal[k] = delta > 0f || delta == 0f && k == 1 ? 1f : -1f;
             }
             if (gap < 0f) depth = gap;
-            return true;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-
-        // Nearest hit over live colliders' boxes/spheres; a ray starting inside a shape does not hit it (as Unity).
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            hitInfo = default;
-            float len = direction.magnitude, best = maxDistance;
-            if (len < 1e-9f) return false;
-            Vector3 dir = direction / len;
-            bool triggers = queryTriggerInteraction == QueryTriggerInteraction.Collide || queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers;
-            foreach (Collider c in Object.FindObjectsOfType<Collider>())
-            {
-                if (!c.IsLive || c.isTrigger && !triggers || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (!c.GetShape(out PhysShape s) || !RayShape(origin, dir, s, out float t, out Vector3 nrm) || t > best) continue;
-                best = t;
-                hitInfo = new RaycastHit { m_Collider = c, point = origin + dir * t, normal = nrm, distance = t };
-            }
-            return hitInfo.m_Collider != null;
-        }
-
-        static bool RayShape(Vector3 o, Vector3 d, PhysShape s, out float t, out Vector3 normal)
-        {
-            t = 0f;
-            normal = Vector3.zero;
-            if (s.sphere)
-            {
-                Vector3 m = o - s.c;
-                float bq = Vector3.Dot(m, d), cq = m.sqrMagnitude - s.r * s.r, disc = bq * bq - cq;
-                if (cq <= 0f || bq > 0f || disc < 0f) return false;
-                t = -bq - (float)Math.Sqrt(disc);
-                normal = (o + d * t - s.c).normalized;
-                return true;
-            }
-            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-            int axis = 0;
-            for (int k = 0; k < 3; k++)
-            {
-                float lo = s.c[k] - s.e[k], hi = s.c[k] + s.e[k];
-                if (Math.Abs(d[k]) < 1e-9f)
-                {
-                    if (o[k] < lo || o[k] > hi) return false;
-                    continue;
-                }
-                float t1 = (lo - o[k]) / d[k], t2 = (hi - o[k]) / d[k];
-                if (t1 > t2) (t1, t2) = (t2, t1);
-                if (t1 > tmin) { tmin = t1; axis = k; }
-                tmax = Math.Min(tmax, t2);
-            }
-            if (tmin > tmax || tmin < 0f) return false;
-            t = tmin;
-            normal[axis] = d[axis] > 0f ? -1f : 1f;
             return true;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Rigidbody, RigidbodyConstraints, ForceMode, RigidbodyInterpolation.
+// Stand-in for the Unity engine (UnityEngine): Rigidbody, RigidbodyConstraints, ForceMode.
 using System;
 
 namespace UnityEngine
@@ -6,14 +6,12 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112, FreezeAll = 126
     }
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
 
     public class Rigidbody : Component
     {
@@ -23,7 +21,6 @@ namespace UnityEngine
         bool m_HasMovePos, m_HasMoveRot, m_ForcedSleep;
 
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; Wake(); } }
-        public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; Wake(); } }
         public float mass { get { return m_Mass; } set { m_Mass = Math.Max(value, 1e-7f); } }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
@@ -31,19 +28,12 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
         public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public Vector3 centerOfMass { get; set; }
         public float sleepThreshold { get; set; } = 0.005f;
 
         public Vector3 position
         {
             get { return transform.position; }
             set { transform.position = value; m_HasMovePos = false; Wake(); }
-        }
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; m_HasMoveRot = false; Wake(); }
         }
 
         // Kinematic bodies move in the next simulation step; dynamic ones are placed at once.
@@ -70,21 +60,9 @@ namespace UnityEngine
             else if (mode == ForceMode.Acceleration) m_Accel += force;
             else m_DeltaV += mode == ForceMode.Impulse ? force / m_Mass : force;
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 
-        // Unit inertia: a torque changes the angular velocity like a force changes the velocity.
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            Wake();
-            float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f;
-            m_AngularVelocity += (mode == ForceMode.Force || mode == ForceMode.Impulse ? torque / m_Mass : torque) * dt;
-        }
-
-        // Asleep after Sleep() or once its energy stayed under sleepThreshold for 0.2 s of simulation.
+        // Asleep once its energy stayed under sleepThreshold for 0.2 s of simulation.
         public bool IsSleeping() { return m_ForcedSleep || m_LowEnergyTime >= 0.2f; }
-        public void Sleep() { m_ForcedSleep = true; m_Velocity = m_AngularVelocity = Vector3.zero; }
-        public void WakeUp() { Wake(); }
         void Wake() { m_ForcedSleep = false; m_LowEnergyTime = 0f; }
 
         internal float InverseMass => isKinematic ? 0f : 1f / m_Mass;
