@@ -8,27 +8,8 @@ namespace UnityEngine
     public struct Keyframe
     {
         float m_Time;
-        float m_Value;
-        float m_InTangent;
-        float m_OutTangent;
-        bool m_TangentsSet; // stand-in: segments between keys without tangents are linear
-
-        public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; m_TangentsSet = false; }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = inTangent;
-            m_OutTangent = outTangent;
-            m_TangentsSet = true;
-        }
 
         public float time { get => m_Time; set => m_Time = value; }
-        public float value { get => m_Value; set => m_Value = value; }
-        public float inTangent { get => m_InTangent; set { m_InTangent = value; m_TangentsSet = true; } }
-        public float outTangent { get => m_OutTangent; set { m_OutTangent = value; m_TangentsSet = true; } }
-        internal bool tangentsSet => m_TangentsSet;
     }
 
     [Serializable]
@@ -47,51 +28,6 @@ namespace UnityEngine
 
         public int length => m_Keys.Length;
         public Keyframe this[int index] => m_Keys[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int AddKey(Keyframe key)
-        {
-            if (m_Keys.Any(k => k.time == key.time)) return -1;
-            keys = m_Keys.Append(key).ToArray();
-            return Array.FindIndex(m_Keys, k => k.time == key.time);
-        }
-
-        public float Evaluate(float time)
-        {
-            int n = m_Keys.Length;
-            if (n == 0) return 0f;
-            if (n == 1) return m_Keys[0].value;
-            if (time <= m_Keys[0].time) return m_Keys[0].value; // clamped outside the keys
-            if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
-            int i = 1;
-            while (m_Keys[i].time < time) i++;
-            Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f) return k1.value;
-            float s = (time - k0.time) / dt;
-            if (!k0.tangentsSet && !k1.tangentsSet) return k0.value + (k1.value - k0.value) * s;
-            if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-            float s2 = s * s, s3 = s2 * s;
-            return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * k0.outTangent * dt
-                 + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * k1.inTangent * dt;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
     }
 
     public enum GradientMode
