@@ -24,8 +24,6 @@ namespace UnityEngine
         List<string> m_Keys = new List<string>();
         List<T> m_Values = new List<T>();
 
-        internal int Count => m_Keys.Count;
-        internal bool ContainsKey(string key) => m_Keys.IndexOf(key) >= 0;
         internal T Get(string key) { int i = m_Keys.IndexOf(key); return i >= 0 ? m_Values[i] : default; }
         internal void Set(string key, T value)
         {
@@ -33,7 +31,6 @@ namespace UnityEngine
             if (i >= 0) m_Values[i] = value;
             else { m_Keys.Add(key); m_Values.Add(value); }
         }
-        internal void Clear() { m_Keys.Clear(); m_Values.Clear(); }
         internal void CopyFrom(NameMap<T> src) { for (int i = 0; i < src.m_Keys.Count; i++) Set(src.m_Keys[i], src.m_Values[i]); }
     }
 
@@ -58,28 +55,13 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-        // A property exists once set, besides the usual _Color and _MainTex.
-        public bool HasProperty(string name) { return name == "_Color" || name == "_MainTex" || m_Props.ContainsKey(name); }
         public void SetColor(string name, Color value) { m_Props.Set(name, value); }
         public Color GetColor(string name) { return m_Props.Get(name) is Color c ? c : default; }
-        public void SetFloat(string name, float value) { m_Props.Set(name, value); }
-        public float GetFloat(string name) { return m_Props.Get(name) is float f ? f : 0f; }
-        public void SetTexture(string name, Texture value) { m_Props.Set(name, value); }
-        public Texture GetTexture(string name) { return m_Props.Get(name) as Texture; }
     }
 
     public sealed class MaterialPropertyBlock
     {
-        NameMap<object> m_Props = new NameMap<object>();
-
-        public bool isEmpty => m_Props.Count == 0;
-        public void Clear() { m_Props.Clear(); }
-        internal void CopyFrom(MaterialPropertyBlock src) { m_Props.CopyFrom(src.m_Props); }
-        public void SetColor(string name, Color value) { m_Props.Set(name, value); }
-        public Color GetColor(string name) { return m_Props.Get(name) is Color c ? c : default; }
-        public void SetFloat(string name, float value) { m_Props.Set(name, value); }
-        public float GetFloat(string name) { return m_Props.Get(name) is float f ? f : 0f; }
+        public void SetColor(string name, Color value) { }
     }
 }
