@@ -44,14 +44,6 @@ namespace UnityEngine
             return target;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrWhiteSpace(json)) return;
-            using JsonDocument doc = Parse(json);
-            ReadObject(doc.RootElement, objectToOverwrite, objectToOverwrite.GetType(), 0);
-        }
-
         static JsonDocument Parse(string json)
         {
             try

@@ -12,7 +12,6 @@ namespace UnityEngine
         public int value { get => m_Mask; set => m_Mask = value; }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
         static string[] s_Names;
 
@@ -47,26 +46,12 @@ namespace UnityEngine
             }
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? Names[layer] ?? "" : "";
-
         public static int NameToLayer(string layerName)
         {
             string[] names = Names;
             for (int i = 0; i < names.Length; i++)
                 if (names[i] != null && names[i] == layerName) return i;
             return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) throw new ArgumentNullException(nameof(layerNames));
-            int mask = 0;
-            foreach (string name in layerNames)
-            {
-                int layer = NameToLayer(name);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

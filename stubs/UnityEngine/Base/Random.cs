@@ -29,28 +29,6 @@ namespace UnityEngine
             return (int)(minInclusive - s_Rng.NextInt64((long)minInclusive - maxExclusive));
         }
 
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do v = insideUnitSphere; while (v.sqrMagnitude < 1e-6f);
-                return v.normalized;
-            }
-        }
-
         public static Vector2 insideUnitCircle
         {
             get
@@ -60,17 +38,6 @@ namespace UnityEngine
                     Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
                     if (v.sqrMagnitude <= 1f) return v;
                 }
-            }
-        }
-
-        // Uniform random rotation (Shoemake).
-        public static Quaternion rotation
-        {
-            get
-            {
-                double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble() * Math.PI * 2, u3 = s_Rng.NextDouble() * Math.PI * 2;
-                double a = Math.Sqrt(1 - u1), b = Math.Sqrt(u1);
-                return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
             }
         }
 

@@ -8,14 +8,11 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
     {
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
     }
 }
@@ -27,20 +24,12 @@ namespace UnityEngine
         // The local user of Unity's built-in local platform; authentication always succeeds.
         sealed class LocalUser : ILocalUser
         {
-            public string userName => "Lerpz";
-            public string id => "42";
             public bool authenticated { get; set; }
 
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
                 callback?.Invoke(true);
-            }
-
-            public void Authenticate(Action<bool, string> callback)
-            {
-                authenticated = true;
-                callback?.Invoke(true, null);
             }
         }
 
@@ -79,7 +68,6 @@ namespace UnityEngine.CrashReportHandler
 {
     public static class CrashReportHandler
     {
-        public static bool enableCaptureExceptions { get; set; } = true;
         public static uint logBufferSize { get; set; } = 10;
     }
 }
