@@ -29,18 +29,10 @@ namespace UnityEngine
         public bool CompareTag(string tag) => m_GO.CompareTag(tag);
 
         public T GetComponent<T>() => m_GO.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GO.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GO.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GO.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GO.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GO.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GO.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GO.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GO.GetComponentsInChildren(type, includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => m_GO.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type, bool includeInactive = false) => m_GO.GetComponentInParent(type, includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GO.GetComponentsInParent<T>(includeInactive);
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => m_GO.GetComponentsInParent(type, includeInactive);
     }
 
     public class Behaviour : Component
@@ -69,12 +61,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
 
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(this, co => co.m_Root == routine);
-        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(this, co => co == routine);
         public void StopAllCoroutines() => Runtime.StopCoroutines(this, co => true);
 
-        // Invokes run on scaled time, also while the script is disabled; they end when it is destroyed.
-        public void Invoke(string methodName, float time) => Runtime.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             if (repeatRate <= 0.00001f)
@@ -84,10 +72,7 @@ namespace UnityEngine
             }
             Runtime.AddInvoke(this, methodName, time, repeatRate);
         }
-        public void CancelInvoke() => Runtime.CancelInvokes(this, null);
         public void CancelInvoke(string methodName) => Runtime.CancelInvokes(this, methodName ?? "");
-        public bool IsInvoking() => Runtime.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName ?? "");
 
         public static void print(object message) => Debug.Log(message);
     }

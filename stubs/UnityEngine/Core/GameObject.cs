@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GameObject (components, active state, tag, layer, Find).
+// Stand-in for the Unity engine (UnityEngine): GameObject (components, active state, tag, layer).
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -36,7 +36,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
         public bool CompareTag(string tag) => m_Tag == tag;
-        public Scene scene => new Scene(m_Transform.root.gameObject.m_SceneHandle);
 
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy
@@ -70,23 +69,14 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
         public T[] GetComponents<T>() => Cast<T>(Collect(typeof(T), 0, true, false));
-        public Component[] GetComponents(Type type) => Collect(type, 0, true, false).ToArray();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         public Component GetComponentInChildren(Type type, bool includeInactive = false) => First(Collect(type, 1, includeInactive, true));
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Cast<T>(Collect(typeof(T), 1, includeInactive, false));
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Collect(type, 1, includeInactive, false).ToArray();
 
         public T GetComponentInParent<T>(bool includeInactive = false) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
         public Component GetComponentInParent(Type type, bool includeInactive = false) => First(Collect(type, -1, includeInactive, true));
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Cast<T>(Collect(typeof(T), -1, includeInactive, false));
-        public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => Collect(type, -1, includeInactive, false).ToArray();
 
         // direction: 0 = this object only, 1 = this and descendants (depth first), -1 = this and ancestors.
         List<Component> Collect(Type type, int direction, bool includeInactive, bool firstOnly)
@@ -123,37 +113,5 @@ namespace UnityEngine
 
         static Component First(List<Component> list) => list.Count > 0 ? list[0] : null;
         static T[] Cast<T>(List<Component> list) => list.ConvertAll(c => (T)(object)c).ToArray();
-
-        // Scene searches: active scene objects only.
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            if (name.Contains('/'))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (var go in Runtime.SceneGameObjects(false))
-                {
-                    if (go.m_Transform.m_Parent != null || go.name != rootName) continue;
-                    var t = slash < 0 ? go.m_Transform : go.m_Transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.m_GO.activeInHierarchy) return t.m_GO;
-                }
-                return null;
-            }
-            foreach (var go in Runtime.SceneGameObjects(false))
-                if (go.name == name) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (var go in Runtime.SceneGameObjects(false))
-                if (go.m_Tag == tag) return go;
-            return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Runtime.SceneGameObjects(false).FindAll(go => go.m_Tag == tag).ToArray();
     }
 }

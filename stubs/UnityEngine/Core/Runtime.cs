@@ -427,7 +427,7 @@ namespace UnityEngine.StandIn
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = mb, m_Root = routine };
+            var co = new Coroutine { m_Owner = mb };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -520,9 +520,6 @@ namespace UnityEngine.StandIn
             foreach (var e in s_Invokes)
                 if (e.Owner == (object)mb && (name == null || e.Name == name)) e.Dead = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            s_Invokes.Exists(e => !e.Dead && e.Owner == (object)mb && (name == null || e.Name == name));
 
         internal static void RunInvokes()
         {

@@ -9,7 +9,6 @@ namespace UnityEngine.SceneManagement
     public enum LoadSceneMode
     {
         Single = 0,
-        Additive = 1,
     }
 
     public struct Scene : IEquatable<Scene>
@@ -20,23 +19,12 @@ namespace UnityEngine.SceneManagement
 
         SceneManager.SceneInfo Info => SceneManager.s_Scenes.TryGetValue(m_Handle, out var i) ? i : null;
 
-        public int handle => m_Handle;
         public int buildIndex => Info?.BuildIndex ?? -1;
         public string name => Info?.Name;
-        public bool isLoaded => Info?.Loaded ?? false;
-        public bool IsValid() => Info != null;
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_Handle;
-            return Runtime.SceneGameObjects(true).FindAll(go => go.m_Transform.m_Parent == null && go.m_SceneHandle == h).ToArray();
-        }
 
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object other) => other is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
     }
 
     // Scenes are the builders registered with Engine.RegisterScene; a load happens at the end of the frame.
@@ -92,15 +80,11 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => Loaded().Count;
-        public static int sceneCountInBuildSettings => s_Registered.Count;
         public static Scene GetActiveScene() => new Scene(s_Active);
-        public static Scene GetSceneAt(int index) => new Scene(Loaded()[index].Handle);
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode);
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(IndexOf(sceneName), mode);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(IndexOf(sceneName), mode);
 
         static int IndexOf(string sceneName)
         {
@@ -121,7 +105,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        // End of frame: loads in order; an async load waits for allowSceneActivation (progress 0.9 meanwhile).
+        // End of frame: loads in order; an async load waits for allowSceneActivation.
         internal static void ProcessPending()
         {
             while (s_Pending.Count > 0)
@@ -129,7 +113,6 @@ namespace UnityEngine.SceneManagement
                 var p = s_Pending[0];
                 if (!p.Op.allowSceneActivation)
                 {
-                    p.Op.m_Progress = 0.9f;
                     return;
                 }
                 s_Pending.RemoveAt(0);
@@ -206,7 +189,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -225,14 +207,5 @@ namespace UnityEngine
         // Every live object: scene objects (active or not), assets, ScriptableObjects.
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Array.ConvertAll(FindObjectsOfTypeAll(typeof(T)), o => (T)o);
         public static Object[] FindObjectsOfTypeAll(Type type) => Runtime.s_All.FindAll(o => !o.m_Destroyed && type.IsInstanceOfType(o)).ToArray();
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }
