@@ -1,22 +1,12 @@
-// Stand-in for Unity UI: Canvas, CanvasGroup, RenderMode, RectTransformUtility (UnityEngine); GraphicRaycaster, CanvasScaler, LayoutRebuilder (UnityEngine.UI).
+// Stand-in for Unity UI: Canvas, CanvasGroup, RectTransformUtility (UnityEngine); GraphicRaycaster (UnityEngine.UI).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera;
-        public int sortingOrder;
-        public bool overrideSorting;
-        public float planeDistance = 100f;
-        public float scaleFactor = 1f;
-        public string sortingLayerName = "Default";
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -84,16 +74,6 @@ namespace UnityEngine
             worldPoint = a + dir * t;
             return true;
         }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            if (cam == null)
-            {
-                return new Vector2(worldPoint.x, worldPoint.y);
-            }
-            Vector3 s = cam.WorldToScreenPoint(worldPoint);
-            return new Vector2(s.x, s.y);
-        }
     }
 }
 
@@ -102,37 +82,5 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None = 0, TwoD = 1, ThreeD = 2, All = 3 }
-
-        public BlockingObjects blockingObjects = BlockingObjects.None;
-
-        public override Camera eventCamera
-        {
-            get
-            {
-                Canvas c = GetComponent<Canvas>();
-                if (c == null || c.renderMode == RenderMode.ScreenSpaceOverlay)
-                {
-                    return null;
-                }
-                return c.worldCamera;
-            }
-        }
-    }
-
-    [RequireComponent(typeof(Canvas))]
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
-        public Vector2 referenceResolution = new Vector2(800f, 600f);
-        public float matchWidthOrHeight;
-        public float scaleFactor = 1f;
-    }
-
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
     }
 }

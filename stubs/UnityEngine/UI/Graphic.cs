@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
         private int m_FadeId;
 
         public virtual Color color
@@ -26,21 +25,7 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public virtual Texture mainTexture { get { return null; } }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
-
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetNativeSize() { }
 
         // Plain: fades color.a (there is no CanvasRenderer), at once when duration <= 0 or inactive.
         public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
@@ -79,7 +64,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
 
     public class Image : MaskableGraphic
@@ -105,44 +89,20 @@ namespace UnityEngine.UI
             get { return m_PixelsPerUnitMultiplier; }
             set { m_PixelsPerUnitMultiplier = Mathf.Max(0.01f, value); }
         }
-
-        public override Texture mainTexture
-        {
-            get
-            {
-                return m_Sprite != null ? m_Sprite.texture : null;
-            }
-        }
     }
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] private Texture m_Texture;
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set { m_Texture = value; }
-        }
-
-        public override Texture mainTexture { get { return m_Texture; } }
     }
 
     public class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = string.Empty;
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text
         {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
         }
     }
 }

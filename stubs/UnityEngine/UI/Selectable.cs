@@ -39,11 +39,6 @@ namespace UnityEngine.UI
             }
             return true;
         }
-
-        public virtual void Select()
-        {
-            EventSystem.current?.SetSelectedGameObject(gameObject);
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -89,11 +84,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
-        }
-
         private void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value)
@@ -110,14 +100,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                isOn = !isOn;
-            }
-        }
     }
 
     public class InputField : Selectable
@@ -125,18 +107,9 @@ namespace UnityEngine.UI
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         [SerializeField] protected Text m_TextComponent;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
-
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public bool isFocused { get; private set; }
 
         public int characterLimit;
 
@@ -144,11 +117,6 @@ namespace UnityEngine.UI
         {
             get { return m_Text; }
             set { SetText(value, true); }
-        }
-
-        public void SetTextWithoutNotify(string input)
-        {
-            SetText(input, false);
         }
 
         private void SetText(string value, bool sendCallback)
@@ -172,22 +140,6 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(value);
             }
         }
-
-        public void ActivateInputField()
-        {
-            isFocused = true;
-        }
-
-        // Ends editing and sends onEndEdit, as Unity does when focus is lost.
-        public void DeactivateInputField()
-        {
-            if (!isFocused)
-            {
-                return;
-            }
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
@@ -200,12 +152,6 @@ namespace UnityEngine.UI
         private Vector2 m_NormalizedPosition;
 
         public RectTransform content;
-        public RectTransform viewport;
-        public bool horizontal = true;
-        public bool vertical = true;
-
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get; set; }
 
         // Plain: the position is kept as set (no layout to scroll), listeners told of changes.
         public Vector2 normalizedPosition
@@ -226,17 +172,6 @@ namespace UnityEngine.UI
         {
             get { return m_NormalizedPosition.x; }
             set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
-        }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
         }
     }
 }
