@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): AudioClip, AudioSource (clocked by unscaled time: audio ignores timeScale).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -20,49 +19,23 @@ namespace UnityEngine
 
     public class AudioSource : AudioBehaviour
     {
-        // One PlayOneShot call, recorded for read-back.
-        public struct StandInOneShot
-        {
-            public AudioClip clip;
-            public float volumeScale, pitch, time;
-        }
-
-        List<StandInOneShot> m_OneShots = new List<StandInOneShot>();
         bool m_Playing, m_Paused;
         float m_StartClock, m_Offset;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         float Elapsed => m_Paused ? m_Offset : m_Offset + (Time.unscaledTime - m_StartClock) * Math.Abs(pitch);
 
         // Playing from Play until the clip's length has elapsed (always, when looping), unless paused or stopped.
         public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Elapsed < clip.length);
-        public float time
-        {
-            get
-            {
-                float len = clip != null ? clip.length : 0f;
-                return !m_Playing || len <= 0f ? 0f : loop ? Elapsed % len : Math.Min(Elapsed, len);
-            }
-            set { m_Offset = value; m_StartClock = Time.unscaledTime; }
-        }
 
         public void Play() { m_Playing = true; m_Paused = false; m_Offset = 0f; m_StartClock = Time.unscaledTime; }
         public void Stop() { m_Playing = m_Paused = false; m_Offset = 0f; }
-        public void Pause() { if (m_Playing && !m_Paused) { m_Offset = Elapsed; m_Paused = true; } }
-        public void UnPause() { if (m_Paused) { m_Paused = false; m_StartClock = Time.unscaledTime; } }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
-            if (clip != null) m_OneShots.Add(new StandInOneShot { clip = clip, volumeScale = volumeScale, pitch = pitch, time = Time.unscaledTime });
         }
-
-        // Stand-in read-back: every PlayOneShot so far, oldest first.
-        public IReadOnlyList<StandInOneShot> StandInOneShots => m_OneShots;
     }
 }

@@ -3,8 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5, BGRA32 = 14, RGBAHalf = 17, RGBAFloat = 20 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGBAHalf = 17, RGBAFloat = 20 }
+    public enum TextureWrapMode { Clamp = 1 }
 
     public class Texture : Object
     {
@@ -45,9 +45,7 @@ namespace UnityEngine
 
         // Unity's old Resize: reallocates, the contents are not kept (cleared here).
         public bool Resize(int width, int height) { Allocate(width, height, format); return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { Allocate(width, height, format); return true; }
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         // Coordinates outside the texture repeat or clamp by wrapMode, as Unity.
         public Color GetPixel(int x, int y)
@@ -56,13 +54,6 @@ namespace UnityEngine
             return m_Pixels[Wrap(y, m_Height) * m_Width + Wrap(x, m_Width)];
         }
         int Wrap(int v, int size) { return wrapMode == TextureWrapMode.Clamp ? Math.Clamp(v, 0, size - 1) : (v % size + size) % size; }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) m_Pixels[y * m_Width + x] = Store(color);
-        }
-
-        public Color[] GetPixels() { return (Color[])m_Pixels.Clone(); }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -110,10 +101,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-        public int depth { get; set; }
-        public bool Create() { return true; }
-        public void Release() { }
     }
 
     public sealed class Sprite : Object
