@@ -42,18 +42,6 @@ namespace I2.Loc
             }
         }
 
-        public static List<string> GetAllLanguages(bool SkipDisabled = true)
-        {
-            Load();
-            return new List<string>(s_Languages);
-        }
-
-        public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true, bool SkipDisabled = true)
-        {
-            Load();
-            return Find(Language, AllowDiscartingRegion) != null;
-        }
-
         // The table's name for a language (see Find), "" when unknown.
         public static string GetSupportedLanguage(string Language, bool ignoreDisabled = false)
         {
@@ -86,13 +74,6 @@ namespace I2.Loc
             }
             Translation = row[column];
             return true;
-        }
-
-        public static string GetTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null, bool allowLocalizedParameters = true)
-        {
-            string translation;
-            TryGetTranslation(Term, out translation, FixForRTL, maxLineLengthForRTL, ignoreRTLnumbers, applyParameters, localParametersRoot, overrideLanguage, allowLocalizedParameters);
-            return translation;
         }
 
         public static void LocalizeAll(bool Force = false)
@@ -220,12 +201,6 @@ namespace I2.Loc
         public string mTerm = string.Empty;
         public TermModification PrimaryTermModifier = TermModification.DontModify;
 
-        public string Term
-        {
-            get { return mTerm; }
-            set { SetTerm(value); }
-        }
-
         private void OnEnable()
         {
             LocalizationManager.OnLocalizeEvent += Relocalize;
@@ -240,20 +215,6 @@ namespace I2.Loc
         private void Relocalize()
         {
             OnLocalize(true);
-        }
-
-        public void SetTerm(string primary)
-        {
-            if (!string.IsNullOrEmpty(primary))
-            {
-                mTerm = primary;
-            }
-            OnLocalize(true);
-        }
-
-        public void SetTerm(string primary, string secondary)
-        {
-            SetTerm(primary);
         }
 
         public bool OnLocalize(bool Force = false)

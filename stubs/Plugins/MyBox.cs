@@ -8,7 +8,5 @@ namespace MyBox
     public class SeparatorAttribute : Attribute
     {
         public SeparatorAttribute() { }
-        public SeparatorAttribute(string title) { Title = title; }
-        public string Title { get; }
     }
 }
