@@ -107,16 +107,6 @@ namespace UnityEngine.StandIn
             }
         }
 
-        public static void Stop()
-        {
-            lock (gate)
-            {
-                listener?.Close();
-                listener = null;
-                BaseUrl = null;
-            }
-        }
-
         // Forgets every device (the server otherwise keeps its state across Engine.Reset, like a real server).
         public static void Clear()
         {

@@ -27,14 +27,9 @@ namespace TMPro
             }
         }
 
-        public string GetParsedText() { return text; }
-        public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
-
         public void SetText(string sourceText) { text = sourceText; }
         public void SetText(string sourceText, bool syncTextInputBox) { text = sourceText; }
         public void SetText(string sourceText, float arg0) { text = Format(sourceText, arg0, 0f, 0f); }
-        public void SetText(string sourceText, float arg0, float arg1) { text = Format(sourceText, arg0, arg1, 0f); }
-        public void SetText(string sourceText, float arg0, float arg1, float arg2) { text = Format(sourceText, arg0, arg1, arg2); }
 
         // TMP's own formatting: {i} is replaced by argument i; {i:N} writes it with N decimals.
         // With no format a whole value has no decimals, any other is written as is.
