@@ -305,36 +305,33 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Next_FirstLoadsTheSkinOffer_FromLevel3WithAVideoTheOfferEquipsTheSkinThenLoads_ElseLoadsAtOnce()
+        public void Next_FirstLoadsTheSkinOffer_CountedItShowsAtLevel3AndEveryFourthNext_AVideoEquipsTheSkin_ElseLoadsAtOnce()
         {
             Boot(1);
-            var gm = Gm;
-            GameScenes.NextButton.onClick.Invoke();
-            Engine.Run(1f);
-            var offer = PopupWindowPanel.Instance;
-            Assert.True(offer && gm != Gm);
-            Assert.False(offer.mWindow.activeSelf);
-
-            foreach (var (level, video) in new[] { (2, true), (3, false) })
+            // Each Next is tapped with the level it reached; no video is ready for the last one.
+            for (int level = 2; level <= 11; level++)
             {
                 GameScenes.CurrentLevel.currentLevel = level;
-                Obdatec.ADBase.AdReady = video;
-                gm = Gm;
+                Obdatec.ADBase.AdReady = level != 11;
+                var gm = Gm;
                 GameScenes.NextButton.onClick.Invoke();
+                Engine.Run(1f);
+                var offer = PopupWindowPanel.Instance;
+                bool shown = level == 3 || level == 7;
+                Assert.Equal((shown, shown), (offer.mWindow.activeSelf, gm == Gm));
+                if (level == 3)
+                {
+                    Click(offer.mCloseButton.transform);
+                }
+                else if (level == 7)
+                {
+                    Click(offer.mAdButton.transform);
+                    Assert.True(Assert.Single(EndOfLevelUI.VideoSkins.skins, s => s.IsCollected).IsUsed);
+                }
                 Engine.Run(1f);
                 Assert.True(gm != Gm && !offer.mWindow.activeSelf);
             }
-
-            Obdatec.ADBase.AdReady = true;
-            gm = Gm;
-            GameScenes.NextButton.onClick.Invoke();
-            Engine.Run(1f);
-            Assert.True(offer.mWindow.activeSelf && gm == Gm);
-            offer.mAdButton.GetComponent<Button>().onClick.Invoke();
-            Engine.Run(1f);
-            Assert.True(Assert.Single(EndOfLevelUI.VideoSkins.skins, s => s.IsCollected).IsUsed);
-            Assert.True(gm != Gm && !offer.mWindow.activeSelf);
-            Assert.Equal(3, Gm.currentLevel);
+            Assert.Equal(11, Gm.currentLevel);
         }
 
         [Fact]

@@ -101,12 +101,13 @@ namespace TalroDor.Internal
         }
 
         /// <summary>
-        /// The next-level button goes through the video-skin offer, which then reloads the level;
+        /// The next-level button counts a Next and goes through the video-skin offer, which then reloads the level;
         /// the manager decides which level is loaded.
         /// </summary>
         public void OnClickedNextLevelButton()
         {
             PopupWindowPanel.CloseCallBack = iGM.ReloadLevel;
+            PopupWindowPanel.ShowNum++;
             PopupWindowPanel.Show();
         }
         
