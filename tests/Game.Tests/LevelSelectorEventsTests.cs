@@ -343,6 +343,8 @@ namespace Game.Tests
             datas[4].UpdatePlayerTimeChronoOnLevelCompleted(30f, true); // no new best: nothing to claim, no next
             Assert.Equal("1 0", Alpha(popup, "AfterRewardDock") + " " + Alpha(popup, "RewardDock"));
             Assert.True(!Active(popup, "NextButton") && Active(popup, "Filler"));
+            newBest.Raise(40, true, 0); // a new best of no star: nothing to claim either
+            Assert.Equal("1 0", Alpha(popup, "AfterRewardDock") + " " + Alpha(popup, "RewardDock"));
             popup.OnNextClicked(); // no level left to finish after level 5
             Assert.Equal(new[] { "reload", "opened" }, log);
         }
@@ -402,6 +404,11 @@ namespace Game.Tests
             coin.OnPicked();
             Assert.Equal(2, rewards.coinsEarned);
             Assert.Equal("+2", pool.GetComponentInChildren<TMP_Text>().text);
+
+            Skins()[1].IsCollected = true; // a free-skin event with no skin left to try still completes
+            view.OnTemporaryEventRefreshed(FREE_SKIN, true);
+            Engine.Run(0.2f);
+            Assert.Equal("done FREE_SKIN", log.Last());
         }
 
         [Fact]

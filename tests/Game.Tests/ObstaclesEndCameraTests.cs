@@ -163,6 +163,14 @@ namespace Game.Tests
             RunUntil(() => (top = Mathf.Max(top, player.rigidBody.velocity.x)) > 0f && player.transform.position.x > 39f);
             Assert.True(top > 15f); // past its own limit
             RunUntil(() => player.rigidBody.velocity.x < 4f, 1.5f);
+
+            // The start-end mode: the first prefab starts the belt, the last ends it, the middle one fills it.
+            var startEnd = new GameObject("Start-end belt").AddComponent<Treadmill>();
+            startEnd.bezierCurve = Curve(startEnd.gameObject, V(0f, 0f), V(10f, 0f));
+            startEnd.prefabMode = Spline.PREFAB_MODE.STARTEND;
+            startEnd.meshPrefab = new[] { "S", "M", "E" }.Select(n => Assets.Prefab(n, t => Renderer(t))).ToList();
+            Engine.Step();
+            Assert.Equal("SMMME", string.Concat(startEnd.GetComponentsInChildren<TreadmillPart>().Select(t => t.name[0])));
         }
 
         // The launcher's trigger spans x 2..8 of portion 1, its spring lies at springX, its path climbs 5.5 units.
@@ -322,6 +330,9 @@ namespace Game.Tests
             var stadium = EndGameStadiumManager.Instance;
             Assert.Equal(jump.StadiumParent.position, stadium.transform.position);
             Assert.False(stadium.ToDisableInSingleLane[0].activeSelf);
+            stadium.objectsToDsableIfNewLevelBonus = new List<GameObject> { null, stadium.ToDisableInSingleLane[0] };
+            stadium.DisableIfNewLevelBonus(false); // an empty entry is passed over
+            Assert.True(stadium.ToDisableInSingleLane[0].activeSelf);
             Vector3 fan = stadium._anim1People[0].localPosition;
             var cam = GameManager.instance.smoothLookAt.GetComponent<Camera>();
             float fov = cam.fieldOfView;

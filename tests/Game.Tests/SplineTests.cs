@@ -171,6 +171,7 @@ namespace Game.Tests
             hint.Spline = Shape(Square, 5f, 5f, 2f);
             hint.Animated = true;
             hint.Draw();
+            hint.Draw(); // drawn again: still one pulse, which Hide stops
 
             LineRenderer line = hint.LineRenderer;
             Assert.Equal(20, line.positionCount);
@@ -228,6 +229,13 @@ namespace Game.Tests
                 Assert.Equal(Color.white, plane.material.color);
                 Assert.Equal(Vector3.one, plane.transform.localScale);
             }
+
+            // No plane material in the inspector: the flash still rests at the plane's own scale.
+            GameObject bare = new GameObject("bare plane");
+            bare.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            bare.AddComponent<DrawingPlaneAnimationsHandler>().OnDrawingDone(null, false);
+            Engine.Run(0.75f);
+            Assert.Equal(Vector3.one, bare.transform.localScale);
         }
 
         [Fact]

@@ -18,10 +18,10 @@ namespace TalroDor.DrawClimber
 
         private void Awake() {
             _renderer = GetComponent<Renderer>();
+            _defaultScale = transform.localScale;
             if (_renderer != null && PlaneMat != null) {
                 _renderer.material = PlaneMat;
                 _renderer.material.color = Color.white;
-                _defaultScale = _renderer.transform.localScale;
             }
         }
 

@@ -35,8 +35,6 @@ namespace TalroDor.DrawClimber
             {
                 if (stadium)
                     stadium.SetActive(!isLevelBonus);
-                else
-                    stadium.SetActive(isLevelBonus);
             }
         }
         

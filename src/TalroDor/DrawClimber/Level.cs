@@ -415,8 +415,7 @@ namespace TalroDor.DrawClimber
         }
 
         /// <summary>
-        /// Resets the offsets to zero and then Clear(true) replaces them with the current
-        /// transforms, so the zeros only hold when the counts do not match.
+        /// Resets the offsets to zero and rebuilds, so every portion goes back to where it is built.
         /// </summary>
         public void Reset()
         {
@@ -427,7 +426,7 @@ namespace TalroDor.DrawClimber
                 offsetPositions.Add(Vector3.zero);
                 portionsRotation.Add(Vector3.zero);
             }
-            Clear(true);
+            Clear(false);
             Build(true);
         }
 

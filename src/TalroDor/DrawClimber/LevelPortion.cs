@@ -103,8 +103,9 @@ namespace TalroDor.DrawClimber
             level = l;
             portionIndex = 0;
             // Uses localPosition, unlike the chained overload, so the first portion starts at the
-            // level origin whatever the world placement of the level.
-            transform.localPosition = pos - startPosition.localPosition * l.transform.localScale.x; //IMPORTANT
+            // level origin whatever the world placement of the level. In the level's own space the
+            // start marker's offset is not scaled.
+            transform.localPosition = pos - startPosition.localPosition; //IMPORTANT
             prevPortion = null;
             nextPortion = null;
 

@@ -83,7 +83,7 @@ namespace TalroDor.DrawClimber
             AfterRewardDock.blocksRaycasts = false;
             // No reward is given unless this is a new best of two or three stars, so the
             // after-reward buttons appear at once.
-            if (!isNewBestTime || bestTimeTarget == 1)
+            if (!isNewBestTime || bestTimeTarget <= 1)
             {
                 AfterRewardDock.alpha = 1f;
                 AfterRewardDock.interactable = true;

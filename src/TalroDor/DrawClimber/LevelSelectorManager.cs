@@ -34,8 +34,8 @@ namespace TalroDor.DrawClimber
 
         private void Awake()
         {
-            // Reset on every scene load so a reload not started from the selector runs outside
-            // challenge mode.
+            // Reset when the manager wakes, once a run, as it is kept across the game-scene reloads
+            // it starts, so a run starts outside challenge mode.
             IN_CHRONO_MODE.value = false;
             LEVEL_CHRONO_MODE.value = -1;
             Instance = this;

@@ -145,7 +145,7 @@ namespace TalroDor.DrawClimber
             // Ready count is capped at the total level count.
             ReadyText.text = Mathf.Min(levelQuantity, CurrentLevel.currentLevel - 1) + " / " + levelQuantity;
             // Enabled only when some reached level is not yet finished.
-            NextLevelButton.interactable = CurrentLevel.currentLevel - 1 - nbDone > 0;
+            NextLevelButton.interactable = Mathf.Min(levelQuantity, CurrentLevel.currentLevel - 1) - nbDone > 0;
 
             // Toggling the parent forces the layout to refresh.
             ElementsParent.gameObject.SetActive(false);

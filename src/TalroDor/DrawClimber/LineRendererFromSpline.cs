@@ -45,6 +45,9 @@ namespace TalroDor.DrawClimber
             LineRenderer.positionCount = test.Length;
             LineRenderer.SetPositions(test);
             if (Animated) {
+                if(_anim != null) {
+                    _anim.Kill(false);
+                }
                 _animProgress = 0f;
                 // Progress runs 0 -> 2 each loop: alpha fades 0.9 -> 0.4 over 0..1, then back up
                 // over 1..2, so loops join without a jump.

@@ -135,8 +135,6 @@ namespace TalroDor.DrawClimber
                 // is zero.
                 var scale = this.transform.DOScale(0.1f, 0.5f).SetUpdate(true).OnComplete(() =>
                 {
-                    this.isAnimating = false;
-
                     // Zooms back to the value set in Start after a 0.5 s pause: 0.5 s in, 0.5 s
                     // wait, 0.5 s out.
                     this.transform.DOScale(this.ratioScaleCam * this.cameraScale.value , 0.5f).SetDelay(0.5f).SetUpdate(true).OnComplete(() =>

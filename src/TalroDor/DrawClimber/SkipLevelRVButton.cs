@@ -43,6 +43,7 @@ namespace TalroDor.DrawClimber
                 // Snaps hidden at once instead of tweening, so the button never flashes when
                 // enabled.
                 canvasGroup.DOKill();
+                canvasGroup.transform.DOKill();
                 canvasGroup.transform.localScale = Vector3.zero;
                 canvasGroup.interactable = false;
                 canvasGroup.blocksRaycasts = false;

@@ -80,9 +80,12 @@ namespace TalroDor.DrawClimber {
                     BannerMask.color = SpeedBannerMaskColor;
                     break;
                 case TemporaryEventType.FREE_SKIN:
-                    // Returns with the dock still hidden and without raising OnAnimationDone, so
-                    // no completion fires when there is no skin to try.
-                    if (!Shop.Instance.HasSkinToUnlock(null)) return;
+                    // With no skin to try the dock stays hidden, and OnAnimationDone is still raised
+                    // after a short delay, as for an event that is not shown.
+                    if (!Shop.Instance.HasSkinToUnlock(null)) {
+                        DOVirtual.DelayedCall(0.1f, () => OnAnimationDone.Raise(type, firstShow));
+                        return;
+                    }
                     text = "TRY NEW SKIN!";
                     endPosition = ShopButtonReference.position;
                     Banner.color = SkinBannerColor;

@@ -1310,6 +1310,10 @@ namespace TalroDor.DrawClimber
 					{
 						index = Mathf.Clamp(1, 0, meshPrefab.Count - 1);
 					}
+					else
+					{
+						index = 0;
+					}
 					break;
 			}
 			return index;
