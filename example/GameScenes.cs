@@ -213,7 +213,7 @@ public static class GameScenes
         var screen = go.AddComponent<ContinueScreen>();
         screen.imageFilm = Child(go, "Film").AddComponent<RectTransform>();
         screen.textCountdown = Child(go, "Countdown text").AddComponent<TextMeshProUGUI>();
-        screen.buttonCountdown = Child(go, "Countdown").AddComponent<Button>();
+        screen.buttonCountdown = Child(go, "Countdown").AddComponent<RectTransform>().gameObject.AddComponent<Button>();
         screen.parentCountdown = screen.buttonCountdown.gameObject.AddComponent<CanvasGroup>();
         screen.canvasGroupAskForContinue = Child(go, "Ask").AddComponent<CanvasGroup>();
         ContinueYesButton = Child(screen.canvasGroupAskForContinue.gameObject, "Yes").AddComponent<Button>();

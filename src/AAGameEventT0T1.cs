@@ -10,7 +10,7 @@ public class AAGameEventT0T1<T0, T1> : ScriptableObject
 
     public void Raise(T0 t0, T1 t1)
     {
-        // Invoke throws if nothing has subscribed, because Action is then null.
-        Action.Invoke(t0, t1);
+        // With nothing subscribed Action is null and the raise does nothing.
+        Action?.Invoke(t0, t1);
     }
 }

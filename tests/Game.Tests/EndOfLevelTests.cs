@@ -178,6 +178,18 @@ namespace Game.Tests
             screen.ShowPopupContinue(outcomes.Add);
             Assert.Equal(new[] { false, false }, outcomes);
             Assert.Equal(0f, screen.canvasGroupAskForContinue.alpha);
+
+            // With the game paused and the countdown on: the popup grows in, and a watched video waits for the tap and the 3-2-1.
+            VoodooSauce.RewardedVideoAvailable = VoodooSauce.RewardedVideoWatched = screen.showCountDown = true;
+            Time.timeScale = 0f;
+            screen.ShowPopupContinue(outcomes.Add);
+            Engine.Run(1f);
+            Assert.Equal(Vector3.one, screen.canvasGroupAskForContinue.transform.localScale);
+            GameScenes.ContinueYesButton.onClick.Invoke();
+            Assert.True(screen.buttonCountdown.gameObject.activeInHierarchy);
+            screen.buttonCountdown.onClick.Invoke();
+            Engine.Run(2f);
+            Assert.Equal(new[] { false, false, true }, outcomes);
         }
 
         /// <summary>

@@ -153,6 +153,16 @@ namespace Game.Tests
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<TMP_Text>(), t => t.text == "+1");
             Assert.Equal(LevelOf(Gm.player).GetPositionRatio(Gm.player.transform), ratio, 3);
             Assert.InRange(ratio, 0.2f, 0.3f);
+
+            // Shown again while the upgrade hand tutorial shows: the panel stays hidden and the banner is told so alone.
+            var pushed = new List<bool>();
+            Voodoo.Sauce.Internal.CrossPromo.ResizeCrossPromo.PushItemEvent += pushed.Add;
+            var tutorial = ScriptableObject.CreateInstance<GlobalBool>();
+            tutorial.value = true;
+            Engine.Set(GameScenes.StartPanel.GetComponent<UIButtonStartContainer>(), "isShowingUpgradeHandTuto", tutorial);
+            GameScenes.StartPanel.SetActive(true);
+            Assert.False(GameScenes.StartPanel.activeSelf);
+            Assert.Equal(new[] { false }, pushed);
         }
 
         [Fact]

@@ -294,7 +294,7 @@ namespace Game.Tests
             {
                 var level = new GameObject("L" + i).AddComponent<IWorldMapLevel>();
                 level.transform.SetParent(theme.transform);
-                level.transform.position = new Vector3(3 * i, 0, 0);
+                level.transform.position = new Vector3(3 * i, i, 0); // at differing heights, laid flat by DOUpdate
                 T Child<T>(string n) where T : Component
                 {
                     var c = new GameObject(n).AddComponent<T>();
@@ -313,6 +313,7 @@ namespace Game.Tests
             Assert.Same(l[2], l[1].after);
             Assert.Null(l[2].after);
             Assert.Equal(new Vector3(3, 1, 1), l[0].betweenLevel.localScale);
+            Assert.Equal(new Vector3(6, 0, 0), l[2].transform.position);
             Assert.False(l[2].betweenLevel.gameObject.activeSelf);
 
             theme.UpdateLevels(10, 1);

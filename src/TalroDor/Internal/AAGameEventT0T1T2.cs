@@ -8,7 +8,7 @@ namespace TalroDor.Internal
     {
         public event Action<T0, T1, T2> Action;
         public void Raise(T0 t0, T1 t1, T2 t2) {
-            Action.Invoke(t0, t1, t2);
+            Action?.Invoke(t0, t1, t2);
         }
     }
 }

@@ -65,6 +65,7 @@ namespace TalroDor.Internal
             // This guard only matters while isCollected is true, and OnDisable and OnSpawned reset
             // it to false.
             if (isCollected) return;
+            isCollected = true;
 
             onCollectCoinEvent.Raise();
 

@@ -127,7 +127,7 @@ namespace TalroDor.Internal
             canvasGroupAskForContinue.interactable = false;
             canvasGroupAskForContinue.blocksRaycasts = false;
             canvasGroupAskForContinue.transform.localScale = Vector3.zero;
-            canvasGroupAskForContinue.transform.DOScale(1, .6f);
+            canvasGroupAskForContinue.transform.DOScale(1, .6f).SetUpdate(true);
             // The buttons stay unclickable until the 0.6 s fade-in has finished.
             canvasGroupAskForContinue.DOFade(1, .6f).SetUpdate(true).SetEase(Ease.OutBack).OnComplete(() =>
             {
@@ -237,8 +237,8 @@ namespace TalroDor.Internal
 
             // The popup is hidden before the ad plays, and the outcome is handled later in
             // RewardedVideoCallback.
-            AASauce.ShowRewardedVideo(RewardedVideoCallback, "");
             gameObject.SetActive(false);
+            AASauce.ShowRewardedVideo(RewardedVideoCallback, "");
         }
 
         void RewardedVideoCallback(bool success)
@@ -248,10 +248,11 @@ namespace TalroDor.Internal
             // In the editor every ad counts as watched.
             if (success || Application.isEditor)
             {
-                // With the countdown on, success is reported only after the player taps and the
-                // 3-2-1 finishes.
+                // With the countdown on, the screen hidden for the ad comes back, and success is
+                // reported only after the player taps and the 3-2-1 finishes.
                 if (showCountDown)
                 {
+                    gameObject.SetActive(true);
                     canvasGroupAskForContinue.alpha = 1;
                     parentCountdown.interactable = true;
                     parentCountdown.blocksRaycasts = true;

@@ -128,11 +128,14 @@ namespace TalroDor.Internal
 
                 if (_iwml.betweenLevel && _iwml.after)
                 {
-                    // Each level is flattened to y = 0 before the midpoint is taken. The "after"
-                    // level is flattened later in the loop, so the midpoint uses its old y.
+                    // Each level and the next one are flattened to y = 0 before the midpoint is
+                    // taken, so the last level is flattened too.
                     Vector3 posBetweenLevel = _iwml.transform.position;
                     posBetweenLevel.y = 0;
                     _iwml.transform.position = posBetweenLevel;
+                    posBetweenLevel = _iwml.after.transform.position;
+                    posBetweenLevel.y = 0;
+                    _iwml.after.transform.position = posBetweenLevel;
 
                     _iwml.betweenLevel.position = 0.5f * (_iwml.transform.position + _iwml.after.transform.position);
                     // This overrides the midpoint just set, leaving betweenLevel on its parent's

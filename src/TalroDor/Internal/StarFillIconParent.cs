@@ -30,6 +30,7 @@ namespace TalroDor.Internal
             
             alreadyAnim = false;
             star.transform.DOKill();
+            star.DOKill();
             star.transform.localScale = Vector3.one;
             // The first call records the star's resting position and colour; later calls put them
             // back, undoing the drop and fade.

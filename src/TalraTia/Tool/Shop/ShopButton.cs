@@ -112,7 +112,7 @@ namespace TalraTia.Tool.Shop
                                     }
                                 }
 
-                                if (foundMissingSkin)
+                                if (foundMissingSkin && firstSkinCurrency == null)
                                 {
                                     firstSkinCurrency = subData.payment as PaymentCurrency;
                                 }

@@ -16,7 +16,7 @@ namespace TalroDor.Internal.UI
 {
     /// <summary>
     /// Scene-persistent singleton that turns earned coins into flying UI coins and adds them to the
-    /// balance; only the first instance found survives, later copies destroy themselves in Start.
+    /// balance; only the first instance survives, later copies destroy themselves in Start.
     /// </summary>
     public class RewardManager : PrefabMonoBehavior
     {
@@ -82,7 +82,7 @@ namespace TalroDor.Internal.UI
         {
             // A second copy arriving with a reloaded scene is destroyed here, so the
             // DontDestroyOnLoad instance stays the one held in the static.
-            if (FindObjectOfType<RewardManager>() != this)
+            if (instance != null && instance != this)
             {
                 Destroy(gameObject);
                 return ;

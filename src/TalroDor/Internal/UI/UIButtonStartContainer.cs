@@ -46,6 +46,7 @@ namespace TalroDor.Internal.UI
             if (isShowingUpgradeHandTuto.value)
             {
                 gameObject.SetActive(false);
+                return;
             }
 
             ResizeCrossPromo.PushItemEvent?.Invoke(true);

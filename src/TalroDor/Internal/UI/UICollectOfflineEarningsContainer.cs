@@ -263,7 +263,7 @@ namespace TalroDor.Internal.UI
                 if (SceneManager.GetActiveScene().buildIndex == 1)
                 {
                     RewardManager.ForceCoinsEarned(totalCoinsEarned.value);
-                    yield break;
+                    break;
                 }
             }
             yield return null;
