@@ -83,6 +83,7 @@ public abstract class HongbaoSender
         
 
         System.Net.HttpWebResponse response = null;
+        bool answered = false;
 
         Debug.Log("SendToServer " + request.url);
         var rq = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(request.url);
@@ -110,6 +111,7 @@ public abstract class HongbaoSender
                 if (res.isSignValid(request))
                 {
                     Debug.Log("发送的数据接收到了响应: 处理完成");
+                    answered = true;
                     act?.Invoke(res);
                 }
                 else
@@ -132,7 +134,11 @@ public abstract class HongbaoSender
             TRes tRes = new TRes();
             tRes.error = (int)EServerRetCode.NetUnReachable;
 
-            actFail?.Invoke(tRes);
+            // A throw from the success callback is not a failed request.
+            if (!answered)
+            {
+                actFail?.Invoke(tRes);
+            }
         }
         finally
         {

@@ -74,6 +74,7 @@ public class PopupWindowPanel : MonoBehaviour
 
         PlayerPrefs.SetInt("IsPlayAd", 1);
         mPlayAdToggle.isOn = PlayerPrefs.GetInt("IsPlayAd", 0) == 1;
+        mPlayAdToggle.onValueChanged.RemoveListener(OnClickToggle);
         mPlayAdToggle.onValueChanged.AddListener(OnClickToggle);
 
         mWindow.SetActive(true);
