@@ -25,8 +25,7 @@ namespace TalroDor.Internal.Settings
         /// </summary>
         public virtual LevelInterface GetLevel(int currentLevel, string levelListName)
         {
-            List<LevelInterface> levels = levelLists.Find(l => l.name == levelListName).levels;
-            return levels[(currentLevel - 1) % levels.Count];
+            return SUtil.Get(levelLists.Find(l => l.name == levelListName).levels, currentLevel - 1);
         }
 
         [Serializable]
