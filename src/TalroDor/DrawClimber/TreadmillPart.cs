@@ -215,8 +215,8 @@ namespace TalroDor.DrawClimber
             // A zero ratio would only tween to a zero velocity, so the contact is ignored.
             if (!init || velocityRatio == 0f || (treadmill != null && !treadmill.doAnimation)) return;
 
-            // The first matching contact fixes who this segment pushes; after that it never checks
-            // the other one.
+            // The first matching contact fixes who this segment pushes; later contacts push it only
+            // when they come from that same body.
             if (isPlayerOrOpponent == 0)
             {
                 if (collision.gameObject.GetComponentInParent<Player>() != null)
@@ -235,14 +235,14 @@ namespace TalroDor.DrawClimber
                 }
             }
 
-            if (isPlayerOrOpponent == 1 && _player)
+            if (isPlayerOrOpponent == 1 && _player && collision.gameObject.GetComponentInParent<Player>() != null)
             {
                 // The push follows this segment's local +X axis, scaled by the treadmill speed and
                 // this segment's ratio.
                 _player.TweenVelocity(treadmill.AnimationSpeed * velocityRatio * transform.right, velocityDuration);
             }
 
-            else if (isPlayerOrOpponent == 2 && _opponent)
+            else if (isPlayerOrOpponent == 2 && _opponent && collision.gameObject.GetComponentInParent<Opponent>() != null)
             {
                 _opponent.TweenVelocity(treadmill.AnimationSpeed * velocityRatio * transform.right, velocityDuration);
             }

@@ -37,7 +37,7 @@ namespace TalroDor.DrawClimber
             if (!init) return;
             
             // Fixed on first contact with the player or opponent; other contacts leave it at 0 and
-            // then nothing is pushed.
+            // then nothing is pushed. Once fixed, only contacts from that same body push it.
             if (isPlayerOrOpponent == 0)
             {
                 if (collision.gameObject.GetComponentInParent<Player>() != null)
@@ -51,12 +51,12 @@ namespace TalroDor.DrawClimber
                 }
             }
 
-            if (isPlayerOrOpponent == 1 && _player)
+            if (isPlayerOrOpponent == 1 && _player && collision.gameObject.GetComponentInParent<Player>() != null)
             {
                 _player.TweenVelocity(treadmill.AnimationSpeed * transform.right, 1f);
             }
 
-            if (isPlayerOrOpponent == 2 && _opponent)
+            if (isPlayerOrOpponent == 2 && _opponent && collision.gameObject.GetComponentInParent<Opponent>() != null)
             {
                 _opponent.TweenVelocity(treadmill.AnimationSpeed * transform.right, 1f);
             }
