@@ -94,7 +94,10 @@ public abstract class HongbaoSender
         
         try
         {
-            rq.GetRequestStream().Write(bytes, 0, bytes.Length);
+            using (var requestStream = rq.GetRequestStream())
+            {
+                requestStream.Write(bytes, 0, bytes.Length);
+            }
             Debug.Log("写入数据");
             
             response = (System.Net.HttpWebResponse)rq.GetResponse();
