@@ -3,13 +3,13 @@ namespace UnityEngine.StandIn
 {
     internal static partial class Hooks
     {
-        static partial void PhysicsFixedStep(float fixedDeltaTime);         // C: if Physics.autoSimulation, Physics.Simulate(dt)
-        static partial void TweensUpdate(float deltaTime, float unscaledDeltaTime, bool isFixedStep); // E
-        static partial void ResetPhysics();  // C
-        static partial void ResetTweens();   // E
-        static partial void ResetUI();       // D (I2 current language, etc.)
-        static partial void ResetSdk();      // F
-        static partial void ResetBase();     // B (PlayerPrefs cache dropped so it re-reads its file, Random, Social)
+        static partial void PhysicsFixedStep(float fixedDeltaTime);         // if Physics.autoSimulation, Physics.Simulate(dt)
+        static partial void TweensUpdate(float deltaTime, float unscaledDeltaTime, bool isFixedStep);
+        static partial void ResetPhysics();
+        static partial void ResetTweens();
+        static partial void ResetUI();       // I2 current language, etc.
+        static partial void ResetSdk();
+        static partial void ResetBase();     // PlayerPrefs cache dropped so it re-reads its file, Random, Social
         internal static void FixedStepModules(float dt) { PhysicsFixedStep(dt); TweensUpdate(dt, dt, true); }
         internal static void FrameModules(float dt, float unscaledDt) { TweensUpdate(dt, unscaledDt, false); }
         internal static void ResetModules() { ResetPhysics(); ResetTweens(); ResetUI(); ResetSdk(); ResetBase(); }
