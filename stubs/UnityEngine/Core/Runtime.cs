@@ -44,7 +44,7 @@ namespace UnityEngine.StandIn
         static readonly Dictionary<Type, Msgs> s_Msgs = new Dictionary<Type, Msgs>();
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        static Msgs M(Object o)
+        static Msgs MessagesOf(Object o)
         {
             var t = o.GetType();
             if (!s_Msgs.TryGetValue(t, out var m))
@@ -189,12 +189,12 @@ namespace UnityEngine.StandIn
             if (!mb.m_Awoken)
             {
                 mb.m_Awoken = true;
-                Call(M(mb).Awake, mb);
+                Call(MessagesOf(mb).Awake, mb);
             }
             if (mb.m_Enabled && !mb.m_Live && !mb.m_Destroyed && go.activeInHierarchy)
             {
                 mb.m_Live = true;
-                Call(M(mb).OnEnable, mb);
+                Call(MessagesOf(mb).OnEnable, mb);
             }
         }
 
@@ -202,7 +202,7 @@ namespace UnityEngine.StandIn
         {
             if (!mb.m_Live) return;
             mb.m_Live = false;
-            Call(M(mb).OnDisable, mb);
+            Call(MessagesOf(mb).OnDisable, mb);
         }
 
         internal static void EnabledChanged(MonoBehaviour mb)
@@ -244,8 +244,8 @@ namespace UnityEngine.StandIn
         internal static void WakeScriptableObject(ScriptableObject so)
         {
             so.m_Awoken = true;
-            Call(M(so).Awake, so);
-            Call(M(so).OnEnable, so);
+            Call(MessagesOf(so).Awake, so);
+            Call(MessagesOf(so).OnEnable, so);
         }
 
         internal static void MarkAsset(GameObject go)
@@ -295,8 +295,8 @@ namespace UnityEngine.StandIn
                 case ScriptableObject so:
                     if (so.m_Awoken)
                     {
-                        Call(M(so).OnDisable, so);
-                        Call(M(so).OnDestroy, so);
+                        Call(MessagesOf(so).OnDisable, so);
+                        Call(MessagesOf(so).OnDestroy, so);
                     }
                     so.m_Destroyed = true;
                     break;
@@ -318,7 +318,7 @@ namespace UnityEngine.StandIn
             ForTree(go, g =>
             {
                 foreach (var c in g.m_Components.ToArray())
-                    if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) Call(M(mb).OnDestroy, mb);
+                    if (c is MonoBehaviour mb && mb.m_Awoken && !mb.m_Destroyed) Call(MessagesOf(mb).OnDestroy, mb);
             });
             go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
             ForTree(go, g =>
@@ -337,7 +337,7 @@ namespace UnityEngine.StandIn
             if (c is MonoBehaviour mb)
             {
                 Sleep(mb);
-                if (mb.m_Awoken) Call(M(mb).OnDestroy, mb);
+                if (mb.m_Awoken) Call(MessagesOf(mb).OnDestroy, mb);
                 ForgetScript(mb);
             }
             c.m_GO?.m_Components.Remove(c);
@@ -400,7 +400,7 @@ namespace UnityEngine.StandIn
             {
                 if (!mb.m_Live || mb.m_Started || mb.m_Destroyed) continue;
                 mb.m_Started = true;
-                if (Call(M(mb).Start, mb) is IEnumerator routine) StartCoroutine(mb, routine);
+                if (Call(MessagesOf(mb).Start, mb) is IEnumerator routine) StartCoroutine(mb, routine);
             }
         }
 
@@ -409,7 +409,7 @@ namespace UnityEngine.StandIn
             foreach (var mb in s_Scripts.ToArray())
             {
                 if (!mb.m_Live || !mb.m_Started || mb.m_Destroyed) continue;
-                var m = M(mb);
+                var m = MessagesOf(mb);
                 Call(phase == Phase.Update ? m.Update : phase == Phase.LateUpdate ? m.LateUpdate : m.FixedUpdate, mb);
             }
         }

@@ -39,9 +39,9 @@ namespace UnityEngine
         {
             if (!HasAlpha) c.a = 1f;
             if (format == TextureFormat.RGBAHalf || format == TextureFormat.RGBAFloat) return c;
-            return new Color(Q(c.r), Q(c.g), Q(c.b), Q(c.a));
+            return new Color(Quantize(c.r), Quantize(c.g), Quantize(c.b), Quantize(c.a));
         }
-        static float Q(float v) { return (float)Math.Round(Math.Clamp(v, 0f, 1f) * 255f) / 255f; }
+        static float Quantize(float v) { return (float)Math.Round(Math.Clamp(v, 0f, 1f) * 255f) / 255f; }
 
         // Unity's old Resize: reallocates, the contents are not kept (cleared here).
         public bool Resize(int width, int height) { Allocate(width, height, format); return true; }
@@ -85,11 +85,11 @@ namespace UnityEngine
             for (int i = 0; i < r.Length; i++)
             {
                 Color c = m_Pixels[i];
-                r[i] = new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
+                r[i] = new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
             }
             return r;
         }
-        static byte B(float v) { return (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f); }
+        static byte ToByte(float v) { return (byte)Math.Round(Math.Clamp(v, 0f, 1f) * 255f); }
 
         // ImageConversion.LoadImage: new size and format, pixels bottom row first.
         internal void Load(int w, int h, TextureFormat fmt, Color[] pixels)
