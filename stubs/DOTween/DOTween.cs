@@ -219,7 +219,7 @@ namespace DG.Tweening.Core
         }
     }
 
-    /// <summary>Builders for the special tweens the shortcuts make (rotation, punch, shake, path).</summary>
+    /// <summary>Builders for the special tweens the shortcuts make (rotation, punch, path).</summary>
     internal static class TweenMaker
     {
         // A plain value tween: start + change * e (the end value exactly at e = 1); post adjusts it (axis, snapping, alpha only).

@@ -13,7 +13,7 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0.019607844f);
         public RenderTexture targetTexture { get; set; }
 
-        // Screen aspect unless set; ResetAspect goes back to the screen's.
+        // Screen aspect unless set.
         public float aspect
         {
             get { return m_Aspect > 0f ? m_Aspect : pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
