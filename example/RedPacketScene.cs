@@ -36,24 +36,24 @@ public static class RedPacketScene
         gxhd.mCloseButton = Close(gxhd.gameObject, gxhd.OnClickCloseButton);
 
         tx.mTxPanel = Node("TXPanel", root, false);
-        var p = tx.mTxPanel.AddComponent<TXPanel>();
+        var panel = tx.mTxPanel.AddComponent<TXPanel>();
         // Tabs: child 1 marks the chosen one.
-        p.buttonArray = new[] { NewButton("Tab0", p.gameObject, null, 2).gameObject, NewButton("Tab1", p.gameObject, null, 2).gameObject };
-        foreach (var tab in p.buttonArray)
+        panel.buttonArray = new[] { NewButton("Tab0", panel.gameObject, null, 2).gameObject, NewButton("Tab1", panel.gameObject, null, 2).gameObject };
+        foreach (var tab in panel.buttonArray)
         {
-            tab.GetComponent<Button>().onClick.AddListener(() => p.OnClickCGTXButton(tab));
+            tab.GetComponent<Button>().onClick.AddListener(() => panel.OnClickCGTXButton(tab));
         }
-        p.mTXJL = Node("TXJLPanel", p.gameObject, false);
-        p.mTXJL.AddComponent<TXJLPanel>().ItemArray = new[] { NewButton("Item", p.mTXJL, null, 3).gameObject };
-        p.mTSJY = Node("TSJYPanel", p.gameObject, false);
-        p.mTSJY.AddComponent<TSJYPanel>().mInput = Node("Input", p.mTSJY).AddComponent<InputField>();
-        p.mTXButton = NewButton("WXTX", p.gameObject, p.OnClickWXTX);
-        p.mCurrentCash = Node("Cash", p.gameObject).AddComponent<Text>();
-        p.mUserID = Node("UserID", p.gameObject).AddComponent<Text>();
-        NewButton("TXJL", p.gameObject, p.OnClickTXJL);
-        NewButton("TSJY", p.gameObject, p.OnClickTSJY);
-        NewButton("TXSM", p.gameObject, p.OnClickTXSM);
-        NewButton("Close", p.gameObject, p.OnClickCloseButton);
+        panel.mTXJL = Node("TXJLPanel", panel.gameObject, false);
+        panel.mTXJL.AddComponent<TXJLPanel>().ItemArray = new[] { NewButton("Item", panel.mTXJL, null, 3).gameObject };
+        panel.mTSJY = Node("TSJYPanel", panel.gameObject, false);
+        panel.mTSJY.AddComponent<TSJYPanel>().mInput = Node("Input", panel.mTSJY).AddComponent<InputField>();
+        panel.mTXButton = NewButton("WXTX", panel.gameObject, panel.OnClickWXTX);
+        panel.mCurrentCash = Node("Cash", panel.gameObject).AddComponent<Text>();
+        panel.mUserID = Node("UserID", panel.gameObject).AddComponent<Text>();
+        NewButton("TXJL", panel.gameObject, panel.OnClickTXJL);
+        NewButton("TSJY", panel.gameObject, panel.OnClickTSJY);
+        NewButton("TXSM", panel.gameObject, panel.OnClickTXSM);
+        NewButton("Close", panel.gameObject, panel.OnClickCloseButton);
 
         tx.mTxButton = Node("TXButton", root);
         var open = tx.mTxButton.AddComponent<TXButton>();
@@ -76,24 +76,24 @@ public static class RedPacketScene
     // A button with an image and `children` text children.
     static Button NewButton(string name, GameObject parent, UnityAction click, int children = 0)
     {
-        var b = Node(name, parent).AddComponent<Button>();
-        b.gameObject.AddComponent<Image>();
+        var button = Node(name, parent).AddComponent<Button>();
+        button.gameObject.AddComponent<Image>();
         for (int i = 0; i < children; i++)
         {
-            Node(name + i, b.gameObject).AddComponent<Text>();
+            Node(name + i, button.gameObject).AddComponent<Text>();
         }
         if (click != null)
         {
-            b.onClick.AddListener(click);
+            button.onClick.AddListener(click);
         }
-        return b;
+        return button;
     }
 
     // A close button counts 3, 2, 1 on its three children before it can be tapped.
     static Button Close(GameObject parent, UnityAction click)
     {
-        var b = NewButton("Close", parent, click, 3);
-        b.gameObject.AddComponent<CloseButton>();
-        return b;
+        var button = NewButton("Close", parent, click, 3);
+        button.gameObject.AddComponent<CloseButton>();
+        return button;
     }
 }
