@@ -154,7 +154,6 @@ namespace TalraTia.Tool.Shop
         }
     }
 
-    // Placeholder name: the type of Shop.shopData (its real name is not visible in src).
     /// <summary>
     /// The shop's categories, in page order.
     /// </summary>

@@ -13,7 +13,6 @@ namespace TalraTia.Tool.Shop
         public ShopScrollRect scrollRect;
     }
 
-    // Placeholder name: the type of ShopView.scrollRect (its real name is not visible in src).
     /// <summary>
     /// Horizontal scroll over the category pages, the children of content.
     /// </summary>

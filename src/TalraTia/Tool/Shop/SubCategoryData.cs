@@ -10,8 +10,6 @@ namespace TalraTia.Tool.Shop
         public Payment payment;
     }
 
-    // Placeholder name: the type of SubCategoryData.payment, base of PaymentCurrency and PaymentChestRoom
-    // (its real name is not visible in src).
     /// <summary>
     /// How a sub-category is paid for. This base costs nothing at the purchase: a rewarded video,
     /// watched before the purchase is asked, pays for it.
