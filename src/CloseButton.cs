@@ -5,8 +5,8 @@ using UnityEngine.UI;
 public class CloseButton : MonoBehaviour
 {
     private Button mCloseButton;
-    int num = 3;
-    List<GameObject> numList = new List<GameObject>(3);
+    int countdown = 3;
+    List<GameObject> countdownDigits = new List<GameObject>(3);
     // Start is called before the first frame update
     void Start()
     {
@@ -23,26 +23,26 @@ public class CloseButton : MonoBehaviour
     public void ShowClose()
     {
         mCloseButton = this.GetComponent<Button>();
-        numList.Clear();
+        countdownDigits.Clear();
         for(int i=0;i< mCloseButton.transform.childCount; i++)
         {
-            numList.Add(mCloseButton.transform.GetChild(i).gameObject);
+            countdownDigits.Add(mCloseButton.transform.GetChild(i).gameObject);
         }
 
         mCloseButton.GetComponent<Image>().enabled = false;
         mCloseButton.interactable = false;
-        num = 3;
+        countdown = 3;
         InvokeRepeating("SetCloseNum", 0f,1);
     }
 
     void SetCloseNum()
     {
 
-        for (int i = 0; i < numList.Count; i++)
+        for (int i = 0; i < countdownDigits.Count; i++)
         {
-            numList[i].SetActive(false);
+            countdownDigits[i].SetActive(false);
         }
-        if(num<=0)
+        if(countdown<=0)
         {
             CancelInvoke("SetCloseNum");
             mCloseButton.GetComponent<Image>().enabled = true;
@@ -51,8 +51,8 @@ public class CloseButton : MonoBehaviour
         }
 
 
-        numList[num-1].SetActive(true);
-        num--;
+        countdownDigits[countdown-1].SetActive(true);
+        countdown--;
     }
 
 }
