@@ -28,8 +28,8 @@ public class TXModel : Singleton<TXModel> {
 
     public void SetVidoPlayNum()
     {
-        int num = GetVidoPlayNum();
-        PlayerPrefs.SetInt("VidoPlayNum", num+1);
+        int playNum = GetVidoPlayNum();
+        PlayerPrefs.SetInt("VidoPlayNum", playNum+1);
     }
 
     /// <summary>
@@ -60,10 +60,10 @@ public class TXModel : Singleton<TXModel> {
     /// <summary>
     /// 存入红包金额
     /// </summary>
-    public void SetCash(float num)
+    public void SetCash(float amount)
     {
         float cash = GetCash();
-        cash = float.Parse((cash + num).ToString("#0.00"));
+        cash = float.Parse((cash + amount).ToString("#0.00"));
         Debug.Log("存储红包金额   "+cash);
         PlayerPrefs.SetFloat("Cash", cash);
 
@@ -99,24 +99,24 @@ public class TXModel : Singleton<TXModel> {
     /// </summary>
     public float GetXlOrRwHbNum()
     {
-        float num = GetCash();
-        if (num >= 0 && num < 60)
+        float cash = GetCash();
+        if (cash >= 0 && cash < 60)
         {
             return UnityEngine.Random.Range(5f, 12f);
         }
-        else if (num >= 60 && num < 75)
+        else if (cash >= 60 && cash < 75)
         {
             return UnityEngine.Random.Range(0.8f, 1.5f);
         }
-        else if (num >= 75 && num < 85)
+        else if (cash >= 75 && cash < 85)
         {
             return UnityEngine.Random.Range(0.3f, 0.6f);
         }
-        else if (num >= 85 && num < 90)
+        else if (cash >= 85 && cash < 90)
         {
             return UnityEngine.Random.Range(0.01f, 0.1f);
         }
-        else if (num >= 90 && num < 98)
+        else if (cash >= 90 && cash < 98)
         {
             return 0.01f;
         }
@@ -126,9 +126,9 @@ public class TXModel : Singleton<TXModel> {
     /// <summary>
     /// 测试用 使当前余额等于自己所想要的值
     /// </summary>
-    public void SetCashTest(float num)
+    public void SetCashTest(float amount)
     { 
-        float cash = float.Parse(num.ToString("#0.00"));
+        float cash = float.Parse(amount.ToString("#0.00"));
         Debug.Log("存储红包金额   " + cash);
         PlayerPrefs.SetFloat("Cash", cash);
 

@@ -59,13 +59,13 @@ public class TXPanel : MonoBehaviour {
         SetButtonStat(btn, true);
     }
 
-    void SetButtonStat(GameObject btn, bool isTrue) {
-        btn.transform.GetChild(1).gameObject.SetActive(isTrue);
+    void SetButtonStat(GameObject btn, bool selected) {
+        btn.transform.GetChild(1).gameObject.SetActive(selected);
     }
 
-    void SetTXButton(float num)
+    void SetTXButton(float amount)
     {
-        mTXButton.interactable = num == 0.3f;
+        mTXButton.interactable = amount == 0.3f;
     }
      
     public void OnClickWXTX() {
