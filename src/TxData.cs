@@ -154,11 +154,11 @@ public class HongbaoData
     /// <summary>
     /// 从服务器支取红包
     /// </summary>
-    public static void SendTixianToServer(WechatUserInfo user, TixianConfigActivity conf, System.Action callbackDone = null, System.Action callbackDone1 = null)
+    public static void SendTixianToServer(WechatUserInfo user, TixianConfigActivity conf, System.Action callbackFail = null, System.Action callbackDone = null)
     {
         if (user == null)
         {
-            callbackDone?.Invoke();
+            callbackFail?.Invoke();
             MonoSingleton<ToolManager, ToolBase>.Instance.ShowToast("用户信息错误");
             return;
         }
@@ -176,10 +176,10 @@ public class HongbaoData
             tixianRecords.Clear();
             tixianRecords.AddRange(response.withdrawHistory);
 
-            callbackDone1?.Invoke();
+            callbackDone?.Invoke();
             MonoSingleton<ToolManager, ToolBase>.Instance.ShowToast(response.errmsg);
         }, delegate (TixianResponse response) {
-            callbackDone?.Invoke();
+            callbackFail?.Invoke();
             MonoSingleton<ToolManager, ToolBase>.Instance.ShowToast(response.errmsg);
         });
     }
