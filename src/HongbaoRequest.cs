@@ -129,10 +129,10 @@ public abstract class HongbaoSender
                 actFail?.Invoke(res);
             }
         }
-        catch (System.Exception express)
+        catch (System.Exception ex)
         {
-            Debug.Log("写入数据失败"+ express.ToString());
-            Debug.Log(express.Message);
+            Debug.Log("写入数据失败"+ ex.ToString());
+            Debug.Log(ex.Message);
             
             TRes tRes = new TRes();
             tRes.error = (int)EServerRetCode.NetUnReachable;
