@@ -61,14 +61,14 @@ public class PopupWindowPanel : MonoBehaviour
         skins.Clear();
         if (mRVSkinData is TalraTia.Tool.Shop.SubCategorySkinData)
         {
-            TalraTia.Tool.Shop.SubCategorySkinData rv = mRVSkinData as TalraTia.Tool.Shop.SubCategorySkinData;
-            skins = rv.skins.FindAll(x => !x.IsCollected && x.enabled);
+            TalraTia.Tool.Shop.SubCategorySkinData rvSkinData = mRVSkinData as TalraTia.Tool.Shop.SubCategorySkinData;
+            skins = rvSkinData.skins.FindAll(x => !x.IsCollected && x.enabled);
 
         }
 
         if (skins.Count == 0) { CloseCallBack?.Invoke(); return; }
-        int num = Random.Range(0, skins.Count);
-        currentSkin = skins[num];
+        int index = Random.Range(0, skins.Count);
+        currentSkin = skins[index];
         mIcon.sprite = currentSkin.icon;
 
 
