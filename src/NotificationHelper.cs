@@ -42,8 +42,8 @@ public class NotificationHelper : MonoBehaviour
     /// </summary>
     public DateTime GetNextDay(int day)
     {
-        System.DateTime myYearsDate = System.DateTime.Now;
-        System.DateTime today = new System.DateTime(myYearsDate.Year, myYearsDate.Month, myYearsDate.Day, 0, 0, 0);
+        System.DateTime now = System.DateTime.Now;
+        System.DateTime today = new System.DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
         DateTime result = today.AddDays(day);
         return result.AddHours(19);
     }
