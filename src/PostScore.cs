@@ -16,6 +16,6 @@ public class PostScore : MonoBehaviour
 
     void OnClicked()
     {
-        LeaderboardManager.ReportScore((float)score);
+        LeaderboardManager.ReportScore(score);
     }
 }
