@@ -32,19 +32,19 @@ namespace TalraTia.Tool.Shop
 
 			// An index past the last tab lands on the last tab, while _currentIndex keeps the
 			// unclamped value.
-			var i = Mathf.Min(CategoryPositions.Count-1, categoryIndex);
+			var clampedIndex = Mathf.Min(CategoryPositions.Count-1, categoryIndex);
 			if(instant)
-				CategorySelection.transform.position = CategoryPositions[i].transform.position;
+				CategorySelection.transform.position = CategoryPositions[clampedIndex].transform.position;
 			else
-				_moveTween = CategorySelection.transform.DOPath(new []{CategoryPositions[i].transform.position}, 0.2f, PathType.Linear, PathMode.Full3D);
+				_moveTween = CategorySelection.transform.DOPath(new []{CategoryPositions[clampedIndex].transform.position}, 0.2f, PathType.Linear, PathMode.Full3D);
 
 			// Uses the clamped index, so each arrow is disabled at its end.
-			RightButton.interactable = i < CategoryPositions.Count-1;
-			LeftButton.interactable = i != 0;
+			RightButton.interactable = clampedIndex < CategoryPositions.Count-1;
+			LeftButton.interactable = clampedIndex != 0;
 
 			for (int j = 0; j < CategoryTexts.Count; j++)
 			{
-				CategoryTexts[j].color = j == i ? Color.white : InactiveTextColor;
+				CategoryTexts[j].color = j == clampedIndex ? Color.white : InactiveTextColor;
 			}
 		}
 
