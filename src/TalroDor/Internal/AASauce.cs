@@ -14,7 +14,7 @@ namespace TalroDor.Internal
             VoodooSauce.ShowRewardedVideo(callback, placement);
         }
 
-        // Placeholder name: the type of adsManager (its real name is not visible in src).
+        // The type of adsManager: asks the SDK whether a rewarded video is ready.
         public class AdsManager
         {
             public bool IsReadyRewardedVideo(string placement)

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace TalroDor.ColonyShooterRL
 {
-    // Placeholder name: the class holding the Shuffle() extension (its real name is not visible in src).
+    // Holds the Shuffle() extension for lists.
     public static class ListShuffleExtensions
     {
         /// <summary>
