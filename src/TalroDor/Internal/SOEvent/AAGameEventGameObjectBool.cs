@@ -10,11 +10,11 @@ namespace TalroDor.Internal.SOEvent {
 			/// Listeners are called from last to first, so self-removal while raised does not skip
 			/// the others.
 			/// </summary>
-			public void Raise(GameObject k, bool b)
+			public void Raise(GameObject go, bool b)
 			{
 				for (int i = count - 1; i >= 0; i--)
 				{
-					eventListeners[i].OnEventRaised(k, b);
+					eventListeners[i].OnEventRaised(go, b);
 				}
 			}
 			/// <summary>

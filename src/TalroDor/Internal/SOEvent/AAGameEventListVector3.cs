@@ -11,13 +11,13 @@ namespace TalroDor.Internal.SOEvent {
 			/// Walking from the last index down keeps unvisited indices stable if a listener
 			/// removes itself while the event is raised.
 			/// </summary>
-			public void Raise(List<Vector3> b)
+			public void Raise(List<Vector3> value)
 			{
 				// Only the first count entries are visited, so count must match the registered
 				// listeners.
 				for (int i = count - 1; i >= 0; i--)
 				{
-					eventListeners[i].OnEventRaised(b);
+					eventListeners[i].OnEventRaised(value);
 				}
 			}
 		}

@@ -12,12 +12,12 @@ namespace TalroDor.Internal.SOEvent {
 			/// Goes over listeners from last to first, so a listener can unregister during the call
 			/// without skipping others.
 			/// </summary>
-			public void Raise(PlayerBase b)
+			public void Raise(PlayerBase player)
 			{
 				// The loop is bounded by count, not by the list size.
 				for (int i = count - 1; i >= 0; i--)
 				{
-					eventListeners[i].OnEventRaised(b);
+					eventListeners[i].OnEventRaised(player);
 				}
 			}
 		}

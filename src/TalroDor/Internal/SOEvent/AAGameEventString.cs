@@ -10,11 +10,11 @@ namespace TalroDor.Internal.SOEvent {
 			/// Listeners are called from last to first, so self-removal during the call is
 			/// tolerated.
 			/// </summary>
-			public void Raise(string b)
+			public void Raise(string value)
 			{
 				for (int i = count - 1; i >= 0; i--)
 				{
-					eventListeners[i].OnEventRaised(b);
+					eventListeners[i].OnEventRaised(value);
 				}
 			}
 		}

@@ -11,11 +11,11 @@ namespace TalroDor.Internal.SOEvent {
 			/// Walks listeners from last to first, so one removing itself does not shift those
 			/// still to be called.
 			/// </summary>
-			public void Raise(TemporaryEventType k, bool b)
+			public void Raise(TemporaryEventType type, bool b)
 			{
 				for (int i = count - 1; i >= 0; i--)
 				{
-					eventListeners[i].OnEventRaised(k, b);
+					eventListeners[i].OnEventRaised(type, b);
 				}
 			}
 			/// <summary>
