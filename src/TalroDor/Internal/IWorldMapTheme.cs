@@ -29,39 +29,39 @@ namespace TalroDor.Internal
             UpdateTMProLevel(currentLevelStartCountTMPRO);
             for (int i = 0; i < levels.Count; i++)
             {
-                IWorldMapLevel _iWorldMapLevel = levels[i];
+                IWorldMapLevel level = levels[i];
                 // Flags are cleared before SetData so a level never keeps a state from an earlier
                 // call. SetData receives the object that the branches below then change.
                 datas.datas[i].isCompleted = false;
                 datas.datas[i].isCurrent = false;
                 datas.datas[i].isLocked = false;
 
-                _iWorldMapLevel.SetData(datas.datas[i]);
+                level.SetData(datas.datas[i]);
                 //auto color cylinder around currentLevel
 
                 if (i < currentLevel)
                 {
                     datas.datas[i].isCompleted = true;
-                    _iWorldMapLevel.SetCylinderRenderer(matCompleted);
-                    _iWorldMapLevel.ActivatePartice(false);
+                    level.SetCylinderRenderer(matCompleted);
+                    level.ActivatePartice(false);
                 }
                 else if (i == currentLevel)
                 {
                     datas.datas[i].isCurrent = true;
-                    _iWorldMapLevel.SetCylinderRenderer(matCurrent);
-                    _iWorldMapLevel.SetParticleColor(matCurrent.color);
-                    _iWorldMapLevel.ActivatePartice(true);
+                    level.SetCylinderRenderer(matCurrent);
+                    level.SetParticleColor(matCurrent.color);
+                    level.ActivatePartice(true);
 
                     if (Application.isPlaying)
                     {
-                        _iWorldMapLevel.DOAnimScale();
+                        level.DOAnimScale();
                     }
                 }
                 else
                 {
                     datas.datas[i].isLocked = true;
-                    _iWorldMapLevel.SetCylinderRenderer(matLocked);
-                    _iWorldMapLevel.ActivatePartice(false);
+                    level.SetCylinderRenderer(matLocked);
+                    level.ActivatePartice(false);
                 }
 
                 // Level 0 has no before link, so the segment leading into it is never coloured.
@@ -71,15 +71,15 @@ namespace TalroDor.Internal
                 {
                     if (datas.datas[i].isCompleted)
                     {
-                        _iWorldMapLevel.before.SetRendererBetween(matCompleted);
+                        level.before.SetRendererBetween(matCompleted);
                     }
                     else if (datas.datas[i].isCurrent)
                     {
-                        _iWorldMapLevel.before.SetRendererBetween(matCompleted);
+                        level.before.SetRendererBetween(matCompleted);
                     }
                     else
                     {
-                        _iWorldMapLevel.before.SetRendererBetween(matGround);
+                        level.before.SetRendererBetween(matGround);
                     }
 
                 }
@@ -117,44 +117,44 @@ namespace TalroDor.Internal
             }
             for (int i = 0; i < levels.Count; i++)
             {
-                IWorldMapLevel _iwml = levels[i];
+                IWorldMapLevel level = levels[i];
                 // These transforms are reset on every run, so manual edits to these child
                 // transforms are overwritten.
-                _iwml.rendererBetweenObstacle.transform.localScale = Vector3.one;
-                _iwml.cylinderRenderer.transform.localPosition = new Vector3(0.237f, 1.65f, -0.45f);
-                _iwml.rendererBetweenObstacle.transform.localPosition = new Vector3(0.5f, 1.2f, 0);
-                _iwml.transform.rotation = Quaternion.identity;
-                _iwml.textLevel.transform.localEulerAngles = 90 * Vector3.right;
+                level.rendererBetweenObstacle.transform.localScale = Vector3.one;
+                level.cylinderRenderer.transform.localPosition = new Vector3(0.237f, 1.65f, -0.45f);
+                level.rendererBetweenObstacle.transform.localPosition = new Vector3(0.5f, 1.2f, 0);
+                level.transform.rotation = Quaternion.identity;
+                level.textLevel.transform.localEulerAngles = 90 * Vector3.right;
 
-                if (_iwml.betweenLevel && _iwml.after)
+                if (level.betweenLevel && level.after)
                 {
                     // Each level and the next one are flattened to y = 0 before the midpoint is
                     // taken, so the last level is flattened too.
-                    Vector3 posBetweenLevel = _iwml.transform.position;
+                    Vector3 posBetweenLevel = level.transform.position;
                     posBetweenLevel.y = 0;
-                    _iwml.transform.position = posBetweenLevel;
-                    posBetweenLevel = _iwml.after.transform.position;
+                    level.transform.position = posBetweenLevel;
+                    posBetweenLevel = level.after.transform.position;
                     posBetweenLevel.y = 0;
-                    _iwml.after.transform.position = posBetweenLevel;
+                    level.after.transform.position = posBetweenLevel;
 
-                    _iwml.betweenLevel.position = 0.5f * (_iwml.transform.position + _iwml.after.transform.position);
+                    level.betweenLevel.position = 0.5f * (level.transform.position + level.after.transform.position);
                     // This overrides the midpoint just set, leaving betweenLevel on its parent's
                     // origin.
-                    _iwml.betweenLevel.localPosition = Vector3.zero;
-                    Quaternion q = Quaternion.LookRotation(_iwml.after.transform.position - _iwml.transform.position, _iwml.lookAtVector);
+                    level.betweenLevel.localPosition = Vector3.zero;
+                    Quaternion q = Quaternion.LookRotation(level.after.transform.position - level.transform.position, level.lookAtVector);
                     // The -90° turn makes the segment's local X axis point toward the next level,
                     // matching the X-only stretch below.
                     q *= Quaternion.Euler(0, -90, 0);
-                    _iwml.betweenLevel.rotation = q;
+                    level.betweenLevel.rotation = q;
                     // Only X is stretched, to the distance between the levels; e.g. a 3-unit gap
                     // gives scale (3, 1, 1).
-                    _iwml.betweenLevel.localScale = Vector3.Distance(_iwml.transform.position, _iwml.after.transform.position) * Vector3.right + Vector3.up + Vector3.forward;
-                    _iwml.betweenLevel.gameObject.SetActive(true);
+                    level.betweenLevel.localScale = Vector3.Distance(level.transform.position, level.after.transform.position) * Vector3.right + Vector3.up + Vector3.forward;
+                    level.betweenLevel.gameObject.SetActive(true);
                 }
                 // The last level has no next level, so its segment is hidden.
-                if (_iwml.betweenLevel && !_iwml.after)
+                if (level.betweenLevel && !level.after)
                 {
-                    _iwml.betweenLevel.gameObject.SetActive(false);
+                    level.betweenLevel.gameObject.SetActive(false);
                 }
             }
         }
