@@ -16,10 +16,10 @@ namespace TalroDor.Internal
         public static string GetRandomName()
         {
             // Get returns the asset's own list, so the rotation changes the shared asset.
-            var n = nicknames.Get()[0];
+            var name = nicknames.Get()[0];
             nicknames.Get().RemoveAt(0);
-            nicknames.Get().Add(n);
-            return n;
+            nicknames.Get().Add(name);
+            return name;
         }
 
         public static List<string> customs1Japanese = new List<string>()

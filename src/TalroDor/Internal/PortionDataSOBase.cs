@@ -24,19 +24,19 @@ namespace TalroDor.Internal
         {
             get
             {
-                float _t = 0;
+                float total = 0;
 
                 for (int i = 0; i < chronos.Count; i++)
                 {
-                    _t += chronos[i];
+                    total += chronos[i];
                 }
 
                 if (chronos.Count > 0)
                 {
-                    return _t / chronos.Count;
+                    return total / chronos.Count;
                 }
 
-                return _t;
+                return total;
             }
         }
 

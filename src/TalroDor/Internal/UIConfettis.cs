@@ -76,12 +76,12 @@ namespace TalroDor.Internal
             pos.y = leftParticleParent.transform.position.y;
             rightParticleParent.transform.position = pos;
 
-            Vector3 topPos = bottomLeftParticleParent.transform.position;
+            Vector3 bottomPos = bottomLeftParticleParent.transform.position;
             // The bottom emitters sit just below the screen, 1/20 of its height under the bottom
             // edge.
-            topPos.x = uiCam.ScreenToWorldPoint(Vector3.right*uiCam.pixelWidth*3/4).x;
-            topPos.y = uiCam.ScreenToWorldPoint(-Vector3.up*uiCam.pixelHeight/20).y;
-            bottomLeftParticleParent.transform.position = topPos;
+            bottomPos.x = uiCam.ScreenToWorldPoint(Vector3.right*uiCam.pixelWidth*3/4).x;
+            bottomPos.y = uiCam.ScreenToWorldPoint(-Vector3.up*uiCam.pixelHeight/20).y;
+            bottomLeftParticleParent.transform.position = bottomPos;
 
             pos = bottomRightParticleParent.transform.position;
             pos.x = -bottomLeftParticleParent.transform.position.x;
