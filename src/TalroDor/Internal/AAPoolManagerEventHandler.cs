@@ -7,18 +7,18 @@ namespace TalroDor.Internal
     /// </summary>
     public class AAPoolManagerEventHandler : MonoBehaviour
     {
-        private IAAPoolManager iAaPoolManager;
+        private IAAPoolManager poolManager;
         
         private void Awake()
         {
             // Looks up the pool manager once at Awake; a manager created later is not picked up.
-            iAaPoolManager = FindObjectOfType<IAAPoolManager>();
+            poolManager = FindObjectOfType<IAAPoolManager>();
             DontDestroyOnLoad(gameObject);
         }
 
         private void DespawnAll()
         {
-            iAaPoolManager.DespawnAll();
+            poolManager.DespawnAll();
         }
 
         /// <summary>

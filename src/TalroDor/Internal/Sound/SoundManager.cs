@@ -98,7 +98,7 @@ namespace TalroDor.Internal.Sound
             }
 
             // On every later scene load, all pooled sources are despawned.
-            SceneManager.sceneLoaded += (arg0, mode) =>
+            SceneManager.sceneLoaded += (scene, mode) =>
             {
                 foreach (var item in dicSound)
                 {

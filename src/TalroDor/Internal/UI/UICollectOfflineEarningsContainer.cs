@@ -300,11 +300,11 @@ namespace TalroDor.Internal.UI
             DisableButton(claimRvBtn.canvasGroup);
         }
 
-        void DisableButton(CanvasGroup c)
+        void DisableButton(CanvasGroup cg)
         {
-            c.alpha = 0;
-            c.interactable = false;
-            c.blocksRaycasts = false;
+            cg.alpha = 0;
+            cg.interactable = false;
+            cg.blocksRaycasts = false;
         }
         
         public override void Hide()
