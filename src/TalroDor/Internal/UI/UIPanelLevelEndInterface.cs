@@ -30,10 +30,10 @@ namespace TalroDor.Internal.UI
                 container.Hide();
             }
         }
-        public void OnLevelCompleted(int i, bool b, int j)
+        public void OnLevelCompleted(int level, bool success, int score)
         {
             // Only the bool selects success or game over; the two ints are ignored.
-            if (b)
+            if (success)
                 OnSuccess();
             else
                 OnGameOver();
@@ -63,24 +63,24 @@ namespace TalroDor.Internal.UI
                 panelParent.transform.localScale = scale * Vector3.one;
             });
 
-            Vector3 pos1 = uiBandeau.text.transform.localPosition;
+            Vector3 textPos = uiBandeau.text.transform.localPosition;
             // Text starts 2000 units to the left; the relative move of +2000 lands it back on
-            // pos1, e.g. x 0 → -2000 → 0.
+            // textPos, e.g. x 0 → -2000 → 0.
             uiBandeau.text.transform.localPosition += -2000 * Vector3.right;
             uiBandeau.text.transform.DOLocalMoveX(2000, 1f).SetRelative().SetEase(Ease.OutBack).SetDelay(0.15f).OnComplete(() =>
                {
                    // Snaps to the saved position in case the OutBack overshoot leaves it off by a
                    // fraction.
-                   uiBandeau.text.transform.localPosition = pos1;
+                   uiBandeau.text.transform.localPosition = textPos;
                });
 
-            Vector3 pos2 = uiBandeau.reflectImagesParent.transform.localPosition;
+            Vector3 reflectPos = uiBandeau.reflectImagesParent.transform.localPosition;
             // Reflections start 2000 units to the right and slide left, opposite to the text, with
             // the same 0.15 s delay.
             uiBandeau.reflectImagesParent.transform.localPosition += 2000 * Vector3.right;
             uiBandeau.reflectImagesParent.transform.DOLocalMoveX(-2000, 1f).SetRelative().SetEase(Ease.OutBack).SetDelay(0.15f).OnComplete(() =>
             {
-                uiBandeau.reflectImagesParent.transform.localPosition = pos2;
+                uiBandeau.reflectImagesParent.transform.localPosition = reflectPos;
             });
 
             if (buttonNextLevel != null)
