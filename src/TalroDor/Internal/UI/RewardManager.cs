@@ -65,8 +65,8 @@ namespace TalroDor.Internal.UI
 
         private void AddMaterialToImages()
         {
-            var arr = transform.GetComponentsInChildren<Image>();
-            foreach (var image in arr)
+            var images = transform.GetComponentsInChildren<Image>();
+            foreach (var image in images)
             {
                 if (image.material == null)
                 {
@@ -109,10 +109,10 @@ namespace TalroDor.Internal.UI
 
             // Coins parked under COIN_COUNT are credited once and the key reset to zero, so a
             // relaunch never pays them twice.
-            var temp = PlayerPrefs.GetInt("COIN_COUNT", 0);
-            if (temp > 0)
+            var storedCoins = PlayerPrefs.GetInt("COIN_COUNT", 0);
+            if (storedCoins > 0)
             {
-                coinUiParent.AddCoin(temp);
+                coinUiParent.AddCoin(storedCoins);
                 PlayerPrefs.SetInt("COIN_COUNT", 0);
             }
             
@@ -142,21 +142,21 @@ namespace TalroDor.Internal.UI
 
         public static Coin3D SpawnCoin(Vector3 pos, Quaternion rot, Transform container) {
             
-            var c = instance.coin3DPrefab.GetPooledInstance<Coin3D>(pos, rot);
+            var coin = instance.coin3DPrefab.GetPooledInstance<Coin3D>(pos, rot);
             
             if (container != null) {
-                c.transform.SetParent(container);
+                coin.transform.SetParent(container);
             }
             
-            c.gameObject.SetActive(true);
+            coin.gameObject.SetActive(true);
             
-            return c;
+            return coin;
         }
 
         /// <summary>
-        /// Animates at most 25 coins regardless of the amount: f is capped at 50 then halved.
-        /// Example: 130 coins earned gives f = 50 then 25, loop = 2; 30 coins gives f = 15, loop =
-        /// 1.
+        /// Animates at most 25 coins regardless of the amount: coinsToAnimate is capped at 50
+        /// then halved. Example: 130 coins earned gives coinsToAnimate = 50 then 25, loop = 2; 30
+        /// coins gives coinsToAnimate = 15, loop = 1.
         /// </summary>
         public static void SpawnUICoins(RectTransform startT, RectTransform targetT, RectTransform parent, System.Action callback, bool ForceStartPos = false, bool addToCurrency = true, int fakeAmount = 50) {
             
@@ -175,7 +175,7 @@ namespace TalroDor.Internal.UI
             instance.coinUIspawned = new List<CoinUI> ();
             instance.addToCurrency = addToCurrency;
 
-            instance.f = Mathf.Min (instance.coinsEarned, 50);
+            instance.coinsToAnimate = Mathf.Min (instance.coinsEarned, 50);
             instance.loop = instance.coinsEarned / 50;
             if (instance.loop <= 0) {
                 instance.loop = 1;
@@ -183,7 +183,7 @@ namespace TalroDor.Internal.UI
             // Display-only runs use fakeAmount instead of the real earnings; loop can be zero
             // here, so arriving coins add nothing, which matches addToCurrency being false.
             if (!addToCurrency) {
-                instance.f = Mathf.Min (fakeAmount, 50);
+                instance.coinsToAnimate = Mathf.Min (fakeAmount, 50);
                 instance.loop = fakeAmount / 50;
             }
             // Final balance is captured before any coin lands, so the closing ForceAddCoin uses
@@ -191,13 +191,13 @@ namespace TalroDor.Internal.UI
             instance.total = (int) instance.coinUiParent.coinCount.currentAmount + instance.coinsEarned;
            
             // At least one coin flies, so the callback is always called.
-            instance.f = Mathf.Max(1, Mathf.FloorToInt(instance.f/2));
+            instance.coinsToAnimate = Mathf.Max(1, Mathf.FloorToInt(instance.coinsToAnimate/2));
             
-            for (var j = 0; j < instance.f; j++) {
+            for (var j = 0; j < instance.coinsToAnimate; j++) {
 
                 // Only the last coin carries the callback; AnimCoin overwrites callbackAnimCoins
                 // each time, so the stored value ends as that last one.
-                if (j != instance.f-1) {
+                if (j != instance.coinsToAnimate-1) {
                     AnimCoin(instance.coinUIPrefab.GetPooledInstance<CoinUI>(), startT, targetT, parent, j, null, ForceStartPos);
                 } else {
                     AnimCoin(instance.coinUIPrefab.GetPooledInstance<CoinUI>(), startT, targetT, parent, j, callback, ForceStartPos);
@@ -213,31 +213,31 @@ namespace TalroDor.Internal.UI
         
         int callbackCount;
         
-        static void AnimCoin(CoinUI coin, RectTransform startT, RectTransform targetT, RectTransform parent, int d, System.Action callback, bool forceStartPos) {
+        static void AnimCoin(CoinUI coin, RectTransform startT, RectTransform targetT, RectTransform parent, int index, System.Action callback, bool forceStartPos) {
             instance.callbackAnimCoins = callback;
             instance.coinUIspawned.Add(coin);
             
             coin.transform.SetParent(parent);
             coin.gameObject.SetActive(true);
-            coin.DOScale(startT,targetT, (d), instance.CallbackAnimScale, forceStartPos);
+            coin.DOScale(startT,targetT, index, instance.CallbackAnimScale, forceStartPos);
             
             Time.timeScale = 1f;
             DOTween.timeScale = 1f;
         }
 
         /// <summary>
-        /// Counts finished scale-ins; once all f are in, after a short pause, each coin flies to
-        /// the target and adds loop coins on arrival.
+        /// Counts finished scale-ins; once all coinsToAnimate coins are in, after a short pause,
+        /// each coin flies to the target and adds loop coins on arrival.
         /// </summary>
         private void CallbackAnimScale()
         {
            callbackCount++;
-           // Compares an int with float f; works because f is already floored.
-           if(callbackCount == f)
+           // Compares an int with float coinsToAnimate; works because it is already floored.
+           if(callbackCount == coinsToAnimate)
            {
                DOVirtual.DelayedCall(0.15f, () =>
                {
-                   for (var i = 0; i < f; i ++) {
+                   for (var i = 0; i < coinsToAnimate; i ++) {
                        if (!coinUIspawned[i].IsMoving) {
                            coinUIspawned[i].DOMove(startT,targetT, i, () => {
                                for (int j = 0; j < loop; j++) {
@@ -257,7 +257,7 @@ namespace TalroDor.Internal.UI
         int loop = 0;
         int total;
 
-        float f;
+        float coinsToAnimate;
 
         private const int loopCoinsEarnDivide = 50;
 
@@ -332,11 +332,11 @@ namespace TalroDor.Internal.UI
 
             if (coinUIspawned != null) {
                 for (var z = 0; z < coinUIspawned.Count; z++) {
-                    var c = coinUIspawned[z];
-                    if (c.gameObject.activeSelf && !c.IsMoving)
+                    var coin = coinUIspawned[z];
+                    if (coin.gameObject.activeSelf && !coin.IsMoving)
                     {
-                        c.DOKill(false);
-                        c.DOMove(startT, targetT, z, c.ReturnToPool);
+                        coin.DOKill(false);
+                        coin.DOMove(startT, targetT, z, coin.ReturnToPool);
                     }
                 }
             }
