@@ -176,7 +176,7 @@ namespace TalroDor.Internal.UI
             instance.addToCurrency = addToCurrency;
 
             instance.coinsToAnimate = Mathf.Min (instance.coinsEarned, 50);
-            instance.loop = instance.coinsEarned / 50;
+            instance.loop = instance.coinsEarned / loopCoinsEarnDivide;
             if (instance.loop <= 0) {
                 instance.loop = 1;
             }
@@ -184,7 +184,7 @@ namespace TalroDor.Internal.UI
             // here, so arriving coins add nothing, which matches addToCurrency being false.
             if (!addToCurrency) {
                 instance.coinsToAnimate = Mathf.Min (fakeAmount, 50);
-                instance.loop = fakeAmount / 50;
+                instance.loop = fakeAmount / loopCoinsEarnDivide;
             }
             // Final balance is captured before any coin lands, so the closing ForceAddCoin uses
             // this sum even after Add1coin ticks have run.
