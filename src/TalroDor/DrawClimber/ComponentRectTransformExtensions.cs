@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Placeholder name: the class holding the rectTransform() extension (its real name is not visible in src).
 public static class ComponentRectTransformExtensions
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace TalraTia.Tech
 {
-    // Placeholder name: the class holding the GetRandomValue() extension (its real name is not visible in src).
     public static class ListRandomExtensions
     {
         /// <summary>
