@@ -207,7 +207,7 @@ namespace TalroDor.DrawClimber
             {
                 HapticHelper.MediumImpact();
                 _hasJump = true;
-                float force = Mathf.Min(1f, _initialSpeed / (float)MaxPlayerSpeeed);
+                float force = Mathf.Min(1f, _initialSpeed / MaxPlayerSpeeed);
                 float jumpPower = Mathf.Lerp(MinJumpPower, MaxJumpPower, force);
                 // Arms are removed for every racer, but only a first finisher gets the launch
                 // force.

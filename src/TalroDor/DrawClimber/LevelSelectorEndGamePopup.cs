@@ -136,9 +136,9 @@ namespace TalroDor.DrawClimber
             var levelDatas = level.levelDatas;
 
             
-            if (bestTimeTarget == 0) TimeToReach.text = ((int)Mathf.RoundToInt(levelDatas.targetTime1)).ToString() + "s";
-            else if (bestTimeTarget == 1) TimeToReach.text = ((int)Mathf.RoundToInt(levelDatas.targetTime2)).ToString() + "s";
-            else if (bestTimeTarget == 2) TimeToReach.text = ((int) Mathf.RoundToInt(levelDatas.targetTime3)).ToString() + "s";
+            if (bestTimeTarget == 0) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime1).ToString() + "s";
+            else if (bestTimeTarget == 1) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime2).ToString() + "s";
+            else if (bestTimeTarget == 2) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime3).ToString() + "s";
             
             // Each slot shows exactly one star: black from index bestTimeTarget upward, yellow
             // below it; for example, with 2, slots 0 and 1 are yellow and slot 2 is black.

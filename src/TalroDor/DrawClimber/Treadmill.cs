@@ -727,7 +727,7 @@ namespace TalroDor.DrawClimber
 
 					if (Application.isPlaying)
 					{
-						prefabInstance = Instantiate(meshPrefab[prefabIndex[i]]) as GameObject;
+						prefabInstance = Instantiate(meshPrefab[prefabIndex[i]]);
 					}
 					tmpRenderers = prefabInstance.GetComponentsInChildren<Renderer>(true);
 					for (int r = 0; r < tmpRenderers.Length; r++)
