@@ -105,9 +105,8 @@ namespace TalroDor.DrawClimber
                 }
                 else
                 {
-                    var val = remainingTime;
-                    int min = val / 60;
-                    int sec = val % 60;
+                    int min = remainingTime / 60;
+                    int sec = remainingTime % 60;
 
                     // The display is clamped to 9:59 so the minutes stay on a single digit; for
                     // example, 754 s gives 12:34, which is shown as 9:59.
@@ -127,9 +126,8 @@ namespace TalroDor.DrawClimber
 
             if (TimerText != null)
             {
-                var val = timePlayer;
-                int min = val / 60;
-                int sec = val % 60;
+                int min = timePlayer / 60;
+                int sec = timePlayer % 60;
 
                 if (min > 9)
                 {

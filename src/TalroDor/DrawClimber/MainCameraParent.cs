@@ -133,7 +133,7 @@ namespace TalroDor.DrawClimber
                 this.isAnimating = true;
                 // SetUpdate(true) uses unscaled time, so the zoom plays even while the time scale
                 // is zero.
-                var scale = this.transform.DOScale(0.1f, 0.5f).SetUpdate(true).OnComplete(() =>
+                this.transform.DOScale(0.1f, 0.5f).SetUpdate(true).OnComplete(() =>
                 {
                     // Zooms back to the value set in Start after a 0.5 s pause: 0.5 s in, 0.5 s
                     // wait, 0.5 s out.

@@ -231,8 +231,7 @@ namespace TalroDor.DrawClimber
         /// </summary>
         public float CustomEase(float time, float duration, float overshootOrAmplitude, float period)
         {
-            var ease = Easing.Ease(easingType, 0f, 1f, time / duration);
-            return ease;
+            return Easing.Ease(easingType, 0f, 1f, time / duration);
         }
     }
 }
