@@ -26,10 +26,10 @@ namespace TalroDor.DrawClimber
             if (other.gameObject.layer == PORTION_END_POSITION)
             {
                 // A portion end marker turns off the whole LevelPortion above it in the hierarchy.
-                LevelPortion aux = other.GetComponentInParent<LevelPortion>();
-                if (aux)
+                LevelPortion portion = other.GetComponentInParent<LevelPortion>();
+                if (portion)
                 {
-                    aux.gameObject.SetActive(false);
+                    portion.gameObject.SetActive(false);
                     return;
                 }
             }

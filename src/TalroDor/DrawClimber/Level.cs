@@ -178,17 +178,17 @@ namespace TalroDor.DrawClimber
             {
                 if (levelPortionPrefabsList[i] != null)
                 {
-                    LevelPortion po = Instantiate(levelPortionPrefabsList[i], this.transform);
+                    LevelPortion portion = Instantiate(levelPortionPrefabsList[i], this.transform);
                     if (nbLevelPortions == 0)
                     {
-                        po.InitLevelPortion(this, Vector3.zero, isPlayer, levelPortionPrefabsList.Count);
+                        portion.InitLevelPortion(this, Vector3.zero, isPlayer, levelPortionPrefabsList.Count);
                     }
                     else
                     {
-                        po.InitLevelPortion(this, levelPortionsInSceneList[nbLevelPortions - 1], nbLevelPortions, isPlayer, levelPortionPrefabsList.Count);
+                        portion.InitLevelPortion(this, levelPortionsInSceneList[nbLevelPortions - 1], nbLevelPortions, isPlayer, levelPortionPrefabsList.Count);
                     }
-                    originalPositions.Add(po.transform.localPosition);
-                    levelPortionsInSceneList.Add(po);
+                    originalPositions.Add(portion.transform.localPosition);
+                    levelPortionsInSceneList.Add(portion);
                     nbLevelPortions += 1;
 
                     // The first portion is built without yielding so Init can read its start
@@ -271,9 +271,8 @@ namespace TalroDor.DrawClimber
             {
                 CheckPoint[] checkPoints = this.GetComponentsInChildren<CheckPoint>(true);
 
-                // Despite its name this is the x coordinate of the level's midpoint, not a
-                // distance; the checkpoint closest to it in x wins.
-                float distanceToCenter = levelPortionsInSceneList[0].getStartPosition().position.x + 0.5f * (levelPortionsInSceneList[levelPortionsInSceneList.Count - 1].getEndPosition().position.x - levelPortionsInSceneList[0].getStartPosition().position.x);
+                // The x coordinate of the level's midpoint; the checkpoint closest to it in x wins.
+                float centerX = levelPortionsInSceneList[0].getStartPosition().position.x + 0.5f * (levelPortionsInSceneList[levelPortionsInSceneList.Count - 1].getEndPosition().position.x - levelPortionsInSceneList[0].getStartPosition().position.x);
                 float distance = 100000000f;
                 int bestIndex = 0;
                 float cdistance = 0f;
@@ -281,7 +280,7 @@ namespace TalroDor.DrawClimber
                 // bestIndex stays 0 and the spawn below throws.
                 for (int i = 0; i < checkPoints.Length; i++)
                 {
-                    cdistance = Mathf.Abs(checkPoints[i].transform.position.x - distanceToCenter);
+                    cdistance = Mathf.Abs(checkPoints[i].transform.position.x - centerX);
                     if (distance > cdistance)
                     {
                         bestIndex = i;
@@ -338,17 +337,17 @@ namespace TalroDor.DrawClimber
             {
                 if (levelPortionPrefabsList[i] != null)
                 {
-                    LevelPortion po = Instantiate(levelPortionPrefabsList[i], this.transform);
+                    LevelPortion portion = Instantiate(levelPortionPrefabsList[i], this.transform);
                     if (nbLevelPortions == 0)
                     {
-                        po.InitLevelPortion(this, Vector3.zero, isPlayer);
+                        portion.InitLevelPortion(this, Vector3.zero, isPlayer);
                     }
                     else
                     {
-                        po.InitLevelPortion(this, levelPortionsInSceneList[nbLevelPortions - 1], nbLevelPortions, isPlayer);
+                        portion.InitLevelPortion(this, levelPortionsInSceneList[nbLevelPortions - 1], nbLevelPortions, isPlayer);
                     }
-                    originalPositions.Add(po.transform.localPosition);
-                    levelPortionsInSceneList.Add(po);
+                    originalPositions.Add(portion.transform.localPosition);
+                    levelPortionsInSceneList.Add(portion);
                     nbLevelPortions += 1;
 
                 }
