@@ -67,13 +67,13 @@ namespace TalroDor.DrawClimber
             }
 
             if (other.CompareTag("Player")) {
-                PlayerBase obj = other.gameObject.GetComponentInParent<PlayerBase>();
+                PlayerBase racer = other.gameObject.GetComponentInParent<PlayerBase>();
 
-                if (obj != null) {
+                if (racer != null) {
                     // A non-player racer skips the drawing and jumps the door animation straight
                     // to its end state.
-                    if (obj.GetIsPlayer()) {
-                        DoPlayerEntered(obj);
+                    if (racer.GetIsPlayer()) {
+                        DoPlayerEntered(racer);
                     } else {
                         DoorAnim.Play("DrawingComplete");
                         DoComplete();
@@ -88,11 +88,11 @@ namespace TalroDor.DrawClimber
             }
         }
 
-        public void DoPlayerEntered(PlayerBase p) {
+        public void DoPlayerEntered(PlayerBase racer) {
             // Only x is snapped to PlayerPos; y and z keep the racer's own values.
-            Vector3 position = p.transform.position;
+            Vector3 position = racer.transform.position;
             position.x = PlayerPos.position.x;
-            p.transform.position = position;
+            racer.transform.position = position;
             DoorAnim.SetTrigger("Start");
             GameManager.instance.RedoDrawTextAnim();
             DoorPivot.enabled = true;
@@ -100,7 +100,7 @@ namespace TalroDor.DrawClimber
 
             // Listeners receive the instantiated copy, not SplineToReproduce, so comparisons use
             // the shape actually shown.
-            OnPlayerReachedDrawingBoard.Raise(_currentSpline, p.GetIsPlayer());
+            OnPlayerReachedDrawingBoard.Raise(_currentSpline, racer.GetIsPlayer());
 
             var cam = GameManager.instance.smoothLookAt;
             // Saved before the camera tween so OnDrawingDone can return the camera to this local

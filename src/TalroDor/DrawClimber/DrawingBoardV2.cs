@@ -98,13 +98,13 @@ namespace TalroDor.DrawClimber
             }
         }
 
-        public void DoPlayerEntered(PlayerBase p) {
+        public void DoPlayerEntered(PlayerBase racer) {
             DoorAnim.SetTrigger("Start");
             GameManager.instance.RedoDrawTextAnim();
             DoorPivot.enabled = true;
             _currentState = State.PlayerEntered;
 
-            OnPlayerReachedDrawingBoard.Raise(_currentSpline, p.GetIsPlayer());
+            OnPlayerReachedDrawingBoard.Raise(_currentSpline, racer.GetIsPlayer());
         }
 
         public void OnDrawingDone(Spline s, bool isGood) {

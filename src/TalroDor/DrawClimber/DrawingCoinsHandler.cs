@@ -111,9 +111,9 @@ namespace TalroDor.DrawClimber
                         Vector2 point = coin.transform.position;
                         Vector3 v = Drawing.GetPosition(Drawing.positionCount - 1);
                         Vector3 w = Drawing.GetPosition(Drawing.positionCount - 2);
-                        Vector2 autre = Vector2.zero;
+                        Vector2 nearest = Vector2.zero;
                         bool isOnSegment, isOnLine;
-                        var dist = Geometry.NearestPointOnSegment(v, w, point, out isOnSegment, out isOnLine, ref autre);
+                        var dist = Geometry.NearestPointOnSegment(v, w, point, out isOnSegment, out isOnLine, ref nearest);
 
                         if(dist <= 0.5f) {
                             coin.Collect();

@@ -31,19 +31,18 @@ namespace TalroDor.DrawClimber
             LineRenderer.gameObject.SetActive(true);
             // Samples the spline at 20 points in 2D.
             var pos = SplinesAnalysisUtility.Get2DSampleFromSpline(Spline, 20);
-            float min, max, leftMost, rightMost;
-            SplinesAnalysisUtility.GetExtremsFromArray(pos, out min, out max, out leftMost, out rightMost);
-            // Centres the shape on its bounding box; x comes from min/max and y from
-            // leftMost/rightMost.
-            var center = new Vector3((max + min) / 2, (rightMost + leftMost) / 2);
+            float minX, maxX, minY, maxY;
+            SplinesAnalysisUtility.GetExtremsFromArray(pos, out minX, out maxX, out minY, out maxY);
+            // Centres the shape on its bounding box.
+            var center = new Vector3((maxX + minX) / 2, (maxY + minY) / 2);
             var offset = Vector3.zero;
-            var test = new Vector3[pos.Count];
+            var points = new Vector3[pos.Count];
             for (int i = 0; i < pos.Count; i++) {
-                test[i] = new Vector3(pos[i].x, pos[i].y, 0f) - center + offset;
+                points[i] = new Vector3(pos[i].x, pos[i].y, 0f) - center + offset;
             }
 
-            LineRenderer.positionCount = test.Length;
-            LineRenderer.SetPositions(test);
+            LineRenderer.positionCount = points.Length;
+            LineRenderer.SetPositions(points);
             if (Animated) {
                 if(_anim != null) {
                     _anim.Kill(false);
