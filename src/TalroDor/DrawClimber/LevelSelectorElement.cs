@@ -39,7 +39,7 @@ namespace TalroDor.DrawClimber
         [SerializeField] private Image star2;
         [SerializeField] private Image star3;
 
-        private int _currentLevel = 0;
+        private int _levelIndex = 0;
 
         public void Init(int levelIndex)
         {
@@ -88,7 +88,7 @@ namespace TalroDor.DrawClimber
             
             Button.interactable = isUnlocked;
 
-            _currentLevel = levelIndex;
+            _levelIndex = levelIndex;
             LevelCount.text = (levelIndex + 1).ToString();
             
             LockedDock.SetActive(!isUnlocked);
@@ -149,7 +149,7 @@ namespace TalroDor.DrawClimber
         {
             // Raises the zero-based index; the end popup's replay raises LEVEL_CHRONO_MODE - 1 for
             // the same reason.
-            OnSpecificLevelSelected.Raise(_currentLevel);
+            OnSpecificLevelSelected.Raise(_levelIndex);
         }
     }
 }

@@ -153,9 +153,9 @@ namespace TalroDor.DrawClimber
             // Next is offered only after progress (a new best) or a full clear; otherwise filler
             // objects take its place.
             NextButton.SetActive(isNewBestTime || bestTimeTarget == 3);
-            foreach (var img in NextFiller)
+            foreach (var filler in NextFiller)
             {
-                img.SetActive(!isNewBestTime && bestTimeTarget != 3);
+                filler.SetActive(!isNewBestTime && bestTimeTarget != 3);
             }
             DOVirtual.DelayedCall(panelSuccessSettings.delay, ShowSuccessPanel);
         }

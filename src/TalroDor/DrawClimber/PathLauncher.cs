@@ -35,7 +35,7 @@ namespace TalroDor.DrawClimber
 
         public bool launched;
         private Tweener tween;
-        private Tweener tween2;
+        private Tweener limitsTween;
 
         private PlayerBase playerBase;
         private bool isEntered;
@@ -99,8 +99,8 @@ namespace TalroDor.DrawClimber
             tween?.Kill();
             tween = null;
 
-            tween2?.Kill();
-            tween2 = null;
+            limitsTween?.Kill();
+            limitsTween = null;
 
             isEntered = false;
             launched = false;
@@ -144,7 +144,7 @@ namespace TalroDor.DrawClimber
 
             launched = true;
 
-            List<Vector3> curvePathList1 = bezierCurve.CurveExtract(splinePrecision, true);
+            List<Vector3> curvePath = bezierCurve.CurveExtract(splinePrecision, true);
             if (bezierCurve.bezierNodes.Length > 0)
             {
                 rabbit.transform.position = bezierCurve.bezierNodes[0].transform.position;
@@ -158,7 +158,7 @@ namespace TalroDor.DrawClimber
             launchAnimation = false;
             GameManager.instance.cameraSmoothTransform.positionSpeed = changeCameraSpeedTo;
 
-            tween = rabbit.DOPath(curvePathList1.ToArray(), duration, PathType.CatmullRom, PathMode.Full3D, 10)
+            tween = rabbit.DOPath(curvePath.ToArray(), duration, PathType.CatmullRom, PathMode.Full3D, 10)
                 .SetEase(CustomEase)
                 .SetUpdate(UpdateType.Fixed, false)
                 .OnUpdate(() =>
@@ -190,7 +190,7 @@ namespace TalroDor.DrawClimber
 
                     // Velocity limits fall from newLimits to zero over 0.25s rather than being
                     // dropped at once.
-                    tween2 = DOTween.To(() => newLimits, x => newLimits = x, new Vector3(0, 0, 0), timer)
+                    limitsTween = DOTween.To(() => newLimits, x => newLimits = x, new Vector3(0, 0, 0), timer)
                         .SetEase(Ease.Linear)
                         .SetUpdate(UpdateType.Fixed, false)
                         .OnUpdate(() =>

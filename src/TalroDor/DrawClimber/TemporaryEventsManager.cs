@@ -111,9 +111,9 @@ namespace TalroDor.DrawClimber
                     return;
                 }
                 
-                float skillProba = UnityEngine.Random.Range(0f, 1f);
+                float appearRoll = UnityEngine.Random.Range(0f, 1f);
                 // Guaranteed exactly at MinLevel; otherwise it appears with a 20% chance.
-                if (CurrentLevel.currentLevel == MinLevel || skillProba <= PercentToAppear)
+                if (CurrentLevel.currentLevel == MinLevel || appearRoll <= PercentToAppear)
                 {
                     _lastEvent = new TemporaryEventsState()
                     {
