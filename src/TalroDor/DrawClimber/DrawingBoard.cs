@@ -176,9 +176,7 @@ namespace TalroDor.DrawClimber
         }
 
         // --------------------
-        /// <summary>
-        ///  PRIVATE METHODS
-        /// /// </summary>
+        // PRIVATE METHODS
 
         private void Update() {
             // Re-applied every frame so anything restoring timeScale during drawing is overridden;

@@ -148,9 +148,7 @@ namespace TalroDor.DrawClimber
         }
 
         // --------------------
-        /// <summary>
-        ///  PRIVATE METHODS
-        /// /// </summary>
+        // PRIVATE METHODS
 
         void Update() {
             switch (_currentState) {
