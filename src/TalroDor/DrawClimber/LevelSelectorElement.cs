@@ -39,7 +39,7 @@ namespace TalroDor.DrawClimber
         [SerializeField] private Image star2;
         [SerializeField] private Image star3;
 
-        private int _currentLevel = 0;
+        private int _levelIndex = 0;
 
         public void Init(int levelIndex)
         {
@@ -88,7 +88,7 @@ namespace TalroDor.DrawClimber
             
             Button.interactable = isUnlocked;
 
-            _currentLevel = levelIndex;
+            _levelIndex = levelIndex;
             LevelCount.text = (levelIndex + 1).ToString();
             
             LockedDock.SetActive(!isUnlocked);
@@ -105,9 +105,8 @@ namespace TalroDor.DrawClimber
                 }
                 else
                 {
-                    var val = remainingTime;
-                    int min = val / 60;
-                    int sec = val % 60;
+                    int min = remainingTime / 60;
+                    int sec = remainingTime % 60;
 
                     // The display is clamped to 9:59 so the minutes stay on a single digit; for
                     // example, 754 s gives 12:34, which is shown as 9:59.
@@ -127,9 +126,8 @@ namespace TalroDor.DrawClimber
 
             if (TimerText != null)
             {
-                var val = timePlayer;
-                int min = val / 60;
-                int sec = val % 60;
+                int min = timePlayer / 60;
+                int sec = timePlayer % 60;
 
                 if (min > 9)
                 {
@@ -151,7 +149,7 @@ namespace TalroDor.DrawClimber
         {
             // Raises the zero-based index; the end popup's replay raises LEVEL_CHRONO_MODE - 1 for
             // the same reason.
-            OnSpecificLevelSelected.Raise(_currentLevel);
+            OnSpecificLevelSelected.Raise(_levelIndex);
         }
     }
 }

@@ -136,9 +136,9 @@ namespace TalroDor.DrawClimber
             var levelDatas = level.levelDatas;
 
             
-            if (bestTimeTarget == 0) TimeToReach.text = ((int)Mathf.RoundToInt(levelDatas.targetTime1)).ToString() + "s";
-            else if (bestTimeTarget == 1) TimeToReach.text = ((int)Mathf.RoundToInt(levelDatas.targetTime2)).ToString() + "s";
-            else if (bestTimeTarget == 2) TimeToReach.text = ((int) Mathf.RoundToInt(levelDatas.targetTime3)).ToString() + "s";
+            if (bestTimeTarget == 0) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime1).ToString() + "s";
+            else if (bestTimeTarget == 1) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime2).ToString() + "s";
+            else if (bestTimeTarget == 2) TimeToReach.text = Mathf.RoundToInt(levelDatas.targetTime3).ToString() + "s";
             
             // Each slot shows exactly one star: black from index bestTimeTarget upward, yellow
             // below it; for example, with 2, slots 0 and 1 are yellow and slot 2 is black.
@@ -153,9 +153,9 @@ namespace TalroDor.DrawClimber
             // Next is offered only after progress (a new best) or a full clear; otherwise filler
             // objects take its place.
             NextButton.SetActive(isNewBestTime || bestTimeTarget == 3);
-            foreach (var img in NextFiller)
+            foreach (var filler in NextFiller)
             {
-                img.SetActive(!isNewBestTime && bestTimeTarget != 3);
+                filler.SetActive(!isNewBestTime && bestTimeTarget != 3);
             }
             DOVirtual.DelayedCall(panelSuccessSettings.delay, ShowSuccessPanel);
         }
